@@ -1,0 +1,39 @@
+using App.Controller.Characters;
+using App.Model;
+using App.Model.Properties;
+using App.Model.Skills;
+using App.View.Combat.Character;
+using App.View.Cursor;
+using App.View.Map;
+using App.View.Utils;
+using UnityEngine;
+using App.Controller.Skills;
+using App.Controller.Utils;
+using App.View.Camera;
+using App.View.Map.MapEvent;
+using App.Controller;
+using App.Controller.Characters.AI;
+
+namespace App.View.Combat.Effects
+{
+	/// <summary>
+	/// Damage bonus that only kicks in once the target's health drops to the StatMod2 fraction or
+	/// below.
+	/// </summary>
+	public class IncDamageLowHP : IncDamage
+	{
+		
+		public IncDamageLowHP() : base()
+		{
+		}
+
+		public override float GetMultipleAttack(BaseEffectData effect, bool positive)
+		{
+			// PercentHealth is scaled to 0..1 before the comparison, so with StatMod2 = 0.3 a
+			// target at 30% qualifies and one at 31% does not.
+			if (!positive || _charTarget.PercentHealth()/100f > Skill.StatMod2) return 0;
+
+			return base.GetMultipleAttack(effect, positive);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using App.Controller;
+using App.Controller.Characters;
+using App.Model.Skills;
+using App.View.Combat.Character;
+using UnityEngine;
+
+namespace App.View.Combat.Effects
+{
+    /// <summary>
+    /// Adds nothing to HitEffect; only the class name differs.
+    /// </summary>
+    public class PoisonHitEffect : HitEffect
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace App.View.Screens.SpaceMap
+{
+    /// <summary>
+    /// Marker component with no members.
+    /// </summary>
+    public class LockerPoints : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Flags supplied to SetTile
+/// </summary>
+[System.Serializable]
+[System.Flags]
+public enum tk2dTileFlags {
+    None = 0,
+    /// <summary>
+    /// The flags occupy bits 24 to 26 and combine by OR: FlipX | Rot90 is 0x5000000.
+    /// </summary>
+    FlipX = 0x1000000,
+    FlipY = 0x2000000,
+    Rot90 = 0x4000000
+}
