@@ -8,12 +8,9 @@ using App.Core;
 using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using App.Core.ImageManager;
-using App.Core.ObjectManager;
 using App.Data.Settings;
-using App.Data.Settings.Locales;
 using App.View.Gui;
 using App.View.Messages;
-using tk2dRuntime.TileMap;
 
 namespace AssetManager {
     /// <summary>

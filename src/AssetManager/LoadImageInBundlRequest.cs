@@ -1,7 +1,6 @@
 using System;
 using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 using System.Collections;
 

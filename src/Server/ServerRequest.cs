@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using App.Controller.Combat;
-using App.Controller.Meta.Events;
 using App.Core.EventManager;
 using App.Data;
-using App.Data.Items;
 using MiniJSON;
 using UnityEngine;
 using System.Linq;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using HutongGames.PlayMaker;
 using ANMiniJSON;
 using DevTools.DebugConsole;
 using App.Core.TaskManager;
-using App.Core.Log;
 
 using App.Core;
 

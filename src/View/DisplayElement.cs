@@ -5,7 +5,6 @@ namespace App.View
 	using App.Core.InputManager;
     using UnityEngine;
     using App.Core.ScrollManager;
-    using App.View.Screens.Shop;
 
     public class DisplayElement
 	{

@@ -33,28 +33,22 @@ using App.View.Screens.Recharge;
 using AssetManager;
 using App.Core.GameObjectManager;
 using App.Core.TaskManager;
-using App.Core.Utils;
 using App.Controller.Locations;
 using App.Controller.Messages;
 using App.Controller.Quests;
-using App.Data.Components;
 using System;
 using App.Data;
 using App.Data.Settings;
 using UnityEngine;
 using App.Controller.Combat;
-using App.Controller.Boss;
 using App.Controller.User;
-using App.View.Money;
 using App.View.Screens.SpecialProposition;
 using App.Controller.Achievement;
-using App.Controller.Analytics;
 using App.View.Screens.Laboratory;
 using App.Controller;
 using App.Controller.DailyReward;
 using App.View.Screens.NewResearch;
 using App.Statistic;
-using App.Core.Audio;
 
 namespace App.View
 {

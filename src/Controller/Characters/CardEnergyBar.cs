@@ -1,12 +1,9 @@
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
-using App.Controller.UserData.UData;
 using App.Core.GameObjectManager;
 using App.View;
 using App.View.Gui;
-using App.View.Gui.Messages;
-using App.View.Gui.Panels;
 using UnityEngine;
 using App.Core.Effects;
 

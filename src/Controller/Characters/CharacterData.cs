@@ -6,7 +6,6 @@ using System.Linq;
 using App.Controller.Currency;
 using App.Controller.Items;
 using App.Controller.Skills;
-using App.Core.AssetPackage;
 using App.Core.DisplayManager;
 using App.Core.ImageManager;
 using UnityEngine;

@@ -1,6 +1,5 @@
 #region
 
-using App.Controller.ChangeColorByHash;
 using App.Core.ImageManager;
 using UnityEngine;
 

@@ -4,19 +4,15 @@ using System.Linq;
 using App.Controller.Locations;
 using App.Controller.Tournament;
 using App.Controller.Items;
-using App.Controller.Time;
 using App.Core.EventManager;
 using App.Data;
 using UnityEngine;
 using App.View;
 using App.View.Combat;
 using App.View.Messages;
-using App.View.Sound;
 using App.Server;
 using App.Controller.Social;
-using App.View.BigMessage;
 using App.Controller.Characters;
-using App.Controller.Statistic;
 using App.Statistic;
 
 

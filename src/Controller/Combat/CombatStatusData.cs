@@ -4,7 +4,6 @@ using App.Controller;
 using App.Data;
 using App.View.Messages;
 using App.Server;
-using App.View.Missions;
 
 namespace App.Controller.Combat
 {

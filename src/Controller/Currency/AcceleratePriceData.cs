@@ -1,4 +1,3 @@
-using App.Controller.Time;
 using App.Data;
 using UnityEngine;
 

@@ -14,7 +14,6 @@ using App.Localization;
 using App.Server;
 using App.View.Gui;
 using App.View.Screens;
-using App.View.Windows.Dialogues;
 using Holoville.HOTween;
 using UnityEngine;
 

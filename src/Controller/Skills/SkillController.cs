@@ -8,8 +8,6 @@ using App.View.Combat.Effects;
 using App.Core.EventManager;
 using UnityEngine;
 using App.Controller.Quests;
-using Assets.Scripts.Core.Loader;
-using App.Configs;
 using App.Localization;
 using App.Core.DisplayManager;
 

@@ -5,9 +5,7 @@ using App.View.Combat;
 using App.Controller.Items;
 using UnityEngine;
 using App.Data;
-using App.Controller.Robots;
 using App.Localization;
-using Assets.Scripts.Core.Loader;
 
 namespace App.Controller.Skills
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Loader;
 using App.Core.SpriteManager;
 using UnityEngine;
 using App.Core.DisplayManager;

@@ -6,8 +6,6 @@ using App.Core.PurchasesManager;
 using App.Server;
 using App.Data;
 using UnityEngine;
-using App.View.Layers;
-using App.View.Popups;
 
 
 namespace App.Controller.SpecialProposition

@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Controller.Customization;
 using App.Controller.Skills;
 using App.Controller.Characters;
 

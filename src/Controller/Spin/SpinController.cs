@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using App.Controller.Customization;
 using App.Controller.Skills;
 using App.Controller.Characters;
 using App.Data;
-using App.Core.Loader;
 using App.Core.DisplayManager;
 using App.Server;
-using Assets.Scripts.Core.Loader;
-using Assets.Scripts.Core.Payments.ServerData;
 using App.Controller.Items;
 
 namespace App.Controller.Spin

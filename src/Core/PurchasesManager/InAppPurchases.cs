@@ -1,5 +1,4 @@
 using DevTools.DebugConsole;
-using App.Core.DataStorageManager;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
 using App.Core.Native;

@@ -1,7 +1,5 @@
 using System;
-using App.Core.DebugManager;
 using App.Core.InputManager;
-using App.Core.SoundManager;
 using App.Core.GameObjectManager;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using App.Core.DebugManager;
 using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using App.Core.InputManager;

@@ -1,4 +1,3 @@
-using App.Core.DebugManager;
 using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using App.View;

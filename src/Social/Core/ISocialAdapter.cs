@@ -1,6 +1,4 @@
 using System;
-using App.Social.Models;
-using App.User.Data;
 using Assets.Scripts.Social;
 
 namespace App.Social.Core

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using App.Controller.Units;
 using App.Controller.Combat;
-using App.Model.TPComponents;
 using App.Controller.Skills;
 using App.Controller.Locations;
 using App.Controller.Characters;
@@ -10,7 +8,6 @@ using App.Controller.Characters;
 using App.Core.GameObjectManager;
 using App.Core.Effects;
 using App.Core.ButtonsManager;
-using App.Core.ColorManager;
 using App.Core.DisplayManager;
 using App.Core.VibrationManager;
 using App.View;

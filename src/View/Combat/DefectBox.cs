@@ -4,7 +4,6 @@ namespace App.View.Combat
   using App.Core.EventManager;
   using App.Core.GameObjectManager;
   using App.Core.TaskManager;
-  using App.Core.Tutorial;
   using App.Data;
   using Gui;
   using Gui.Components;

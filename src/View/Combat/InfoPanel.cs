@@ -7,7 +7,6 @@ using App.Core.ButtonsManager;
 using App.Core.DisplayManager;
 using App.View;
 using App.Controller.Items;
-using App.View.List;
 using Holoville.HOTween;
 
 namespace App.View.Combat

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using App.Controller.Items;
-using App.Controller.Units;
 using App.Controller.Combat;
 using App.Core.GameObjectManager;
 using App.Core.ButtonsManager;

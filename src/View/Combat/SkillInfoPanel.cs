@@ -5,7 +5,6 @@ using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using App.Core.ScrollManager;
 using App.Localization;
-using App.View.ListItem;
 using Holoville.HOTween;
 using UnityEngine;
 

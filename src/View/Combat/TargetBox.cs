@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Core.Data;
 using App.Core.GameObjectManager;
 using App.Core.DisplayManager;
 

@@ -1,15 +1,9 @@
 using App.Controller.Characters;
 using App.Controller.Combat;
 using App.Controller.Locations;
-using App.Controller.Missions;
 using App.Controller.Quests;
 using App.Controller.Skills;
-using App.Controller.Statuses;
-using App.Controller.Tutorials;
-using App.Core.Saver;
 using App.Core.TaskManager;
-using App.View.Maps;
-using Boomlagoon.JSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using App.Core.ButtonsManager;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
-using SmartLocalization;
 using UnityEngine;
 
 namespace App.View.Interface

@@ -5,7 +5,6 @@ using App.Core.GameObjectManager;
 using App.Localization;
 using App.View.Messages;
 using App.View.Screens;
-using SmartLocalization;
 using UnityEngine;
 using App.Controller.Hangar;
 

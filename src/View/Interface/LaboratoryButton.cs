@@ -3,7 +3,6 @@ using App.Core.ButtonsManager;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
 using App.Localization;
-using SmartLocalization;
 using UnityEngine;
 
 namespace App.View.Interface

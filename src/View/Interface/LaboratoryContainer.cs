@@ -5,7 +5,6 @@ using App.Core.GameObjectManager;
 using App.Core.TaskManager;
 using App.Localization;
 using App.View.Screens;
-using SmartLocalization;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -5,14 +5,11 @@ namespace App.View.Messages
 	using App.Core.GameObjectManager;
 	using App.Core.DisplayManager;
 	using App.Localization;
-	using App.Core.Scheduler;
 	using App.Core.ButtonsManager;
 	using App.Core.ScrollManager;
-	using App.View.Scroll;
 	using App.Controller.Shop;
 	using App.Controller.Social;
 	using System.Collections.Generic;
-	using App.Controller.Resource;
 	using App.Controller.Staff;
 
 	/// <summary>

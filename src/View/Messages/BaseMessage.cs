@@ -11,7 +11,6 @@ namespace App.View.Messages
 	using App.Core.InputManager;
 	using App.Core.Effects;
 	using System;
-	using App.ResourceManager;
 	using System.Collections.Generic;
 
 	/// <summary>

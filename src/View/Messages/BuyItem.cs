@@ -7,7 +7,6 @@ using App.Controller.Items;
 using App.Controller.Currency;
 using App.Controller.Shop;
 using App.Core.GameObjectManager;
-using App.Core.FileManager;
 using App.Core.ButtonsManager;
 using App.Core.DisplayManager;
 

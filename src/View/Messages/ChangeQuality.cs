@@ -3,7 +3,6 @@ using UnityEngine;
 using App.Core;
 using App.Localization;
 using App.Core.GameObjectManager;
-using App.Core.FileManager;
 using App.Data.Settings;
 
 namespace App.View.Messages

@@ -1,9 +1,7 @@
 using UnityEngine;
 using App.Core;
 using App.Localization;
-using App.Controller.DataBase;
 using App.Core.GameObjectManager;
-using App.Core.FileManager;
 using App.Controller.Combat;
 
 namespace App.View.Messages

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Core;
 using App.Localization;
-using App.Controller.DataBase;
 using App.Core.GameObjectManager;
-using App.Core.FileManager;
 using App.Controller.Currency;
 
 namespace App.View.Messages

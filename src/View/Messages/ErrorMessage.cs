@@ -2,7 +2,6 @@ using UnityEngine;
 using App.Core.DisplayManager;
 using App.Core;
 using App.Localization;
-using App.Core.FileManager;
 using App.Core.GameObjectManager;
 using App.Controller.Loader;
 

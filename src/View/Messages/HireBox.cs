@@ -8,7 +8,6 @@ using App.Core.GameObjectManager;
 using App.Core.FrameManager;
 using App.Controller.Social;
 using App.Core.ImageManager;
-using App.Controller.DataBase;
 using App.Core.ButtonsManager;
 using App.Controller.Staff;
 

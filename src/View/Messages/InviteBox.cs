@@ -7,7 +7,6 @@ using App.Core.GameObjectManager;
 using App.Controller.Social;
 using App.Core.ImageManager;
 using App.Core.DisplayManager;
-using App.Controller.DataBase;
 using App.Core.ButtonsManager;
 using App.Controller.Combat;
 

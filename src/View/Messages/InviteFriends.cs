@@ -5,7 +5,6 @@ using UnityEngine;
 using App.Core;
 using App.Localization;
 using App.Core.ScrollManager;
-using App.Controller.DataBase;
 using App.Core.GameObjectManager;
 using App.Controller.Social;
 using App.Core.ImageManager;

@@ -3,10 +3,7 @@ using App.Core.DisplayManager;
 using App.Core;
 using App.Localization;
 using App.Core.ButtonsManager;
-using App.Core.FileManager;
 using App.Core.GameObjectManager;
-using App.Core.EncodingManager;
-using App.Controller.Settings;
 using App.Controller.Loader;
 using AssetManager;
 

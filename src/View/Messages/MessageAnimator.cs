@@ -8,7 +8,6 @@ namespace App.View.Messages
 	using App.Core.DisplayManager;
 	using App.Core.InputManager;
 	using App.Core.Effects;
-	using App.Core.SoundManager;
 	using System;
 	using System.Collections.Generic;
 

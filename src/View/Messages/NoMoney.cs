@@ -1,6 +1,4 @@
 using App.Core;
-using App.Core.AssetManager;
-using App.Core.Localization;
 using App.Core.GameObjectManager;
 using App.Localization;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GALDARA.Tween;
 using App.Core;
 using App.Core.GameObjectManager;
-using App.Core.AssetManager;
 using App.Core.FrameManager;
 using App.Core.ButtonsManager;
 using App.Controller.Laboratory;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using GALDARA.Tween;
 using App.Core;
 using App.Core.GameObjectManager;
-using App.Core.AssetManager;
 using App.Controller.Laboratory;
 using App.Localization;
 using App.Core.ScrollManager;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GALDARA.Tween;
 using App.Core.ScrollManager;
 using App.Controller.Items;
 using App.Core.GameObjectManager;

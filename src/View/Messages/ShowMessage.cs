@@ -5,7 +5,6 @@ namespace App.View.Messages
 	using App.Controller.Staff;
 	using App.Controller.Shop;
 	using App.Controller.User;
-	using App.Controller.Assets;
 	using App.Controller.Currency;
 	using System;
 	using App.Controller.Loader;

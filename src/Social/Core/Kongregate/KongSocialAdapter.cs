@@ -1,5 +1,3 @@
-using App.Core.Utils;
-using HutongGames.PlayMaker;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using App.Controller.Skills;
-using App.View.Combat.Animation;
-using Common.Gui;
 using App.Controller.Characters;
 
 namespace App.View.Combat.Effects

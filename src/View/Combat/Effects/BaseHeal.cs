@@ -1,7 +1,6 @@
 using UnityEngine;
 using App.Controller.Characters;
 using App.Controller.Skills;
-using Common.Gui;
 
 namespace App.View.Combat.Effects
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using App.Controller.Characters;
 using App.Controller.Skills;
-using Common.Gui;
 using UnityEngine;
 
 namespace App.View.Combat.Effects

@@ -1,6 +1,5 @@
 using App.Controller.Characters;
 using App.Controller.Skills;
-using Common.Gui;
 
 namespace App.View.Combat.Effects
 {

@@ -1,7 +1,6 @@
 using System;
 using App.Controller.Characters;
 using App.Controller.Skills;
-using App.Controller.Utils;
 using UnityEngine;
 
 namespace App.View.Combat.Effects

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using App.Controller.Characters;
 using App.Controller.Skills;
-using App.View.Map.MapEvent;
 using UnityEngine;
 
 namespace App.View.Combat.Effects

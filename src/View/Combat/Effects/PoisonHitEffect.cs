@@ -1,7 +1,5 @@
 using App.Controller;
 using App.Controller.Characters;
-using App.Model.Skills;
-using App.View.Combat.Character;
 using UnityEngine;
 
 namespace App.View.Combat.Effects

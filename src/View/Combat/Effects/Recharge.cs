@@ -1,6 +1,5 @@
 using App.Controller.Characters;
 using App.Controller.Skills;
-using App.Controller.Utils;
 
 namespace App.View.Combat.Effects
 {

@@ -1,6 +1,4 @@
 using App.Controller.Characters;
-using App.Model.Skills;
-using App.View.Combat.Character;
 using UnityEngine;
 using App.Controller.Skills;
 

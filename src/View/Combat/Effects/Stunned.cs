@@ -1,5 +1,4 @@
 using App.Controller.Characters;
-using App.Model.Skills;
 
 namespace App.View.Combat.Effects
 {

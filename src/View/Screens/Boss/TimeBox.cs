@@ -7,27 +7,13 @@ using App.Controller.Items;
 using App.Controller.Locations;
 using App.Controller.Shop;
 using App.Controller.User;
-using App.Controller.UserData.UData;
-using App.Core.Commands;
 using App.Core.Effects;
 using App.Core.EventManager;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
-using App.Core.Help.Fabrics;
 using App.Core.InputManager;
-using App.Core.ServiceManager;
 using App.Localization;
-using App.View.ClientCommands;
-using App.View.Gui.Canvas.Tutorial;
-using App.View.Gui.Debug;
-using App.View.Gui.Panels;
-using App.View.Gui.Sprites;
 using App.View.Messages;
-using App.View.Screens.GameScene;
-using App.View.Screens.SplashScene;
-using App.View.Submenu;
-using App.View.Submenu.Showbase;
-using App.View.Sudo;
 using UnityEngine;
 
 namespace App.View.Screens.Boss

@@ -1,6 +1,5 @@
 using App.Core.GameObjectManager;
 using App.Localization;
-using App.View.Components;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

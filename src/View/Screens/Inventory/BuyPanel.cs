@@ -6,16 +6,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Data;
 using App.Controller.Workshop;
-using App.Core.AudioManager;
-using App.Core.DataManager;
 using App.Core.HintManager;
-using App.Core.NetManager;
-using App.Core.NetManager.API;
-using App.Core.NotifyManager;
-using App.Core.TimeManager;
-using App.Data.Locations;
 using App.Localization;
-using App.View.Components;
 
 namespace App.View.Screens.Inventory
 {

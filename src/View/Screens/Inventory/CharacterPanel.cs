@@ -5,8 +5,6 @@ using System;
 using UnityEngine;
 using App.Core.HintManager;
 using App.Core.InputManager;
-using App.Core.NotifyManager;
-using App.Controller.Timers;
 using App.Localization;
 
 namespace App.View.Screens.Inventory

@@ -6,7 +6,6 @@ using App.Core.EventManager;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
 using App.Core.InputManager;
-using App.Core.Scripts;
 using App.Localization;
 using App.Server;
 using App.View.Messages;

@@ -6,7 +6,6 @@ using App.Core.ImageManager;
 using App.Controller.Laboratory;
 using App.Core.GameObjectManager;
 using App.Core.HintManager;
-using App.Core.HintManager.Data;
 using App.Localization;
 
 namespace App.View.Screens.Laboratory

@@ -8,12 +8,9 @@ using App.Core.ScrollManager;
 using App.Core.DisplayManager;
 
 using App.Controller;
-using App.Controller.Ships;
 using App.Controller.Characters;
 using App.Localization;
 
-using de.greenrobot.@event;
-using App.Infrastructure.Interface;
 
 using UnityEngine;
 

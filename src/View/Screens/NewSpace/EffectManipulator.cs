@@ -1,6 +1,5 @@
 using App.Core;
 using App.Core.GameObjectManager;
-using App.Core.RandomData;
 using UnityEngine;
 
 namespace App.View.Screens.NewSpace

@@ -1,4 +1,3 @@
-using App.Controller.BackgroundUI;
 using App.Controller.Locations;
 using App.Core;
 using App.Core.AlignManager;
@@ -11,7 +10,6 @@ using App.Core.ScrollManager;
 using App.Core.TaskManager;
 using App.Localization;
 using App.View.Screens.Background;
-using App.View.Screens.Popup;
 using App.View.Screens.SpaceMap;
 using System;
 using System.Collections.Generic;

@@ -11,10 +11,8 @@ using App.Core.GameObjectManager;
 using App.Core.InputManager;
 using App.Core.SpriteManager;
 using App.Core.Effects;
-using App.Core.Logger;
 using UnityEngine;
 using App.View.Messages;
-using App.Core.GuiScreenManager;
 using App.View.Screens.NewSpace;
 
 

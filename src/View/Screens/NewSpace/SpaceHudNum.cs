@@ -5,24 +5,12 @@ using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using App.Core;
 using App.Core.GameObjectManager;
-using App.Core.GuiScreenManager;
 using App.Core.ButtonsManager;
-using App.Core.AnimationsManager;
 using App.Core.SpriteManager;
-using App.Core.Constants;
 using App.Core.Effects;
-using App.View.Constants;
 using App.View.Messages;
-using App.Controller.Resources;
 using App.Controller.Locations;
-using App.Controller.Ships;
 using App.Core.EventManager;
-using App.Controller.Logs;
-using App.Core.Logger;
-using App.Controller.Reward;
-using App.Controller.Sound;
-using App.Model.Constants;
-using App.Controller.GoodOffer;
 
 namespace App.View.Screens.NewSpace
 {

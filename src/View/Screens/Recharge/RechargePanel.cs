@@ -11,7 +11,6 @@ using App.Data;
 using App.Localization;
 using App.Social;
 using App.View.Messages;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 
 namespace App.View.Screens.Recharge

@@ -2,9 +2,6 @@ using App.Core.GameObjectManager;
 using App.Core.ImageManager;
 using App.Data;
 using App.Localization;
-using App.Utils;
-using App.View.Messages.Roulette;
-using App.View.Specifications.HorisontalScroll;
 using UnityEngine;
 
 namespace App.View.Screens.Roulette

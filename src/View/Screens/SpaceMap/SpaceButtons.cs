@@ -5,7 +5,6 @@ using App.Core;
 using App.Core.ButtonsManager;
 using App.Core.GameObjectManager;
 using App.Core.Effects;
-using App.Core.Logger;
 using App.Core.SpriteManager;
 using UnityEngine;
 

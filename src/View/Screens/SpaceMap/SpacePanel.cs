@@ -7,7 +7,6 @@ using App.Core.Effects;
 using App.Core.EventManager;
 using App.Core.GameObjectManager;
 using App.Core.InputManager;
-using App.Core.ScreenDebuger;
 using App.Data;
 using App.Localization;
 using Assets.Scripts.Utils;

@@ -1,9 +1,7 @@
 using App.Controller.Audio;
 using App.Core;
-using App.Core.AssetsManager.TKAssets;
 using App.Core.ButtonsManager;
 using App.Core.GameObjectManager;
-using App.Core.ScreenDebuger;
 using App.Data;
 using App.Localization;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HutongGames.PlayMaker;
 using System.Collections.Generic;
 
 using App.Core;
@@ -10,7 +9,6 @@ using App.Core.SpriteManager;
 using App.Core.DisplayManager;
 using App.Core.ButtonsManager;
 using App.Core.HintManager;
-using App.Core.FSMgui;
 using App.Core.InputManager;
 
 using App.Controller.Skills;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HutongGames.PlayMaker;
 
 using App.Core;
 using App.Core.GameObjectManager;

@@ -1,23 +1,19 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using HutongGames.PlayMaker;
 
 using App.Core;
 using App.Core.GameObjectManager;
 using App.Core.ScrollManager;
 using App.Core.ImageManager;
 using App.Core.DisplayManager;
-using App.Core.CsvManager;
 
-using App.Infrastructure.Interface;
 
 using App.Controller;
 using App.Localization;
 using App.Controller.Characters;
 using App.Controller.Locations;
 using App.Controller.Quests;
-using App.Controller.FX;
 
 namespace App.View.Screens.SpaceMission
 {

@@ -5,7 +5,6 @@ using App.Core.GameObjectManager;
 using App.Core.InputManager;
 using App.Localization;
 using App.View.Messages;
-using App.View.Text;
 using UnityEngine;
 
 namespace App.View.Screens.TeamSelection

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using App.Core.EventManager;
 using App.Localization;
-using App.View.Text;
 using UnityEngine;
 using App.Core.GameObjectManager;
 using App.Controller.Items;

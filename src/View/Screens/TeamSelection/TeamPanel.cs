@@ -8,11 +8,8 @@ using App.Controller.Combat;
 using App.Controller.Locations;
 
 using App.Core.EventManager;
-using App.Core.ScreenManager.Interface;
-using App.Core.SoundManager;
 using App.Data;
 using App.View;
-using App.View.UIPrefabs;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using App.Core.ButtonsManager;
@@ -21,7 +18,6 @@ using App.Core.GameObjectManager;
 using App.Core.InputManager;
 using App.Core.SpriteManager;
 using App.Core.TaskManager;
-using App.Core.TextManager;
 using App.View.Screens;
 
 

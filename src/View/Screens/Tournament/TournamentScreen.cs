@@ -4,14 +4,10 @@ using App.Core.GameObjectManager;
 using App.Core;
 using App.Controller.Characters;
 using App.Localization;
-using App.Controller.Attributes;
 using App.Controller.Items;
-using App.Data.CircleControl;
 using App.Core.HintManager;
 using App.Core.EventManager;
 using App.Core.InputManager;
-using App.Core.DisplayBaseObject;
-using App.View.Components.Attributes;
 using App.Data;
 
 namespace App.View.Screens.Tournament

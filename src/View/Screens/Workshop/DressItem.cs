@@ -6,7 +6,6 @@ using App.Core.GameObjectManager;
 using App.Core.InputManager;
 using App.Controller.Items;
 
-using App.View.Components.Attributes;
 using App.View.Messages;
 using App.Controller.Laboratory;
 

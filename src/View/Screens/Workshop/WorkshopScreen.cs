@@ -12,10 +12,7 @@ namespace App.View.Screens.Workshop
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using App.View.Screens.Fight.Popups;
-	using App.View.Screens.Shop;
 	using UnityEngine;
-	using App.Controller.Data.Model;
 
 	public class WorkshopScreen : ScreenComponent
 	{
