@@ -1,5 +1,6 @@
 using System;
 using App.Core;
+using DisplayManager = App.Core.DisplayManager;
 using ParticlesSystem;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using App.Controller.Skills;
+using App.Core.Effects;
 using App.Core.GameObjectManager;
 using App.Core.TaskManager;
 using App.Localization;

@@ -322,7 +322,7 @@ namespace App.View.Messages
 		{
 			Buttons.Remove(_closeButton);
 			Gestures.Remove(_tapGesture);
-			// The backdrop fades out with zero duration; the handler then deactivates it.
+			// The backdrop fades out to zero over the default frames; the handler then deactivates it.
 			_alphaMask.FadeOut(0.0);
 			_alphaMask.OnFadeOut = () =>
 			{

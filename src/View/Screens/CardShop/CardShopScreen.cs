@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Controller.Characters;
 using App.Core;
+using DisplayManager = App.Core.DisplayManager;
 using App.Core.EventManager;
 using App.Core.GameObjectManager;
 using App.Core.ImageManager;
