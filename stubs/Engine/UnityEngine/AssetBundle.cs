@@ -49,9 +49,8 @@ namespace UnityEngine
 
         public Object Load(string name, Type type)
         {
-            string key = name + "|" + type.FullName;
             Object asset;
-            if (_loaded.TryGetValue(key, out asset) && asset != null)
+            if (_loaded.TryGetValue(name, out asset) && asset != null && type.IsInstanceOfType(asset))
             {
                 return asset;
             }
@@ -61,7 +60,7 @@ namespace UnityEngine
                 return null;
             }
             asset = Assets.Read(name, Path.GetExtension(entry), _entries[entry], type);
-            _loaded[key] = asset;
+            _loaded[name] = asset;
             return asset;
         }
 

@@ -21,9 +21,8 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = path + "|" + systemTypeInstance.FullName;
             Object asset;
-            if (Loaded.TryGetValue(key, out asset) && asset != null)
+            if (Loaded.TryGetValue(path, out asset) && asset != null && systemTypeInstance.IsInstanceOfType(asset))
             {
                 return asset;
             }
@@ -38,7 +37,7 @@ namespace UnityEngine
                 // Missing art and sound is a blank placeholder; a missing view or text asset is null.
                 asset = Assets.IsArt(systemTypeInstance) ? Assets.Placeholder(systemTypeInstance, name) : null;
             }
-            Loaded[key] = asset;
+            Loaded[path] = asset;
             return asset;
         }
 
