@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -22,26 +23,26 @@ namespace UnityEngine
             {
                 return original.CopyAsset();
             }
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+            Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
             GameObject copy = CopyTree(go, null, map);
-            foreach (KeyValuePair<Object, Object> pair in map)
+            foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
                     CopyFields((Component)pair.Key, (Component)pair.Value, map);
                 }
             }
-            copy.transform.localPosition = go.transform.localPosition;
-            copy.transform.localRotation = go.transform.localRotation;
+            copy.transform.position = go.transform.position;
+            copy.transform.rotation = go.transform.rotation;
             copy.transform.localScale = go.transform.localScale;
             if (copy.activeInHierarchy)
             {
                 PlayerLoop.ActiveChanged(copy, true);
             }
-            return component != null ? map[component] : copy;
+            return component != null ? (Object)map[component] : copy;
         }
 
-        private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+        private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
         {
             GameObject copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
             copy._activeSelf = source._activeSelf;
@@ -70,7 +71,7 @@ namespace UnityEngine
         }
 
         // The fields the component's own classes declare (the engine's bookkeeping is not copied).
-        private static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)
+        private static void CopyFields(Component source, Component target, Dictionary<object, object> map)
         {
             Behaviour behaviour = source as Behaviour;
             if (behaviour != null)
@@ -86,50 +87,75 @@ namespace UnityEngine
             }
         }
 
-        private static object Remap(object value, Dictionary<Object, Object> map)
+        // Objects of the tree become their copies; arrays, lists and the game's own [Serializable] data
+        // classes are copied deeply, as Unity's serializer does; anything else is shared.
+        private static object Remap(object value, Dictionary<object, object> map)
         {
-            Object obj = value as Object;
-            Object mapped;
-            if (obj != null && map.TryGetValue(obj, out mapped))
+            object mapped;
+            if (value == null || value is string || value.GetType().IsValueType)
+            {
+                return value;
+            }
+            if (map.TryGetValue(value, out mapped))
             {
                 return mapped;
             }
-            Array array = value as Array;
-            if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+            Type type = value.GetType();
+            if (value is Object)
             {
-                Array copy = (Array)array.Clone();
-                for (int i = 0; i < copy.Length; i++)
+                return value;
+            }
+            if (type.IsArray)
+            {
+                Array copy = (Array)((Array)value).Clone();
+                map[value] = copy;
+                if (!type.GetElementType().IsValueType)
                 {
-                    copy.SetValue(Remap(copy.GetValue(i), map), i);
+                    for (int i = 0; i < copy.Length; i++)
+                    {
+                        copy.SetValue(Remap(copy.GetValue(i), map), i);
+                    }
                 }
                 return copy;
             }
-            IList list = value as IList;
-            Type type = value != null ? value.GetType() : null;
-            if (list != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0]))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList copy = (IList)Activator.CreateInstance(type);
-                foreach (object item in list)
+                map[value] = copy;
+                foreach (object item in (IList)value)
                 {
                     copy.Add(Remap(item, map));
+                }
+                return copy;
+            }
+            if ((type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
+            {
+                object copy = RuntimeHelpers.GetUninitializedObject(type);
+                map[value] = copy;
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        field.SetValue(copy, Remap(field.GetValue(value), map));
+                    }
                 }
                 return copy;
             }
             return value;
         }
 
-        private sealed class ReferenceComparer : IEqualityComparer<Object>
+        private sealed class ReferenceComparer : IEqualityComparer<object>
         {
             internal static readonly ReferenceComparer Instance = new ReferenceComparer();
 
-            public bool Equals(Object a, Object b)
+            public new bool Equals(object a, object b)
             {
                 return ReferenceEquals(a, b);
             }
 
-            public int GetHashCode(Object obj)
+            public int GetHashCode(object obj)
             {
-                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
+                return RuntimeHelpers.GetHashCode(obj);
             }
         }
     }

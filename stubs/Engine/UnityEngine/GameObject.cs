@@ -127,6 +127,19 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in _components)
+            {
+                if (c is T && !c._destroyed)
+                {
+                    list.Add((T)(object)c);
+                }
+            }
+            return list.ToArray();
+        }
+
         // Unity finds an active object by its name, or by a path of names joined by '/'.
         public static GameObject Find(string name)
         {

@@ -69,6 +69,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;

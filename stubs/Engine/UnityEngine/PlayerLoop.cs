@@ -20,9 +20,21 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        public static int FrameCount
+        // A coroutine waits on the network (a WWW, a bundle) that has not answered yet.
+        public static bool WaitingForIO
         {
-            get { return _frame; }
+            get
+            {
+                foreach (Coroutine co in _coroutines)
+                {
+                    IWaitable waitable = co.Waiting as IWaitable;
+                    if (!co.Done && waitable != null && waitable.KeepWaiting)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
 
         // The root objects of the scene, in the order they were made.
