@@ -128,7 +128,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if ((type.Attributes & TypeAttributes.Serializable) != 0 && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
+            if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
             {
                 object copy = RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = copy;
