@@ -15,7 +15,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _toDestroy = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         private static int _frame;
 
         public static bool QuitRequested { get; internal set; }
@@ -241,7 +241,7 @@ namespace UnityEngine
         // Unity calls its messages on methods of any access level, found by name.
         private static MethodInfo Find(Type type, string message)
         {
-            string key = type.AssemblyQualifiedName + ":" + message;
+            (Type, string) key = (type, message);
             MethodInfo method;
             if (!_messages.TryGetValue(key, out method))
             {
@@ -365,7 +365,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (endOfFrame ? co.YieldFrame > _frame : !Ready(co))
+                if (!endOfFrame && !Ready(co))
                 {
                     continue;
                 }
