@@ -301,7 +301,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in _coroutines)
             {
-                if (co.Owner == owner)
+                if (ReferenceEquals(co.Owner, owner))
                 {
                     co.Done = true;
                 }
@@ -439,15 +439,15 @@ namespace UnityEngine
                         Remove(c);
                     }
                 }
-                foreach (GameObject o in tree)
-                {
-                    o._destroyed = true;
-                    o.transform._destroyed = true;
-                    _objects.Remove(o);
-                }
                 if (go.transform._parent != null)
                 {
                     go.transform._parent._children.Remove(go.transform);
+                }
+                foreach (GameObject o in tree)
+                {
+                    _objects.Remove(o);
+                    o._destroyed = true;
+                    o.transform._destroyed = true;
                 }
             }
             else if (component != null)
@@ -477,8 +477,8 @@ namespace UnityEngine
                 _behaviours.Remove(mb);
                 StopCoroutines(mb);
             }
-            c._destroyed = true;
             c.gameObject._components.Remove(c);
+            c._destroyed = true;
         }
     }
 }
