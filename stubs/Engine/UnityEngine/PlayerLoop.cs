@@ -1,7 +1,8 @@
 // Part of the Unity engine stand-in (see README.md): the scene and the frame loop that the Unity player ran.
 // The Player (stubs/Player) drives it: it feeds input, then calls RunFrame() once a frame. A frame is:
 // Start for new behaviours, FixedUpdate, Update, coroutines, LateUpdate, OnBecameVisible/Invisible,
-// WaitForEndOfFrame coroutines, then the objects destroyed during the frame go, and Time moves 1/60 s.
+// WaitForEndOfFrame coroutines, then the objects destroyed during the frame go. Time moves 1/60 s before
+// every frame but the first.
 using System;
 using System.Collections;
 using System.Collections.Generic;
