@@ -149,7 +149,8 @@ namespace Holoville.HOTween.Core
     }
 
     /// <summary>
-    /// The hidden object that runs HOTween's tweens in the engine's frame loop.
+    /// The hidden object that runs HOTween's tweens in the engine's frame loop (which runs one FixedUpdate a
+    /// frame, so both steps are a frame long).
     /// </summary>
     public class HOTweenComponent : MonoBehaviour
     {
@@ -160,7 +161,7 @@ namespace Holoville.HOTween.Core
 
         private void FixedUpdate()
         {
-            HOTween.DoUpdate(UpdateType.FixedUpdate, Time.fixedDeltaTime);
+            HOTween.DoUpdate(UpdateType.FixedUpdate, Time.deltaTime);
         }
     }
 
