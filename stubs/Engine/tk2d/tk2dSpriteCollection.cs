@@ -9,7 +9,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 public class tk2dSpriteDefinition
 {
-    public string name = "";
+    public string name;
     public Vector2 texelSize = Vector2.one;
     public Vector3[] untrimmedBoundsData = new Vector3[] { Vector3.zero, Vector3.zero };
 }
