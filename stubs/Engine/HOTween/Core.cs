@@ -125,7 +125,7 @@ namespace Holoville.HOTween.Core
             int loops = Math.Max(Loops, 1);
             bool done = Loops >= 0 && tweenTime >= Duration * loops;
             int loop = done ? loops - 1 : Duration > 0 ? (int)(tweenTime / Duration) : 0;
-            Apply(loop, done ? Duration : tweenTime - loop * Duration);
+            Apply(loop, done ? Duration : loop == 0 ? tweenTime : tweenTime - loop * Duration);
             if (OnUpdate != null)
             {
                 OnUpdate();
