@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using App.Config;
+using App;
 
 public static class GameVideo
 {

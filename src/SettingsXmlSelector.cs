@@ -3,6 +3,7 @@ using System.Xml;
 
 using UnityEngine;
 
+using App;
 using App.Core.EventManager;
 using App.Core.GameObjectManager;
 using App.Core.Native;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
+using App;
 using App.Controller.User;
 using App.Core;
 using App.Core.DisplayManager;
