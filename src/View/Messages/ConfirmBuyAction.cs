@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Core;
 using App.Localization;
+using App.Core.ButtonsManager;
 using App.Core.GameObjectManager;
 using App.Controller.Currency;
 

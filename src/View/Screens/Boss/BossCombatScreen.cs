@@ -178,7 +178,7 @@ namespace App.View.Screens.Boss
 			_rightPanel.UpdateView(_pointData);
 			Action<GestureEvent> onStart = _scroller.GetOnStart();
 			Action<GestureEvent> onFinish = _scroller.GetOnFinish();
-			Action<Vector2> onMove = _scroller.GetOnMove();
+			Action<GestureEvent> onMove = _scroller.GetOnMove();
 			_rightPanel.SetListeners(onStart, onFinish, onMove, SelectMission);
 			if (!GOManager.GetChildByName(_content, "SpaceBossEmmiters"))
 			{

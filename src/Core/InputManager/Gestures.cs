@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using App.Core.FrameManager;
+using UnityEngine;
+
+namespace App.Core.InputManager
+{
+	/// <summary>
+	/// The registered gestures. Every frame it reads the mouse, finds the object under it by its
+	/// collider through Camera.main, and hands the press, move or release to each gesture.
+	/// </summary>
+	public static class Gestures
+	{
+		private static List<Gesture> _gestures = new List<Gesture>();
+
+		public static void Init()
+		{
+			FrameCreator.AddPermanent(Update);
+		}
+
+		public static void Add(Gesture gesture)
+		{
+			_gestures.Add(gesture);
+		}
+
+		public static void Remove(Gesture gesture)
+		{
+			_gestures.Remove(gesture);
+		}
+
+		private static void Update()
+		{
+			KeyboardInput.Update();
+
+			bool down = Input.GetMouseButtonDown(0);
+			bool held = Input.GetMouseButton(0);
+			bool up = Input.GetMouseButtonUp(0);
+			if (!down && !held && !up)
+			{
+				return;
+			}
+
+			Camera camera = Camera.main;
+			Vector3 position = camera.ScreenToWorldPoint(Input.mousePosition);
+			RaycastHit hit;
+			GameObject target = Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
+
+			// Handlers add and remove gestures; those removed meanwhile get nothing more, those
+			// added wait for the next press.
+			foreach (Gesture gesture in _gestures.ToArray())
+			{
+				if (!_gestures.Contains(gesture))
+				{
+					continue;
+				}
+				if (down)
+				{
+					gesture.Press(target, position);
+				}
+				else if (held)
+				{
+					gesture.Drag(target, position);
+				}
+				if (up)
+				{
+					gesture.Release(target, position);
+				}
+			}
+		}
+	}
+}

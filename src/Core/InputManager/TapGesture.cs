@@ -1,0 +1,9 @@
+namespace App.Core.InputManager
+{
+	/// <summary>
+	/// A press on the target that is released on it (OnFinish) or elsewhere (OnCancel).
+	/// </summary>
+	public class TapGesture : Gesture
+	{
+	}
+}
