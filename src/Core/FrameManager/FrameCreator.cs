@@ -81,8 +81,10 @@ namespace App.Core.FrameManager
 		// Вызов всех действий из листа _actionListFixed
 		public static void CreateFixed()
 		{
-			// Actions run in insertion order.
-			Instance._actionListFixed.ForEach((act => { act(); }));
+			// Actions run in insertion order, each list over a copy, as actions add and remove actions
+			// (Buttons.Init and Gestures.Init run as tasks, LaboratoryButton's timer stops itself),
+			// which List.ForEach on .NET refuses.
+			new List<Action>(Instance._actionListFixed).ForEach((act => { act(); }));
 		}
 
 		// Добавление методов в _actionListFixed
@@ -117,7 +119,7 @@ namespace App.Core.FrameManager
 		public static void CreatePermanent()
         {
 			// Обычные
-			Instance._actionListPermanent.ForEach((act => { act(); }));
+			new List<Action>(Instance._actionListPermanent).ForEach((act => { act(); }));
 
 			// Задачи, подлежащие срабатыванию раз в секунду
 			_timeLeft += Time.deltaTime;
@@ -129,7 +131,7 @@ namespace App.Core.FrameManager
             {
 				_timeLeft = 0;
 				// Every-second actions run after the per-frame ones in the same Update.
-				Instance._actionListEverySeconds.ForEach((act => { act(); }));
+				new List<Action>(Instance._actionListEverySeconds).ForEach((act => { act(); }));
 			}
 				
 		}
