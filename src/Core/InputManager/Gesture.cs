@@ -22,13 +22,12 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			if (Target != null && hit != Target)
+			_isStart = Target == null || hit == Target;
+			if (_isStart)
 			{
-				return;
+				_lastPosition = position;
+				Send(OnStart, hit, position, Vector3.zero);
 			}
-			_isStart = true;
-			_lastPosition = position;
-			Send(OnStart, hit, position, Vector3.zero);
 		}
 
 		// The offset is the move since the last frame, kept to the gesture's axis.
@@ -54,7 +53,6 @@ namespace App.Core.InputManager
 			}
 		}
 
-		// Released over the target it finishes, elsewhere it is cancelled.
 		internal void Release(GameObject hit, Vector3 position)
 		{
 			if (!_isStart)
@@ -62,7 +60,13 @@ namespace App.Core.InputManager
 				return;
 			}
 			_isStart = false;
-			Send((Target == null || hit == Target) ? OnFinish : OnCancel, hit, position, Vector3.zero);
+			Send(IsFinish(hit) ? OnFinish : OnCancel, hit, position, Vector3.zero);
+		}
+
+		// A swipe finishes wherever it is released.
+		internal virtual bool IsFinish(GameObject hit)
+		{
+			return true;
 		}
 
 		private void Send(Action<GestureEvent> action, GameObject hit, Vector3 position, Vector3 offset)

@@ -44,14 +44,13 @@ namespace App.Core.InputManager
 			RaycastHit hit;
 			GameObject target = Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
 
-			// Handlers add and remove gestures; those removed meanwhile get nothing more, those
-			// added wait for the next press.
-			foreach (Gesture gesture in _gestures.ToArray())
+			// Handlers add and remove gestures. One added meanwhile still gets this frame's touch (a
+			// skill's tap starts the aiming swipe on the same press); one removed gets nothing more.
+			List<Gesture> handled = new List<Gesture>();
+			Gesture gesture;
+			while ((gesture = _gestures.Find(g => !handled.Contains(g))) != null)
 			{
-				if (!_gestures.Contains(gesture))
-				{
-					continue;
-				}
+				handled.Add(gesture);
 				if (down)
 				{
 					gesture.Press(target, position);

@@ -1,8 +1,8 @@
 namespace App.Core.InputManager
 {
 	/// <summary>
-	/// A press on the target followed by moves (OnMove with the offset along Direction) and a
-	/// release.
+	/// A press on the target, then moves (OnMove with the offset along Direction), then the
+	/// release anywhere (OnFinish).
 	/// </summary>
 	public class SwipeGesture : Gesture
 	{

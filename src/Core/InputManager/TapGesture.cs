@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace App.Core.InputManager
 {
 	/// <summary>
@@ -5,5 +7,9 @@ namespace App.Core.InputManager
 	/// </summary>
 	public class TapGesture : Gesture
 	{
+		internal override bool IsFinish(GameObject hit)
+		{
+			return Target == null || hit == Target;
+		}
 	}
 }
