@@ -1,5 +1,7 @@
 using System;
 using App.Core;
+using DisplayManager = App.Core.DisplayManager;
+using GameObjectManager = App.Core.GameObjectManager;
 using ParticlesSystem;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using App.Core.GameObjectManager;
 using App.View;
-using App.View.Gui;
 using UnityEngine;
 using App.Core.Effects;
 

@@ -25,7 +25,8 @@ using App.Localization;
 using App.Server;
 using App.Social;
 using App.Statistic;
-using App.View.Gui;
+using App.View;
+using static App.View.Gui;
 using App.View.Messages;
 using AssetManager;
 using DevTools.DebugConsole;
@@ -329,7 +330,7 @@ namespace App.Controller.Loader
             _taskExecutor.AddInstantTask(new TaskAction<int>(SetPercent, 48), false);
             _taskExecutor.Pause(2);
 
-            _taskExecutor.AddInstantTask(new TaskAction<int>(SceneLoader.Init, 115), false);
+            _taskExecutor.AddInstantTask(new TaskAction<int>(Gui.SceneLoader.Init, 115), false);
             _taskExecutor.AddInstantTask(new TaskAction<int>(SetPercent, 49), false);
             _taskExecutor.Pause(2);
 
@@ -369,11 +370,11 @@ namespace App.Controller.Loader
                                                         {
                                                             // SceneLoader reports its own progress on the bar
                                                             // within 91 to 99 while it loads components.
-                                                            SceneLoader.SetPercentListener(SetPercent, 91, 99);
+                                                            Gui.SceneLoader.SetPercentListener(SetPercent, 91, 99);
                                                         }), false);
-            _taskExecutor.AddInstantTask(new TaskAction(SceneLoader.FirstLoadComponents), false);
+            _taskExecutor.AddInstantTask(new TaskAction(Gui.SceneLoader.FirstLoadComponents), false);
 	
-            _taskExecutor.AddTask(new TaskFunction(SceneLoader.IsCompleteLoad), false);
+            _taskExecutor.AddTask(new TaskFunction(Gui.SceneLoader.IsCompleteLoad), false);
             _taskExecutor.Pause(3);
             _taskExecutor.AddInstantTask(new TaskAction<int>(SetPercent, 100), false);
             // A long pause so the 100 percent bar shows before Complete hands control to the game.

@@ -1,5 +1,6 @@
 using System;
 using App.Core;
+using TaskManager = App.Core.TaskManager;
 using UnityEngine;
 using App.Data.Settings;
 using App.View;

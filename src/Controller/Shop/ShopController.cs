@@ -8,7 +8,6 @@ using App.Core.EventManager;
 using App.Data;
 using App.Localization;
 using App.Server;
-using App.View.Gui;
 using App.View.Screens;
 using Holoville.HOTween;
 using UnityEngine;

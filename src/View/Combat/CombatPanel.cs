@@ -4,6 +4,7 @@ using App.Controller.Combat;
 using App.Controller.Skills;
 using App.Controller.Locations;
 using App.Controller.Characters;
+using App.Controller.Items;
 
 using App.Core.GameObjectManager;
 using App.Core.Effects;
@@ -11,6 +12,7 @@ using App.Core.ButtonsManager;
 using App.Core.DisplayManager;
 using App.Core.VibrationManager;
 using App.View;
+using App.View.Screens.Combat.Chat;
 using App.Core.InputManager;
 
 namespace App.View.Combat

@@ -12,7 +12,7 @@ namespace App.View.Combat
   using App.View.Combat.Result;
   using App.View.Screens;
   using DevTools.DebugConsole;
-  using Gui;
+  using static App.View.Gui;
   using System;
   using UnityEngine;
 

@@ -5,9 +5,6 @@ namespace App.View.Combat
   using App.Core.GameObjectManager;
   using App.Core.TaskManager;
   using App.Data;
-  using Gui;
-  using Gui.Components;
-  using Gui.Effects;
   using UnityEngine;
 
   /// <summary>

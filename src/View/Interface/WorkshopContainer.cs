@@ -12,9 +12,9 @@ namespace App.View.Interface
 
 		private App.Core.ButtonsManager.GestureButton _button;
 
-		private App.View.Screens.TKText _countText;
+		private App.View.TKText _countText;
 
-		private App.View.Screens.TKText _timeText;
+		private App.View.TKText _timeText;
 
 		private App.Controller.Characters.CharacterData _character;
 
@@ -22,7 +22,7 @@ namespace App.View.Interface
 
 		private UnityEngine.GameObject _bg;
 
-		private App.View.Screens.TKText _title;
+		private App.View.TKText _title;
 
 		public WorkshopContainer()
 		{
@@ -32,11 +32,11 @@ namespace App.View.Interface
 		{
 			base.OnInit();
 			this._countBox = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "CountBox");
-			this._countText = new App.View.Screens.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._countBox, "CountText"), false);
-			this._timeText = new App.View.Screens.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._countBox, "TimeText"), false);
+			this._countText = new App.View.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._countBox, "CountText"), false);
+			this._timeText = new App.View.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._countBox, "TimeText"), false);
 			this._closer = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Closer");
 			this._bg = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Bg");
-			this._title = new App.View.Screens.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Label"), false);
+			this._title = new App.View.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Label"), false);
 			this._title.SetText(App.Localization.Lang.Transl("Workshop"), false);
 		}
 

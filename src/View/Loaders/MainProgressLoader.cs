@@ -11,11 +11,11 @@ namespace App.View.Loaders
     {
         private string _waitText = string.Empty;
 
-        private App.View.Screens.TKText _infoText;
+        private App.View.TKText _infoText;
 
-        private App.View.Screens.TKText _percentText;
+        private App.View.TKText _percentText;
 
-        private App.View.Screens.TKTiledSprite _progress;
+        private App.View.TKTiledSprite _progress;
 
         private bool _isShowHint;
 
@@ -23,7 +23,7 @@ namespace App.View.Loaders
 
         private UnityEngine.GameObject _progressBar;
 
-        private App.View.Screens.TKText _versionText;
+        private App.View.TKText _versionText;
 
         public MainProgressLoader() : base(string.Empty)
         {
@@ -33,24 +33,24 @@ namespace App.View.Loaders
         {
             // The prefab path depends on the prefix from GetPrefabPath, so each layout variant
             // loads its own loader.
-            this.SetPathPrefab("Gui/" + GameObjectManager.GOManager.GetPrefabPath() + "MainLoader");
+            this.SetPathPrefab("Gui/" + Core.GameObjectManager.GOManager.GetPrefabPath() + "MainLoader");
         }
 
         protected override void InitChilds()
         {
 
-            _versionText = new App.View.Screens.TKText(GameObjectManager.GOManager.GetChildByName(_clip, "VersionText"), false);
+            _versionText = new App.View.TKText(Core.GameObjectManager.GOManager.GetChildByName(_clip, "VersionText"), false);
             _versionText.SetText("ver. " + Config.Version, false);
 
-            UnityEngine.GameObject content = GameObjectManager.GOManager.GetChildByName(_clip, "Content");
-            _percentText = new App.View.Screens.TKText(GameObjectManager.GOManager.GetChildByName(content, "Percent"), false);
-            _infoText = new App.View.Screens.TKText(GameObjectManager.GOManager.GetChildByName(content, "InfoText"), false);
+            UnityEngine.GameObject content = Core.GameObjectManager.GOManager.GetChildByName(_clip, "Content");
+            _percentText = new App.View.TKText(Core.GameObjectManager.GOManager.GetChildByName(content, "Percent"), false);
+            _infoText = new App.View.TKText(Core.GameObjectManager.GOManager.GetChildByName(content, "InfoText"), false);
             _infoText.SetActive(false);
             // Translated once here and reused for each progress update instead of on every call.
             _waitText = App.Localization.Lang.Transl("Downloading additional content.\nPlease wait a few minutes");
 
-            _progressBar = GameObjectManager.GOManager.GetChildByName(content, "ProgressBar");
-            _progress = new App.View.Screens.TKTiledSprite(GameObjectManager.GOManager.GetChildByName(_progressBar, "Line"));
+            _progressBar = Core.GameObjectManager.GOManager.GetChildByName(content, "ProgressBar");
+            _progress = new App.View.TKTiledSprite(Core.GameObjectManager.GOManager.GetChildByName(_progressBar, "Line"));
 
             _newerShowHint = false;
             // Sets the bar to an empty state right away so it does not show what the prefab held.

@@ -8,9 +8,9 @@ namespace App.View.Loaders
 	/// </summary>
 	public class MemoryView : App.View.VisualComponent
 	{
-		private App.View.Screens.TKText _percentText;
+		private App.View.TKText _percentText;
 
-		private App.View.Screens.TKTiledSprite _progress;
+		private App.View.TKTiledSprite _progress;
 
 		private GameObject _sprite;
 

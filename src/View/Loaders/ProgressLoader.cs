@@ -5,9 +5,9 @@ namespace App.View.Loaders
 	/// </summary>
 	public class ProgressLoader : App.View.VisualComponent
 	{
-		private App.View.Screens.TKText _percentText;
+		private App.View.TKText _percentText;
 
-		private App.View.Screens.TKTiledSprite _progress;
+		private App.View.TKTiledSprite _progress;
 
 		public ProgressLoader() : base("Gui/ProgressLoad/ProgressLoad")
 		{
@@ -16,9 +16,9 @@ namespace App.View.Loaders
 		protected override void InitChilds()
 		{
 			UnityEngine.GameObject childByName = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Bg");
-			this._percentText = new App.View.Screens.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(childByName, "Percent"), false);
+			this._percentText = new App.View.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(childByName, "Percent"), false);
 			UnityEngine.GameObject childByName2 = App.Core.GameObjectManager.GOManager.GetChildByName(childByName, "ProgressBar");
-			this._progress = new App.View.Screens.TKTiledSprite(App.Core.GameObjectManager.GOManager.GetChildByName(childByName2, "Line"));
+			this._progress = new App.View.TKTiledSprite(App.Core.GameObjectManager.GOManager.GetChildByName(childByName2, "Line"));
 		}
 
 		protected override void DestructChilds()

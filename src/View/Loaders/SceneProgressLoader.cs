@@ -10,9 +10,9 @@ namespace App.View.Loaders
 	/// </summary>
 	public class SceneProgressLoader : App.View.VisualComponent
 	{
-		private App.View.Screens.TKText _labelText;
+		private App.View.TKText _labelText;
 
-		private App.View.Screens.TKTiledSprite _progress;
+		private App.View.TKTiledSprite _progress;
 
 		private GameObject _content;
 
@@ -42,8 +42,8 @@ namespace App.View.Loaders
 			this._content2 = App.Core.GameObjectManager.GOManager.GetChildByName(this._content, "Content2");
 			// All parts start hidden; OnShow or ShowBlockScreen decides what becomes visible.
 			App.Core.GameObjectManager.GOManager.SetActive(this._content, true);
-			this._progress = new App.View.Screens.TKTiledSprite(App.Core.GameObjectManager.GOManager.GetChildByName(this._progressBar, "Line"));
-			this._labelText = new App.View.Screens.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._progressBar, "Label"), false);
+			this._progress = new App.View.TKTiledSprite(App.Core.GameObjectManager.GOManager.GetChildByName(this._progressBar, "Line"));
+			this._labelText = new App.View.TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._progressBar, "Label"), false);
 			this._labelText.SetText(App.Localization.Lang.Transl("Loading..."), false);
 			App.Core.GameObjectManager.GOManager.SetActive(this._bg, false);
 			App.Core.GameObjectManager.GOManager.SetActive(this._bgBlack, false);

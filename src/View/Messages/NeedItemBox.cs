@@ -61,7 +61,7 @@ namespace App.View.Messages
 			// Hidden slots keep their gesture registered, so a tap on an empty slot must do
 			// nothing.
 			if(_data == null) return;
-			HintManager.Hint.Show(_container, _data.GetHintInfo(false));
+			Core.HintManager.Hint.Show(_container, _data.GetHintInfo(false));
 		}
 
 		public void Destruct(){

@@ -151,8 +151,8 @@ namespace App.View.Quests
 			Gui.GestureBlock.Hide();
 			// Scrolling is off while the dialog is open; RestoreGestureBlock turns both scrollers
 			// back on.
-			ScrollManager.Scroller.Enabled = false;
-			ScrollManager.ContentScroller.Enabled = false;
+			Core.ScrollManager.Scroller.Enabled = false;
+			Core.ScrollManager.ContentScroller.Enabled = false;
 			_isInit = true;
 			_inited = true;
 		}
@@ -168,8 +168,8 @@ namespace App.View.Quests
 				Gui.GestureBlock.Hide();
 			}
 			
-			ScrollManager.Scroller.Enabled = true;
-			ScrollManager.ContentScroller.Enabled = true;
+			Core.ScrollManager.Scroller.Enabled = true;
+			Core.ScrollManager.ContentScroller.Enabled = true;
 		}
 
 		protected override void OnHide()

@@ -67,8 +67,8 @@ namespace App.View.Screens.CardShop
 				list.Add(new CharBox(_itemList[j]));
 			}
 
-			var scrollTrackerSize = DisplayManager.DisplayController.Mult(20f);
-			var scrollSize = new Vector2((float)(DisplayManager.DisplayController.Width - scrollTrackerSize), (float)DisplayManager.DisplayController.Height);
+			var scrollTrackerSize = Core.DisplayManager.DisplayController.Mult(20f);
+			var scrollSize = new Vector2((float)(Core.DisplayManager.DisplayController.Width - scrollTrackerSize), (float)Core.DisplayManager.DisplayController.Height);
 
 			foreach (var obj in list)
 			{

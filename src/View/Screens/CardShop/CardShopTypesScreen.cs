@@ -67,7 +67,7 @@ namespace App.View.Screens.CardShop
 			}
 
 			// Space for the scroll tracker is reserved on the right of the viewport.
-			var scrollTrackerSize = DisplayManager.DisplayController.Mult(20f);
+			var scrollTrackerSize = Core.DisplayManager.DisplayController.Mult(20f);
 
 			foreach (var obj in list)
 			{
@@ -77,7 +77,7 @@ namespace App.View.Screens.CardShop
 			_scroller = new Scroller(list, new List<object>());
 			_scroller.Init(GOManager.GetChildByName(_items, "ScrollMask"), Scroller.Type.Horizontal);
 			_scroller.SetItemsScrolled(null);
-			_scroller.SetSize(new Vector2((float)(DisplayManager.DisplayController.Width - scrollTrackerSize), (float)DisplayManager.DisplayController.Height));
+			_scroller.SetSize(new Vector2((float)(Core.DisplayManager.DisplayController.Width - scrollTrackerSize), (float)Core.DisplayManager.DisplayController.Height));
 		}
 
 		private void AlignToStartPosition()

@@ -32,7 +32,7 @@ namespace App.View.Screens.CardShop
 			_infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"), false);
 
             // The buy button is registered once per cell lifetime and removed again in Destruct.
-            ButtonsManager.Buttons.Add(_buyButton, OnClickBuy, null);
+            Core.ButtonsManager.Buttons.Add(_buyButton, OnClickBuy, null);
 		}
 
 		public override void UpdateInfo(object data)
@@ -77,7 +77,7 @@ namespace App.View.Screens.CardShop
 		{
 			base.Destruct();
 			_character = null;
-			ButtonsManager.Buttons.Remove(_buyButton);
+			Core.ButtonsManager.Buttons.Remove(_buyButton);
 			_charContaner = null;
 			GOManager.DestroyAllGhilds(_cardBox);
 			_cardBox = null;

@@ -33,12 +33,12 @@ namespace App.View.Screens.SpaceMap
 
       // Must be removed in OnHide with the same delegate, or repeated shows stack escape
       // listeners.
-      ButtonsManager.Buttons.AddEscapeListener(Gui.ShowMainScene);
+      Core.ButtonsManager.Buttons.AddEscapeListener(Gui.ShowMainScene);
     }
 
     protected override void OnHide()
     {
-      ButtonsManager.Buttons.RemoveEscapeListener(Gui.ShowMainScene);
+      Core.ButtonsManager.Buttons.RemoveEscapeListener(Gui.ShowMainScene);
 
       // Space sounds are faded out and freed on hide, because the panel loads them lazily when
       // they play.

@@ -105,7 +105,7 @@ namespace App.View.Screens.SpecialProposition {
             // stays hidden.
             WebImageLoader.Load(_pict, SpecialPropositionController.GetImagePath(_propositionData), WebImageLoader.AnchorType.Center, OnLoad);
 
-            _buyButton = ButtonsManager.Buttons.Add(_buyButtonObject, BuyListener, null);
+            _buyButton = Core.ButtonsManager.Buttons.Add(_buyButtonObject, BuyListener, null);
             _buyButton.SetLabel(Lang.Transl("Buy"), false);
             _buyButton.SetVisible(false);
 
@@ -137,7 +137,7 @@ namespace App.View.Screens.SpecialProposition {
             GOManager.DestroyAllGhilds(_pict);
             GOManager.SetActive(_loader, false);
 
-            ButtonsManager.Buttons.Remove(_buyButton);
+            Core.ButtonsManager.Buttons.Remove(_buyButton);
             _buyButton = null;
 
             AppEvents.RemoveListener(AppEventType.PurchaseFailed, PurchaseFailed);

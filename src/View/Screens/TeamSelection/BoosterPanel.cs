@@ -21,7 +21,7 @@ namespace App.View.Screens.TeamSelection
             }
             // The label wrapper is only needed to set the text once, so it is destroyed right
             // after.
-            var label = new Text.TKText(Core.GameObjectManager.GOManager.GetChildByName(_container, "Label"), false);
+            var label = new TKText(Core.GameObjectManager.GOManager.GetChildByName(_container, "Label"), false);
             label.SetText(Localization.Lang.Transl("Combat boosters"), false);
             label.Destruct();      
         }
