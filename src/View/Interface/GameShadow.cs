@@ -115,22 +115,22 @@ namespace App.View.Interface
 			if(showTitle)
 			{
 				_taskExecutor.AddInstantTask(new TaskAction(Show));
-				_taskExecutor.AddInstantTask(new TaskAction(StartShow, 1));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartShow, 1));
 				// Each pause matches the length of the fade before it (10 in, 15 out), so the next
 				// step waits until that fade ends.
 				_taskExecutor.Pause (10);
 				_taskExecutor.AddInstantTask(new TaskAction(() => GOManager.SetActive(_title, true)));
 				// The background fades out while the title stays visible. Invoke then swaps the
 				// screen behind the title.
-				_taskExecutor.AddInstantTask(new TaskAction(StartHide, 0));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartHide, 0));
 				_taskExecutor.Pause (15);
 				_taskExecutor.AddInstantTask(new TaskAction(Invoke));
                 if (isLoad != null)
                     _taskExecutor.AddTask(new TaskFunction(isLoad));
-				_taskExecutor.AddInstantTask(new TaskAction(StartShow, 1));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartShow, 1));
 				_taskExecutor.Pause (10);
 				_taskExecutor.AddInstantTask(new TaskAction(() => GOManager.SetActive(_title, false)));
-				_taskExecutor.AddInstantTask(new TaskAction(StartHide, 0));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartHide, 0));
 				_taskExecutor.Pause (15);
 				_taskExecutor.AddInstantTask(new TaskAction(Hide));
 				_taskExecutor.AddInstantTask(new TaskAction(CheckComplete));
@@ -138,11 +138,11 @@ namespace App.View.Interface
 			else
 			{
 				_taskExecutor.AddInstantTask(new TaskAction(Show));
-				_taskExecutor.AddInstantTask(new TaskAction(StartShow, 1));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartShow, 1));
 				_taskExecutor.Pause (10);
 				// onHide runs while the overlay is opaque, so the screen swap can't be seen.
 				_taskExecutor.AddInstantTask(new TaskAction(Invoke));
-				_taskExecutor.AddInstantTask(new TaskAction(StartHide, 0));
+				_taskExecutor.AddInstantTask(new TaskAction<double>(StartHide, 0));
 				_taskExecutor.Pause (15);
 				_taskExecutor.AddInstantTask(new TaskAction(Hide));
 				_taskExecutor.AddInstantTask(new TaskAction(CheckComplete));
