@@ -1,7 +1,8 @@
 // Part of the Unity engine stand-in (see README.md): the scene and the frame loop that the Unity player ran.
 // The Player (stubs/Player) drives it: it feeds input, then calls RunFrame() once a frame. A frame is:
 // Start for new behaviours, FixedUpdate, Update, coroutines, LateUpdate, OnBecameVisible/Invisible,
-// WaitForEndOfFrame coroutines, then the objects destroyed during the frame go, and Time moves 1/60 s.
+// WaitForEndOfFrame coroutines, then the objects destroyed during the frame go. Time moves 1/60 s before
+// every frame but the first.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,14 +16,26 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _toDestroy = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         private static int _frame;
 
         public static bool QuitRequested { get; internal set; }
 
-        public static int FrameCount
+        // A coroutine waits on the network (a WWW, a bundle) that has not answered yet.
+        public static bool WaitingForIO
         {
-            get { return _frame; }
+            get
+            {
+                foreach (Coroutine co in _coroutines)
+                {
+                    IWaitable waitable = co.Waiting as IWaitable;
+                    if (!co.Done && waitable != null && waitable.KeepWaiting)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
         }
 
         // The root objects of the scene, in the order they were made.
@@ -229,7 +242,7 @@ namespace UnityEngine
         // Unity calls its messages on methods of any access level, found by name.
         private static MethodInfo Find(Type type, string message)
         {
-            string key = type.AssemblyQualifiedName + ":" + message;
+            (Type, string) key = (type, message);
             MethodInfo method;
             if (!_messages.TryGetValue(key, out method))
             {
@@ -289,7 +302,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in _coroutines)
             {
-                if (co.Owner == owner)
+                if (ReferenceEquals(co.Owner, owner))
                 {
                     co.Done = true;
                 }
@@ -353,7 +366,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (endOfFrame ? co.YieldFrame > _frame : !Ready(co))
+                if (!endOfFrame && !Ready(co))
                 {
                     continue;
                 }
@@ -427,15 +440,15 @@ namespace UnityEngine
                         Remove(c);
                     }
                 }
-                foreach (GameObject o in tree)
-                {
-                    o._destroyed = true;
-                    o.transform._destroyed = true;
-                    _objects.Remove(o);
-                }
                 if (go.transform._parent != null)
                 {
                     go.transform._parent._children.Remove(go.transform);
+                }
+                foreach (GameObject o in tree)
+                {
+                    _objects.Remove(o);
+                    o._destroyed = true;
+                    o.transform._destroyed = true;
                 }
             }
             else if (component != null)
@@ -465,8 +478,8 @@ namespace UnityEngine
                 _behaviours.Remove(mb);
                 StopCoroutines(mb);
             }
-            c._destroyed = true;
             c.gameObject._components.Remove(c);
+            c._destroyed = true;
         }
     }
 }
