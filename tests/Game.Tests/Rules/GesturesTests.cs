@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using App.Core.ButtonsManager;
 using App.Core.FrameManager;
 using App.Core.InputManager;
 using App.View;
@@ -100,6 +101,29 @@ namespace Game.Tests.Rules
             Assert.False(line.activeSelf);
             Gestures.Remove(skill);
             selectLine.Destruct();
+        }
+
+        [Fact]
+        public void TheBackKeyCallsTheNewestEscapeListenerElseTheDefault()
+        {
+            List<string> calls = new List<string>();
+            System.Action screen = () => calls.Add("screen");
+            System.Action message = () => calls.Add("message");
+            Buttons.Init();
+            Buttons.AddDefaultEscapeListener(() => calls.Add("exit"));
+            Buttons.AddEscapeListener(screen);
+            Buttons.AddEscapeListener(message);
+
+            PlayerInput.PressKey(KeyCode.Escape);
+            PlayerLoop.RunFrame();
+            Buttons.RemoveEscapeListener(message);
+            PlayerInput.PressKey(KeyCode.Escape);
+            PlayerLoop.RunFrame();
+            Buttons.RemoveEscapeListener(screen);
+            PlayerInput.PressKey(KeyCode.Escape);
+            PlayerLoop.RunFrame();
+            PlayerLoop.RunFrame();
+            Assert.Equal(new[] { "message", "screen", "exit" }, calls);
         }
     }
 }
