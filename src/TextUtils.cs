@@ -4,12 +4,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using App.Localization;
 
-public class TextUtils
+public static class TextUtils
 {
-    public TextUtils()
-    {
-    }
-
     /// <summary>
     /// Inserts a comma every three digits from the right, e.g. 1234567 becomes "1,234,567"; the
     /// check i != 0 stops a leading comma.
@@ -59,7 +55,7 @@ public class TextUtils
         return string.Format("{0:D2}:{1:D2}", 0, 0);
     }
 
-    public static string Camel2Lower(string str)
+    public static string Camel2Lower(this string str)
     {
         // Matches each capitalised word or run of capitals so an underscore goes before it, e.g.
         // "MyHTTPValue" becomes "my_http_value".

@@ -271,7 +271,7 @@ namespace App.View
 		/// refresh it. The fade waits for the target screen's content when NeedLoadContent(data)
 		/// says so.
 		/// </summary>
-		public static void ShowScreen (ScreenType nextType, object data, bool shadow=true, bool closeCurrent=false, bool onlyHideCurrent=false)
+		public static void ShowScreen (ScreenType nextType, object data=null, bool shadow=true, bool closeCurrent=false, bool onlyHideCurrent=false)
 		{
 			if (nextType == _screenType && nextType != ScreenType.Interface) {
 				return;

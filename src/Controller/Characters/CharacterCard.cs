@@ -302,7 +302,7 @@ namespace App.Controller.Characters
 			this._fuseButton.SetVisible(((this.Data.SkillPoints.Value > 0 || this.Data.CanFuse()) && show) || this.Data.IsAllyNpc);
 		}
 
-		public void ShowBottomInfo(bool showEnergyPanel, bool showShopPanel)
+		public void ShowBottomInfo(bool showEnergyPanel = true, bool showShopPanel = false)
 		{
 			this._infoPanel.SetActive(showShopPanel);
 			this._cardInfoContainer.SetActive(showEnergyPanel);

@@ -49,7 +49,7 @@ namespace App.Controller.Characters
             return false;
         }
 
-        public bool IsStun(bool showEffect)
+        public bool IsStun(bool showEffect = true)
         {
             foreach (var baseEffectData in _activeEffects)
             {

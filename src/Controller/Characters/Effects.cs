@@ -41,7 +41,7 @@ namespace App.Controller.Characters
 
         public SkillData        Skill;
 
-        public AnimateAction(AnimateType type, int value, string debugText = "")
+        public AnimateAction(AnimateType type, int value = 0, string debugText = "")
         {
             Type = type;
             Value = value;

@@ -9,6 +9,8 @@ namespace App.Controller.Characters
         Common,
         Silver,
         Gold,
-        Elite
+        Elite,
+        None = Base,
+        Unset = Base
     }
 }

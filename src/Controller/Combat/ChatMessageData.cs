@@ -9,6 +9,11 @@ namespace App.Controller.Combat
 		private string _nameText = "^C3BFF00FF";
 		private string _damageText = "^CFF0000FF";
 		
+		public static class MessageType
+		{
+			public const int User = 0;
+		}
+
 		public int Id;
 		public int Type;
 		public int Date;

@@ -6,7 +6,8 @@ namespace App.Controller.Quests
         {
              Ally,
              Rival,
-             Neutral
+             Neutral,
+             Friend = Ally
         }
 
         #region Переменные

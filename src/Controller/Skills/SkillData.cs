@@ -743,7 +743,7 @@ namespace App.Controller.Skills
         private static readonly string TK_GREEN = "^C3BFF00FF";
         private static readonly string TK_YELLOW = "^CFFFF0FFF";
 
-        public string GetInfoLeftPart(bool isShort)
+        public string GetInfoLeftPart(bool isShort = false)
         {
             Dictionary<string, string> leftPart = LeftInfo();
             string line = string.Empty;
@@ -765,7 +765,7 @@ namespace App.Controller.Skills
             return line;
         }
 
-        public string GetInfoRightPart(bool isShort)
+        public string GetInfoRightPart(bool isShort = false)
         {
             Dictionary<string, string> rightPart = RightInfo();
             string line = string.Empty;
@@ -825,7 +825,8 @@ namespace App.Controller.Skills
             OneEnemy,
             OneAlly,
             AllEnemies,
-            AllAllies
+            AllAllies,
+            Possitive = Self
         }
 
         public enum ShutDownType

@@ -11,5 +11,6 @@ namespace App.Core.Effects
         Linear,
         LinearX,
         LinearY,
+        Random = Linear,
     }
 }

@@ -111,5 +111,6 @@ namespace App.Core.EventManager
         ServerUnexpectedFinishCombat,
         ServerTournament,
         ServerBossCombatUsers,
+        Ginger,
     }
 }

@@ -128,7 +128,8 @@ namespace App.View.Combat
             _charTurnPanel = new CharTurnPanel(GOManager.GetChildByName(_guiContainer, "TopPanel"), this);
             _overheadPanel = new OverheadPanel(GOManager.GetChildByName(_guiContainer, "OverheadPanel"));
             _timePanel = new TimePanel(GOManager.GetChildByName(_guiContainer, "TimePanel"));
-            _chatPanel = new ChatPanel(GOManager.GetChildByName(_guiContainer, "ChatPanel"));
+            _chatPanel = new ChatPanel();
+            _chatPanel.Init(GOManager.GetChildByName(_guiContainer, "ChatPanel"));
             _selectCharacterPanel = new SelectCharacterPanel(GOManager.GetChildByName(_guiContainer, "SelectCharacterPanel"), this);
             
 			_bottomPanel = new BottomPanel(GOManager.GetChildByName(_guiContainer, "BottomPanel"), this);

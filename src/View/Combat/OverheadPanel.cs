@@ -17,7 +17,7 @@ namespace App.View.Combat
         {
             _container = container;
 
-            _titleText = new TKText();
+            _titleText = new TKText(_container);
         }
 
         #region Details

@@ -373,7 +373,7 @@ namespace App.View.Quests
 			_tweenBack = false;
 		}
 
-		public void PlayDialog(QuestStepData step, bool passTrigger)
+		public void PlayDialog(QuestStepData step, bool passTrigger = false)
 		{
 			// Without passTrigger, a new step is ignored while a left or right text dialog is up,
 			// so a talking step can't be replaced mid-dialog.

@@ -24,7 +24,7 @@ namespace App.View.Screens.Inventory
 	        SetBundlPrefab("gui", "Inventory");
 	    }
 
-	    public void SetCharacter(CharacterData character, bool isSelf, bool inCombatResult = false) {
+	    public void SetCharacter(CharacterData character, bool isSelf = true, bool inCombatResult = false) {
 	        _character = character;
 	        _isSelf = isSelf;
 			_inCombatResult = inCombatResult;

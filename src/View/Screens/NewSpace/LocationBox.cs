@@ -66,15 +66,15 @@ namespace App.View.Screens.NewSpace
             {
                 var childle = GOManager.GetChildByName(_planetsBox, "Planet" + i);
 
-                PointData data = null;
+                PointData pointData = null;
                 if(i < pointList.Count)
                 {
-                    data = pointList[i];
+                    pointData = pointList[i];
                 }
 
                 if (childle != null)
                 {
-                    _list.Add(new PointBox(childle, data, _data, i, _number, onSelectPoint, simpleTextLeft, simpleTextRight));
+                    _list.Add(new PointBox(childle, pointData, _data, i, _number, onSelectPoint, simpleTextLeft, simpleTextRight));
                 }
             }
 

@@ -123,12 +123,12 @@ namespace App.View.Screens.Recharge
                 // The first face load is not animated; later updates animate the change.
                 if (_isFaceLoaded == false)
                 {
-                    CardObj.UpdateFace(data, bntshow: false, faceShow: true, isAnimate: false);
+                    CardObj.UpdateFace(data, showCountBox: false, skipFaceUpdate: false, playEnergy: false);
                     _isFaceLoaded = true;
                 }
                 else
                 {
-                    CardObj.UpdateFace(data, bntshow: false, faceShow: true, isAnimate: true);                       
+                    CardObj.UpdateFace(data, showCountBox: false, skipFaceUpdate: false, playEnergy: true);                       
                 }
 
                 Card.SetActive(true);

@@ -34,7 +34,7 @@ namespace App.View.Screens.TeamSelection
 		/// Prefers a slot within 250 units; otherwise returns the first candidate seen, and null
 		/// only for an empty list or no free slot when searchInFree is set.
 		/// </summary>
-		public Pivot GetNearestSlot(List<Pivot> pivotList, bool searchInFree)
+		public Pivot GetNearestSlot(List<Pivot> pivotList, bool searchInFree = false)
 		{
 			float diff;
 			float minValue = 5000;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Utils;
 using UnityEngine;
+using static UnityEngine.Object;
 using App.Controller.Characters;
 using App.Controller.Combat;
 using App.Controller.Locations;
