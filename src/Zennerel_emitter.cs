@@ -737,7 +737,7 @@ public class Zennerel_emitter : MonoBehaviour
                         instaSprite.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
                     }
 
-                    if (PartData.StartRotationType == ParticleData.StartRotationTypeE.Normal)
+                    if (PartData.StartRotationType == ParticleData.PartcStartRotationE.Normal)
                     {
                         if (PartData.ParticleStartRotation != Vector3.zero)
                         {
