@@ -49,7 +49,7 @@ namespace App.Controller.Combat
 		/// When checkEnergy is false the energy test is skipped and the fight starts regardless of
 		/// the team's energy.
 		/// </summary>
-		public static void GotoCombat(MissionData mission, bool checkEnergy)
+		public static void GotoCombat(MissionData mission, bool checkEnergy = true)
 		{
 			if (mission == null)
 				return;
