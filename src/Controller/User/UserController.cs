@@ -34,7 +34,7 @@ namespace App.Controller.User
         /// </summary>
         public static bool NeedLoadFirstlevel()
         {
-            return PlayerPrefs.GetString(FinishTutorialSetting, "0") == "1";
+            return PlayerPrefs.GetString(FinishTutorialSetting) == "1";
         }
 
         public static void CompleteTutorial()
