@@ -267,7 +267,7 @@ namespace App.View.Screens.Card
 			SetPodiumGrade(_podiumFront, GradeTypes.Base);
 			SetPodiumGrade(_podiumBack, GradeTypes.Base);
 
-			HOTweenHelper.StopChildsTweens(_clip);
+			TweenManager.StopChildsTweens(_clip);
 			VisualEffTweens();
 
 			if (!_waitForTrigger)
@@ -718,7 +718,7 @@ namespace App.View.Screens.Card
 
 			Gui.BackgroundScrn.Hide();
 
-			HOTweenHelper.StopChildsTweens(_clip);
+			TweenManager.StopChildsTweens(_clip);
 
 			// This stops any timer tween still running on this screen, so StartShow cannot fire
 			// after the screen is hidden.

@@ -141,7 +141,7 @@ namespace Assets.Scripts.View.Quests
             {
                 // Tweens are stopped before the children are destroyed so no running tween writes
                 // to a destroyed transform.
-                HOTweenHelper.StopObjectTweem(FaceSprite.transform);
+                TweenManager.StopObjectTweem(FaceSprite.transform);
                 GOManager.DestroyAllGhilds(FaceSprite.gameObject);
             }
             if (alpfaFace != null)
