@@ -40,6 +40,14 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public void UpdateAnimation(float deltaTime)
     {
     }
+
+    /// <summary>
+    /// Art is blank here: a clip has one frame, the sprite of the clip's name.
+    /// </summary>
+    public void Play(string name)
+    {
+        GetComponent<tk2dBaseSprite>().SetSprite(name);
+    }
 }
 
 internal static class tk2dMesh
