@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using App.Core.FrameManager;
 using AssetManager;
@@ -16,7 +17,7 @@ namespace App.Core.ImageManager
 			Center
 		}
 
-		// Textures of Cashe loads, by Key.
+		// Textures of Cashe loads, by bundle and texture.
 		private static Dictionary<string, Texture2D> _cashe = new Dictionary<string, Texture2D>();
 
 		private static List<ImageBundlLoadData> _turn = new List<ImageBundlLoadData>();
@@ -43,7 +44,7 @@ namespace App.Core.ImageManager
 		}
 
 		/// <summary>
-		/// The texture name from the loaded pack bundl, kept in the cache.
+		/// The picture of the bundle name in the group bundl, kept in the cache.
 		/// </summary>
 		public static void LoadFromBundl(GameObject parent, string bundl, string name)
 		{
@@ -61,8 +62,8 @@ namespace App.Core.ImageManager
 		}
 
 		/// <summary>
-		/// Loads at once, without waiting its turn. A picture's own bundle is downloaded first if
-		/// it has not been.
+		/// Loads at once, without waiting its turn; the bundle is downloaded first if it has not
+		/// been.
 		/// </summary>
 		public static void LoadSingleImageFromBundl(ImageBundlLoadData data)
 		{
@@ -70,15 +71,9 @@ namespace App.Core.ImageManager
 			if (_cashe.TryGetValue(Key(data), out texture))
 			{
 				Complete(data, texture);
+				return;
 			}
-			else if (data.SingleImageInBundl)
-			{
-				AssetLoader.LoadImageFromBundl(data, OnLoadBundl);
-			}
-			else
-			{
-				Complete(data, AssetLoader.LoadComponent(data.Bundl, data.Name, typeof(Texture2D)) as Texture2D);
-			}
+			AssetLoader.LoadImageFromBundl(data, OnLoadBundl);
 		}
 
 		private static void EnterFrame()
@@ -97,7 +92,18 @@ namespace App.Core.ImageManager
 			Texture2D texture = null;
 			if (bundl != null && bundl.IsLoad())
 			{
-				texture = bundl.Bundl.Load(data.SubName, typeof(Texture2D)) as Texture2D;
+				// As with backgrounds, the picture is its base64 text.
+				TextAsset image = bundl.Bundl.Load(data.SubName, typeof(TextAsset)) as TextAsset;
+				if (image != null)
+				{
+					texture = new Texture2D(2, 2);
+					texture.LoadImage(Convert.FromBase64String(image.text));
+				}
+				if (data.SingleImageInBundl)
+				{
+					bundl.Bundl.Unload(false);
+					bundl.Bundl = null;
+				}
 			}
 			Complete(data, texture);
 		}
