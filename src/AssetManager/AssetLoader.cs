@@ -10,7 +10,7 @@ using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using App.Core.ImageManager;
 using App.Data.Settings;
-using App.View.Gui;
+using static App.View.Gui;
 using App.View.Messages;
 
 namespace AssetManager {
