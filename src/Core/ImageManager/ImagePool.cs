@@ -23,13 +23,15 @@ namespace App.Core.ImageManager
 		}
 
 		/// <summary>
-		/// Gives the pictures under the container back to the pool.
+		/// Gives the pictures under the container back to the pool; other objects stay.
 		/// </summary>
 		public static void UnLoad(GameObject container)
 		{
 			foreach (GameObject image in GOManager.GetAllChilds(container))
 			{
-				if (image.GetComponent<tk2dSprite>() != null)
+				tk2dSprite sprite = image.GetComponent<tk2dSprite>();
+				// A picture's collection sits under it.
+				if (sprite != null && sprite.Collection != null && sprite.Collection.transform.parent == image.transform)
 				{
 					GOManager.SetParent(_object, image, true);
 				}

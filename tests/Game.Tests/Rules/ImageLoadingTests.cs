@@ -53,14 +53,17 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
-        public void APictureGivenBackToThePoolIsTakenByTheNextLoadOfItsTexture()
+        public void APictureGivenBackToThePoolIsTakenByTheNextLoadOfItsTextureOtherSpritesStay()
         {
             ImagePool.Init();
             GameObject first = new GameObject("First");
             ImageResourcesLoader.Load(new ImageResourcesLoaderData { Parent = first, Path = "Images/Npc/Face3" });
             GameObject image = first.transform.GetChild(0).gameObject;
+            // A sprite of the view itself is no picture of the pool's.
+            new GameObject("Frame").AddComponent<tk2dSprite>().transform.parent = first.transform;
             ImagePool.UnLoad(first);
-            Assert.Equal(0, first.transform.childCount);
+            Assert.Equal("Frame", first.transform.GetChild(0).name);
+            Assert.Equal(1, first.transform.childCount);
 
             GameObject second = new GameObject("Second");
             ImageResourcesLoader.Load(new ImageResourcesLoaderData { Parent = second, Path = "Images/Npc/Face3", Name = "Face3", FlipX = true }, true);
