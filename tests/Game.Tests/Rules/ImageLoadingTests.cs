@@ -76,7 +76,10 @@ namespace Game.Tests.Rules
         public void WebImageLoaderShowsADownloadedPictureAtItsSizeAndCallsOnLoadOnlyForIt()
         {
             GOManager.Init();
-            FrameCreator.Init();
+            if (GameObject.Find("FrameCreator") == null)
+            {
+                FrameCreator.Init();
+            }
             WebImageLoader.Init();
             // A PNG header is enough for the size: 40 x 30.
             byte[] png = new byte[24];
