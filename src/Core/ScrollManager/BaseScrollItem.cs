@@ -34,6 +34,11 @@ namespace App.Core.ScrollManager
     private GameObject _startSwipeObject;
     protected Scroller _scroller;
     protected object ne;
+    // The names subclasses use for the box's view, its datum and its swipe (AwardBox,
+    // MyCollection's CharBox, QuestIcon).
+    protected GameObject _clip { get { return nd; } }
+    protected object _data { get { return ne; } }
+    protected SwipeGesture _gesture { get { return _swipeGesture; } }
 
     public BaseScrollItem(GameObject clip)
     {
@@ -49,7 +54,7 @@ namespace App.Core.ScrollManager
       FixPosition();
     }
     
-    public void SetSize(int width, int height, int delta)
+    public void SetSize(int width, int height, int delta = 0)
     {
       _width  = width;
       _height = height;

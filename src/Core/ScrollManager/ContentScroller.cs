@@ -64,7 +64,7 @@ namespace App.Core.ScrollManager
     {
       _sizeMask = size;
     }
-    public void Init(GameObject content, GameObject swipeObject, GameObject sliderObject)
+    public void Init(GameObject content, GameObject swipeObject, GameObject sliderObject = null)
     {
       _content = content;
       _debugName = content.GetPath(string.Empty);
@@ -403,7 +403,7 @@ namespace App.Core.ScrollManager
       _percent       = 0;
     }
 
-    public void MoveToPercent(float percent, bool animation)
+    public void MoveToPercent(float percent, bool animation = false)
     {
       if (_type == TypeScroll.Horizontal)
       {
