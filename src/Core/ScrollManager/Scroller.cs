@@ -136,8 +136,11 @@ namespace App.Core.ScrollManager
         return;
       }
       _isStart = false;
-      SetItemsScrolled(true);
-      _taskExecutor.AddTask(new TaskFunction(Glide), false);
+      if (_speed != 0)
+      {
+        SetItemsScrolled(true);
+        _taskExecutor.AddTask(new TaskFunction(Glide), false);
+      }
     }
 
     /// <summary>
