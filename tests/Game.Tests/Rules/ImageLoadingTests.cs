@@ -76,7 +76,11 @@ namespace Game.Tests.Rules
         public void WebImageLoaderShowsADownloadedPictureAtItsSizeAndCallsOnLoadOnlyForIt()
         {
             GOManager.Init();
-            FrameCreator.Init();
+            // Another test may have made the scene's FrameCreator: a second would run every action twice a frame.
+            if (GameObject.Find("FrameCreator") == null)
+            {
+                FrameCreator.Init();
+            }
             WebImageLoader.Init();
             // A PNG header is enough for the size: 40 x 30.
             byte[] png = new byte[24];
