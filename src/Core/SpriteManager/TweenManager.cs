@@ -14,7 +14,7 @@ namespace App.Core.SpriteManager
 		/// Kills the tweens of the object and of everything below it, whatever component they
 		/// tween (transform, sprite, text).
 		/// </summary>
-		public static void StopChildsTweens(GameObject obj)
+		public static void StopChildsTweens(this GameObject obj)
 		{
 			List<GameObject> objects = new List<GameObject>();
 			GOManager.GetAbsoluteAllChilds(ref objects, obj, true);
