@@ -1,3 +1,4 @@
+using App.Controller.Characters;
 using App.Core.FrameManager;
 using App.Core.GameObjectManager;
 using App.View.Animation;
@@ -48,6 +49,34 @@ namespace Game.Tests.Rules
             // Parked on "clean": nothing shows when the box is shown again.
             Assert.False(block.activeSelf);
             effect.Destrust();
+        }
+
+        [Fact]
+        public void AFightersHitActionRunsOnceAtItsAttacksDamageFrame()
+        {
+            CharacterData robot = new CharacterData { Animation = "Characters/Animations/Robot/" };
+            CharacterBox box = new CharacterBox(new GameObject("Fighter"), robot, false);
+            int hits = 0;
+
+            box.AnimationAttackWithHit(0, () => hits++);
+            Assert.False(box.IsAnimate());
+            for (int i = 0; i < 20 && !box.IsAnimate(); i++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(box.IsAnimate());
+            Assert.Equal(1, hits);
+
+            // The action went with that attack: a plain attack through the same frame calls none.
+            box.AnimationAttack(0);
+            box.AnimationFinish();
+            for (int i = 0; i < 20 && !box.IsAnimate(); i++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(box.IsAnimate());
+            Assert.Equal(1, hits);
+            box.Destruct();
         }
     }
 }
