@@ -272,7 +272,7 @@ namespace App.Social
         public static void UpdateRequestList(List<Assets.Scripts.Social.SocialRequestData> list)
         {
             RequestList = list;
-            App.Core.EventManager.AppEvents.Dispatch(EventManager.AppEventType.SocialRequests);
+            App.Core.EventManager.AppEvents.Dispatch(Core.EventManager.AppEventType.SocialRequests);
         }
 
         public static void RemoveFromList(List<Assets.Scripts.Social.SocialRequestData> list, Assets.Scripts.Social.SocialRequestData item)

@@ -150,5 +150,10 @@ namespace UnityEngine
             Console.WriteLine("[Handheld] PlayFullScreenMovie " + path + " " + controlMode);
             return true;
         }
+
+        public static void Vibrate()
+        {
+            Console.WriteLine("[Handheld] Vibrate");
+        }
     }
 }

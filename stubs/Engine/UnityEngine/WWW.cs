@@ -101,6 +101,16 @@ namespace UnityEngine
 
         private void Start(WWWForm form)
         {
+            // Nothing leaves the machine: an address off the loopback (an avatar on a social network's
+            // host, say) fails as an unreachable host does.
+            Uri uri;
+            if (!Uri.TryCreate(_url, UriKind.Absolute, out uri) || !uri.IsLoopback)
+            {
+                _error = "Cannot resolve destination host";
+                _progress = 1f;
+                _isDone = true;
+                return;
+            }
             HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, _url);
             if (form != null)
             {
