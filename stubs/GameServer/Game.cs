@@ -553,7 +553,7 @@ namespace GameServer
                 }
                 ch["server_time"] = now;
             }
-            foreach (string section in new[] { "user_research", "user_sp_list" })
+            foreach (string section in new[] { "user_research", "user_sp_list", "boss_combat_request" })
             {
                 foreach (JsonNode entry in Sect(p, section).Select(e => e.Value))
                 {

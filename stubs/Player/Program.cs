@@ -34,6 +34,8 @@ namespace Player
                     script = arg;
                 }
             }
+            // The game server stand-in, in-process, on the port the game's shipped settings name.
+            new GameServer.Server().Start(GameServer.Server.DefaultPort);
             StartGame();
             if (script != null)
             {
