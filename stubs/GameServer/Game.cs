@@ -25,6 +25,7 @@ namespace GameServer
             public JsonObject Boss;
             public int LastGold;
             public int NextId = 100;
+            public DateTime LoginDay = DateTime.UtcNow.Date;
         }
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -88,6 +89,13 @@ namespace GameServer
             switch (method)
             {
                 case "login":
+                    // A login on a new day is the next day of the daily rewards.
+                    if (p.LoginDay != DateTime.UtcNow.Date)
+                    {
+                        p.LoginDay = DateTime.UtcNow.Date;
+                        user["num_login_day"] = Int(user["num_login_day"]) % Tmpl("daily_login_reward_list").Count + 1;
+                        user["is_daily_login_reward_available"] = 1;
+                    }
                     return Reply(p, "user", "message");
                 case "firstLoad":
                 {
@@ -384,17 +392,10 @@ namespace GameServer
                         chat[id.ToString()] = new JsonObject { ["id"] = id, ["type"] = 1, ["date"] = Now(), ["name"] = "Commander", ["message"] = Str(f["message"]) };
                     }
                     return BossReply(p, false, Int(f["last_chat_message_id"]));
-                case "sendBossCombatRequest":
-                case "sendLetter":
-                case "facebookConnect":
-                case "gamecenterConnect":
                 case "updateUserCombatItem":
-                    if (f["user_combat_item"] is JsonObject combatItems)
+                    foreach (KeyValuePair<string, JsonNode> slot in f["user_combat_item"] as JsonObject ?? new JsonObject())
                     {
-                        foreach (KeyValuePair<string, JsonNode> slot in combatItems)
-                        {
-                            Sect(p, "user_combat_item")[slot.Key] = Int(slot.Value);
-                        }
+                        Sect(p, "user_combat_item")[slot.Key] = Int(slot.Value);
                     }
                     return new JsonObject();
                 case "rejectBossCombatRequest":
