@@ -5,7 +5,6 @@ using App.Core.TaskManager;
 using App.Data;
 using App.Localization;
 using UnityEngine;
-using RouletteAward = App.View.Messages.Roulette.RouletteAward;
 
 namespace App.View.Screens.Roulette
 {
