@@ -17,6 +17,9 @@ namespace Game.Tests.Rules
             if (GameObject.Find("FrameCreator") == null)
             {
                 FrameCreator.Init();
+            }
+            if (GameObject.Find("GOManager") == null)
+            {
                 GOManager.Init();
             }
             Animation2D.Init();

@@ -27,6 +27,9 @@ namespace Game.Tests.Rules
             if (GameObject.Find("FrameCreator") == null)
             {
                 FrameCreator.Init();
+            }
+            if (GameObject.Find("GOManager") == null)
+            {
                 GOManager.Init();
             }
             Gestures.Init();
