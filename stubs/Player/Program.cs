@@ -34,8 +34,16 @@ namespace Player
                     script = arg;
                 }
             }
-            // The game server stand-in, in-process, on the port the game's shipped settings name.
-            new GameServer.Server().Start(GameServer.Server.DefaultPort);
+            // The game server stand-in, in-process, on the port the game's shipped settings name, unless one
+            // already serves there (stubs/GameServer run on its own keeps the accounts over several starts).
+            try
+            {
+                new GameServer.Server().Start(GameServer.Server.DefaultPort);
+            }
+            catch (System.Net.HttpListenerException)
+            {
+                Console.WriteLine("Game server already running on port " + GameServer.Server.DefaultPort);
+            }
             StartGame();
             if (script != null)
             {
@@ -188,7 +196,7 @@ namespace Player
         {
             for (int i = 0; i <= maxFrames && !PlayerLoop.QuitRequested; i++)
             {
-                if (GameObject.Find(path) != null)
+                if (Find(path) != null)
                 {
                     Console.WriteLine("until " + path + ": ok");
                     return;
@@ -201,11 +209,49 @@ namespace Player
             Console.WriteLine("until " + path + ": timeout");
         }
 
+        // GameObject.Find, where a name also matches its live copy "NAME(Clone)" (views are instantiated).
+        private static GameObject Find(string path)
+        {
+            GameObject found = GameObject.Find(path);
+            string[] parts = path.Trim('/').Split('/');
+            foreach (GameObject root in PlayerLoop.Roots())
+            {
+                found = found ?? Find(root.transform, parts);
+            }
+            return found;
+        }
+
+        private static GameObject Find(Transform t, string[] parts)
+        {
+            if (!t.gameObject.activeInHierarchy)
+            {
+                return null;
+            }
+            Transform up = t;
+            for (int i = parts.Length - 1; i >= 0 && up != null && (up.name == parts[i] || up.name == parts[i] + "(Clone)"); i--)
+            {
+                up = up.parent;
+                if (i == 0)
+                {
+                    return t.gameObject;
+                }
+            }
+            foreach (Transform child in t)
+            {
+                GameObject found = Find(child, parts);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
         // Press over the object (its collider's centre, else its position), move by dx,dy screen pixels
         // over a few frames, release. A tap is a swipe of 0,0 over two frames.
         private static void Swipe(string path, float dx, float dy, string command)
         {
-            GameObject target = GameObject.Find(path);
+            GameObject target = Find(path);
             if (target == null)
             {
                 Console.WriteLine(command + " " + path + ": not found");
@@ -236,7 +282,7 @@ namespace Player
                 }
                 return;
             }
-            GameObject target = GameObject.Find(path);
+            GameObject target = Find(path);
             if (target == null)
             {
                 Console.WriteLine("dump " + path + ": not found");

@@ -12,13 +12,13 @@ namespace App.Controller.Quests
         public const string T_SHOW_SCREEN_COMPLETE = "show_screen_complete";
 
         /// <summary>
-        /// The dialog step goes first, so that a skippable one it shows is passed on at once; then
-        /// the quest tasks and the achievements count the trigger.
+        /// A skippable step of this trigger first passes the dialog on screen, then the step is
+        /// chosen and shown; then the quest tasks and the achievements count the trigger.
         /// </summary>
         public static void Add(string trigger, string value, int count = 1)
         {
-            QuestController.CheckStep(trigger, value, count);
             QuestController.PassDialog(trigger, value, count);
+            QuestController.CheckStep(trigger, value, count);
             QuestController.CheckTrigger(trigger, value, count);
             AchivController.CheckTrigger(trigger, value, count);
         }

@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    /// <summary>
+    /// Job 1: the Player starts the game server stand-in and the game; AppLoader's startup ends on the hub.
+    /// </summary>
+    public class LaunchTests
+    {
+        /// <summary>
+        /// Runs the built Player (beside the tests) as its own process with a fresh PlayerPrefs file and the
+        /// command script on standard input; returns what it printed.
+        /// </summary>
+        public static string RunPlayer(string script)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --fresh");
+            start.WorkingDirectory = AppContext.BaseDirectory;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardError = true;
+            using (Process player = Process.Start(start))
+            {
+                player.StandardInput.Write(script);
+                player.StandardInput.Close();
+                System.Threading.Tasks.Task<string> error = player.StandardError.ReadToEndAsync();
+                System.Threading.Tasks.Task<string> output = player.StandardOutput.ReadToEndAsync();
+                Assert.True(player.WaitForExit(60000), "the Player did not stop");
+                Assert.Equal("", error.Result);
+                return output.Result;
+            }
+        }
+
+        [Fact]
+        public void FreshStartShowsHubWithItsButtonsAndTheFirstStoryDialog()
+        {
+            string output = RunPlayer("until MainInterface\nwait 120\ndump\nquit\n");
+
+            Assert.Contains("until MainInterface: ok", output);
+            Assert.DoesNotContain("Error:", output);
+            Assert.Contains("is finish tutorial:False", output);
+            string dump = output.Substring(output.IndexOf("MainInterface(Clone)", StringComparison.Ordinal));
+            foreach (string label in new[] { "Label \"Team\"", "Label \"Shop\"", "Label \"Settings\"", "Label \"Quests\"", "Label \"Attack\"" })
+            {
+                Assert.Contains(label, dump);
+            }
+            Assert.Contains("PersNameText \"Admiral Vega\"", output);
+            Assert.Contains("MessageText \"Welcome aboard, commander!", output);
+            Assert.Contains("SkipButton [tap]", output);
+        }
+    }
+}
