@@ -50,5 +50,33 @@ namespace Game.Tests.Jobs
             Assert.Contains("MessageText \"Welcome aboard, commander!", output);
             Assert.Contains("SkipButton [tap]", output);
         }
+
+        [Fact]
+        public void SecondStartWithAFightLeftUnfinishedOnTheServerGoesStraightIntoIt()
+        {
+            GameServer.Server server = new GameServer.Server();
+            server.Start(GameServer.Server.DefaultPort);
+            try
+            {
+                // The first story dialog's step starts mission 1; the game quits in the middle of the fight.
+                string first = RunPlayer("until MainInterface\nwait 120\ntap SkipButton\nwait 10\ntap SkipButton\nuntil CombatContainer\nwait 300\nquit\n");
+                Assert.Contains("[Ads] event mission_start mission=1", first);
+                Assert.Contains("until CombatContainer: ok", first);
+
+                string second = RunPlayer("until CombatContainer\nwait 60\ndump\nquit\n");
+
+                Assert.Contains("Game server already running", second);
+                Assert.Contains("until CombatContainer: ok", second);
+                Assert.DoesNotContain("Error:", second);
+                Assert.DoesNotContain("mission_start", second);
+                Assert.DoesNotContain("MainInterface", second);
+                Assert.DoesNotContain("DialogBox", second);
+                Assert.Contains("RightTeamBox", second);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
     }
 }
