@@ -22,7 +22,8 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			_isStart = Target == null || hit == Target;
+			// A destroyed Target equals null by Unity's rule but takes no touch.
+			_isStart = ReferenceEquals(Target, null) || (hit != null && hit == Target);
 			if (_isStart)
 			{
 				_lastPosition = position;
