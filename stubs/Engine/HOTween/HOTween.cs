@@ -286,7 +286,8 @@ namespace Holoville.HOTween
             }
             if (!TargetDestroyed)
             {
-                Goto(Math.Min(time, FullDuration));
+                // The sequence's end minus the insertion time can fall a rounding short of the end.
+                Goto(time >= FullDuration - 0.0001f ? FullDuration : time);
             }
         }
     }
