@@ -30,7 +30,10 @@ namespace Game.Tests.Server
             if (GameObject.Find("EnterPoint") == null)
             {
                 new GameObject("EnterPoint");
-                GOManager.Init();
+            }
+            GOManager.Init();
+            if (GameObject.Find("FrameCreator") == null)
+            {
                 FrameCreator.Init();
             }
             App.Config.ApplicationServer = Address;
