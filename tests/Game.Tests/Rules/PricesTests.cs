@@ -63,6 +63,7 @@ namespace Game.Tests.Rules
             ResearchData research = new ResearchData { Id = 7 };
             research.CompleteTime = research.GetServerTime() + 601;
             IList messages = (IList)typeof(AppMessages).GetField("_turnMessages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gui.Messages);
+            messages.Clear();
 
             // 601 seconds fall in the hour's step: 20 crystals.
             SetUser(0, 19);
