@@ -1,0 +1,161 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs 10-15: the card shop, the new robot reveal, the collection, the workshop, the item shop and the
+    /// bank, played through the Player from the hub of an account whose tutorial is finished.
+    /// </summary>
+    public class StoreJobsTests
+    {
+        const string Hub = "until DailyReward\ntap ClaimButton\nuntil MainInterface\nwait 60\n";
+
+        const string BuyPack = "tap MainMenu/Buttons/Button3\nwait 60\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ntap OkButton\nuntil FinishMessage\n";
+
+        // Research 1 opens the workshop (and the hub's Armor button); its reveal is passed at the start.
+        static readonly string[] OpenWorkshop = { "method=startResearch&research_id=1", "method=instantCompleteResearch&research_id=1" };
+
+        const string PassResearch = "until NewResearchWindow\nwait 400\ntap Title\nuntil MainInterface\nwait 60\n";
+
+        /// <summary>
+        /// Runs the Player against a game server of the test's own, which first gets from the test the game's
+        /// own requests that a player would have sent before: completeTutorial, then the given ones.
+        /// </summary>
+        static string Run(string script, params string[] requests)
+        {
+            GameServer.Server server = new GameServer.Server();
+            server.Start(GameServer.Server.DefaultPort);
+            try
+            {
+                using (HttpClient http = new HttpClient())
+                {
+                    foreach (string request in new[] { "method=completeTutorial" }.Concat(requests))
+                    {
+                        string body = request + "&udid=" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
+                        http.PostAsync("http://127.0.0.1:" + GameServer.Server.DefaultPort + "/", new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
+                    }
+                }
+                string output = LaunchTests.RunPlayer(script + "quit\n");
+                Assert.DoesNotContain("Error:", output);
+                Assert.DoesNotContain("timeout", output);
+                return output;
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        static string After(string output, string mark)
+        {
+            return output.Substring(output.LastIndexOf(mark, StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void CardShopListsThePackAndItsRobotsAndBuysThePackForGoldUntilTheGoldRunsOut()
+        {
+            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap CardShopTypes/Items/Item0\nwait 60\ndump CardShop\n"
+                + "tap BackButton\nwait 60\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ndump Messages\ntap OkButton\nuntil FinishMessage\nwait 400\ntap FinishMessage\nwait 120\n"
+                + "dump TopPanel\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ndump Messages\n");
+
+            string pack = After(output, "CardShop(Clone)");
+            Assert.Contains("CharNameText \"Striker\"", pack);
+            Assert.Contains("CharNameText \"Guardian\"", pack);
+            Assert.Contains("CharNameText \"Medic\"", pack);
+            Assert.Contains("InfoText \"Do you want to buy a random robot from this pack?\"", output);
+            Assert.Contains("PriceText \"1,000\"", output);
+            Assert.Contains("GoldText \"100\"", After(output, "\nTopPanel"));
+            string noMoney = After(output, "\nMessages");
+            Assert.Contains("InfoText \"You have no gold!\"", noMoney);
+            Assert.Contains("Label \"Bank\"", noMoney);
+        }
+
+        [Fact]
+        public void NewRobotRevealTakesATapOnlyOnceTheCardIsShownThenReturnsToTheShop()
+        {
+            string output = Run(Hub + BuyPack + "wait 200\ntap FinishMessage\nwait 30\ndump NewCardWindow\nwait 200\ntap FinishMessage\nwait 120\ndump ScreenContainer\n");
+
+            Assert.Contains("NewCharacterTid: 10", output);
+            string reveal = After(output, "NewCardWindow(Clone)");
+            Assert.Contains("FinishMessage \"Tap to continue\"", reveal);
+            Assert.Matches("CharNameText \"(Striker|Guardian|Medic)\"", reveal.Substring(0, reveal.IndexOf("ScreenContainer", StringComparison.Ordinal)));
+            string after = After(output, "ScreenContainer(Clone)");
+            Assert.DoesNotContain("NewCardWindow", after);
+            Assert.Contains("CardShopTypes(Clone)", after);
+        }
+
+        [Fact]
+        public void CollectionFusesTheDuplicateOfABoughtRobotAndTheCharacterSheetResetsSkillsAfterConfirming()
+        {
+            string output = Run(Hub + BuyPack + "wait 400\ntap FinishMessage\nwait 120\ntap HomeButton\nwait 120\ntap MainMenu/Buttons/Button2\nwait 120\ndump MyCollection\n"
+                + "tap LevelUpPanel\nwait 120\ndump MyCollection\ntap MyCollection/Items/Item0\nwait 120\ntap SkillsPanel/Items/Item1\nwait 60\ndump Hint\n"
+                + "tap ReloadButton\nwait 60\ndump Messages\ntap OkButton\nwait 120\ndump Messages\ndump Inventory\n");
+
+            int first = output.IndexOf("MyCollection(Clone)", StringComparison.Ordinal);
+            int second = output.LastIndexOf("MyCollection(Clone)", StringComparison.Ordinal);
+            Assert.Contains("Label \"Tap to fuse!\"", output.Substring(first, second - first));
+            string fused = output.Substring(second, output.IndexOf("Hint(Clone)", second, StringComparison.Ordinal) - second);
+            Assert.DoesNotContain("Tap to fuse!", fused);
+            Assert.Contains("CardGrade sprite=CardGrade2", fused);
+            Assert.Contains("TitleText \"Zap\"", output);
+            Assert.Contains("InfoText \"Reset skills?\"", output);
+            string sheet = After(output, "Inventory(Clone)");
+            Assert.Contains("Label \"Skill points:\"", sheet);
+            Assert.Contains("Label \"1/3\"", sheet);
+        }
+
+        [Fact]
+        public void WorkshopBuysArmorForTheSlotInstallsItOnTheRobotAndFinishesTheInstallForCrystals()
+        {
+            string output = Run(Hub + PassResearch + "tap WorkshopContainer\nwait 120\ntap Workshop/Content/Items/Item1\nwait 120\ntap InstallPanel/Items/Item0\nwait 120\n"
+                + "tap ShopPanel/Items/Item0\nwait 120\ntap OkButton\nwait 120\ntap DressItemsBox/Item0\nwait 60\ntap InstallPanel/Items/Item1\nwait 60\ntap InstallButton\nwait 120\ndump Workshop\n"
+                + "tap AccelerateButton\nwait 120\ndump Workshop\ndump TopPanel\n", OpenWorkshop);
+
+            string installing = output.Substring(output.IndexOf("Workshop(Clone)", StringComparison.Ordinal));
+            Assert.Contains("CharNameText \"Striker\"", installing);
+            Assert.Contains("itemitem_12001", installing.Substring(installing.IndexOf("DressItemsBox", StringComparison.Ordinal)));
+            Assert.Contains("Label \"Finish now\"", installing);
+            string done = After(output, "Workshop(Clone)");
+            Assert.DoesNotContain("WaitPanel", done);
+            Assert.DoesNotContain("FlagInstall", done);
+            Assert.Contains("Label \"Install\"", done);
+            string top = After(output, "\nTopPanel");
+            Assert.Contains("GoldText \"900\"", top);
+            Assert.Contains("DonateText \"44\"", top);
+        }
+
+        [Fact]
+        public void ItemShopSellsArmorByTheCountChosenInTheBuyDialog()
+        {
+            string output = Run(Hub + PassResearch + "tap MainMenu/Buttons/Button4\nwait 120\ndump ItemShop\ntap ItemShop/Content/Items/Item0/Bottom\nwait 60\ntap UpButton\nwait 10\n"
+                + "dump BuyItem\ntap OkButton\nwait 120\ndump TopPanel\n", OpenWorkshop);
+
+            string shop = output.Substring(output.IndexOf("ItemShop(Clone)", StringComparison.Ordinal));
+            Assert.Contains("TitleText \"Plasma blade\"", shop);
+            Assert.Contains("TitleText \"Titan plating\"", shop);
+            Assert.Contains("LevelText \"Required level: 3\"", shop);
+            string dialog = After(output, "BuyItem(Clone)");
+            Assert.Contains("CountText \"2\"", dialog);
+            Assert.Contains("PriceText \"200\"", dialog);
+            Assert.Contains("GoldText \"800\"", After(output, "\nTopPanel"));
+        }
+
+        [Fact]
+        public void BankOffersCrystalsForMoneyAndTheRefusedPurchaseLeavesTheCurrency()
+        {
+            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap BankButton\nwait 120\ndump Bank\ntap Bank/Content/ItemContainer/Item0\nwait 200\ndump TopPanel\n");
+
+            string bank = output.Substring(output.IndexOf("Bank(Clone)", StringComparison.Ordinal));
+            Assert.Contains("PriceText \"$0.99\"", bank);
+            Assert.Contains("[Store] purchase crystals_50: not paid", output);
+            Assert.Contains("[Dialog] Product purchase failed: not paid", output);
+            string top = After(output, "\nTopPanel");
+            Assert.Contains("GoldText \"1,100\"", top);
+            Assert.Contains("DonateText \"50\"", top);
+        }
+    }
+}
