@@ -89,23 +89,27 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void CollectionFusesTheDuplicateOfABoughtRobotAndTheCharacterSheetResetsSkillsAfterConfirming()
+        public void CharacterSheetLearnsAndResetsSkillsAndTheCollectionFusesTheDuplicateOfABoughtRobot()
         {
-            string output = Run(Hub + BuyPack + "wait 400\ntap FinishMessage\nwait 120\ntap HomeButton\nwait 120\ntap MainMenu/Buttons/Button2\nwait 120\ndump MyCollection\n"
-                + "tap LevelUpPanel\nwait 120\ndump MyCollection\ntap MyCollection/Items/Item0\nwait 120\ntap SkillsPanel/Items/Item1\nwait 60\ndump Hint\n"
-                + "tap ReloadButton\nwait 60\ndump Messages\ntap OkButton\nwait 120\ndump Messages\ndump Inventory\n");
+            // Two won fights of mission 1 take the Guardian (robot 101) to level 2: one skill point.
+            const string Win = "method=finishNPCCombat&mission_id=1&victory=1&character_damage_array[101]=1";
+            const string Learn = "tap SkillsPanel/Items/Item2\nwait 60\ntap Hint/Button\nwait 60\n";
+            string output = Run(Hub + "tap MainMenu/Buttons/Button2\nwait 120\ntap MyCollection/Items/Item1\nwait 120\ndump SkillsPanel\n" + Learn + "dump SkillsPanel\n"
+                + "tap ReloadButton\nwait 60\ndump Messages\ntap OkButton\nwait 120\ndump SkillsPanel\n" + Learn + "tap HomeButton\nwait 120\n"
+                + BuyPack + "wait 400\ntap FinishMessage\nwait 120\ntap HomeButton\nwait 120\ntap MainMenu/Buttons/Button2\nwait 120\ndump MyCollection\ntap LevelUpPanel\nwait 120\ndump MyCollection\n", Win, Win);
 
+            string[] sheets = output.Split("\nSkillsPanel\n").Skip(1).Select(e => e.Substring(0, e.IndexOf("HintTitle", StringComparison.Ordinal))).ToArray();
+            Assert.Equal(3, sheets.Length);
+            Assert.Matches("Item2 \\[tap\\][^I]*Label \"0\"", sheets[0]);
+            Assert.Matches("Item2 \\[tap\\][^I]*Label \"1/3\"", sheets[1]);
+            Assert.Matches("Item2 \\[tap\\][^I]*Label \"0\"", sheets[2]);
+            Assert.Equal(new[] { "1", "0", "1" }, output.Split("Label \"Skill points:\"\n").Skip(1).Select(e => e.Substring(e.IndexOf('"') + 1, 1)).ToArray());
+            Assert.Contains("InfoText \"Reset skills?\"", output);
             int first = output.IndexOf("MyCollection(Clone)", StringComparison.Ordinal);
             int second = output.LastIndexOf("MyCollection(Clone)", StringComparison.Ordinal);
             Assert.Contains("Label \"Tap to fuse!\"", output.Substring(first, second - first));
-            string fused = output.Substring(second, output.IndexOf("Hint(Clone)", second, StringComparison.Ordinal) - second);
-            Assert.DoesNotContain("Tap to fuse!", fused);
-            Assert.Contains("CardGrade sprite=CardGrade2", fused);
-            Assert.Contains("TitleText \"Zap\"", output);
-            Assert.Contains("InfoText \"Reset skills?\"", output);
-            string sheet = After(output, "Inventory(Clone)");
-            Assert.Contains("Label \"Skill points:\"", sheet);
-            Assert.Contains("Label \"1/3\"", sheet);
+            Assert.DoesNotContain("LevelUpPanel", output.Substring(second));
+            Assert.Contains("CardGrade sprite=CardGrade2", output.Substring(second));
         }
 
         [Fact]
