@@ -115,10 +115,14 @@ namespace Game.Tests.Jobs
         [Fact]
         public void WorkshopBuysArmorForTheSlotInstallsItOnTheRobotAndFinishesTheInstallForCrystals()
         {
-            string output = Run(Hub + PassResearch + "tap WorkshopContainer\nwait 120\ntap Workshop/Content/Items/Item1\nwait 120\ntap InstallPanel/Items/Item0\nwait 120\n"
+            string output = Run(Hub + PassResearch + "tap WorkshopContainer\nwait 120\ntap Workshop/Content/Items/Item1\nwait 120\ntap DressItemsBox/Item1\nwait 60\ndump ResearchNeed\ntap CancelButton\nwait 60\n"
+                + "tap InstallPanel/Items/Item0\nwait 120\n"
                 + "tap ShopPanel/Items/Item0\nwait 120\ntap OkButton\nwait 120\ntap DressItemsBox/Item0\nwait 60\ntap InstallPanel/Items/Item1\nwait 60\ntap InstallButton\nwait 120\ndump Workshop\n"
                 + "tap AccelerateButton\nwait 120\ndump Workshop\ndump TopPanel\n", OpenWorkshop);
 
+            // The second slot waits for the research "Armor slots".
+            Assert.Contains("TitleText \"Armor slots\"", output);
+            Assert.Contains("InfoText \"You need research\"", output);
             string installing = output.Substring(output.IndexOf("Workshop(Clone)", StringComparison.Ordinal));
             Assert.Contains("CharNameText \"Striker\"", installing);
             Assert.Contains("itemitem_12001", installing.Substring(installing.IndexOf("DressItemsBox", StringComparison.Ordinal)));
