@@ -378,7 +378,8 @@ namespace Holoville.HOTween
             }
             foreach (KeyValuePair<float, Tweener> item in _items.ToArray())
             {
-                item.Value.Seek(time - item.Key);
+                // At the sequence's end every tween is at its own end (float sums may fall just short).
+                item.Value.Seek(time >= _duration ? item.Value.FullDuration : time - item.Key);
             }
         }
     }
