@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs 16-20 on an account past the tutorial: the server's content with the tutorial finished, its
+    /// quest done, no daily reward waiting and missions 1 and 2 won (which opens the laboratory).
+    /// </summary>
+    public class LaboratoryTests
+    {
+        /// <summary>
+        /// Runs the Player against an in-process game server that serves that account.
+        /// </summary>
+        public static string RunVeteran(string script)
+        {
+            JsonObject content = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "content.json"))).AsObject();
+            JsonObject user = content["player"]["user"].AsObject();
+            user["finish_tutorial"] = 1;
+            user["is_daily_login_reward_available"] = 0;
+            user["user_points"] = JsonNode.Parse("{\"1\": {\"1\": 3, \"2\": 1, \"3\": 0}}");
+            content["player"]["quests"] = new JsonArray(2, 3);
+            GameServer.Server server = new GameServer.Server();
+            server.Start(GameServer.Server.DefaultPort, content.ToJsonString());
+            try
+            {
+                string output = LaunchTests.RunPlayer(script);
+                Assert.Contains("Game server already running", output);
+                Assert.DoesNotContain("Error:", output);
+                return output;
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ResearchStartsForGoldAndCrystalsFinishItNow()
+        {
+            string output = RunVeteran("until MainInterface\nwait 60\ntap LaboratoryContainer/BottomButton\nwait 90\ndump Laboratory\n"
+                + "tap Item1\nwait 60\ndump Gui\ntap OkButton\nwait 100\ndump Item1\ntap Item1\nwait 60\ndump Gui\ntap OkButton\nwait 200\ndump ScreenContainer\nquit\n");
+
+            Assert.Contains("TitleText \"Workshop\"", output);
+            Assert.Contains("DescriptionText \"Workshop.\\nTotal time: 00:01:00\"", output);
+            Assert.Contains("Label \"Learn\"", output);
+            Assert.Contains("LevelText \"00:00:5", output);
+            Assert.Contains("Label \"Finish now\"", output);
+            string end = output.Substring(output.LastIndexOf("ScreenContainer(Clone)", StringComparison.Ordinal));
+            Assert.Contains("TitleText \"Research Complete\"", end);
+            Assert.Contains("GoldText \"900\"", end);
+            Assert.Contains("DonateText \"49\"", end);
+            Assert.Contains("Title \"Workshop\"", end);
+        }
+    }
+}
