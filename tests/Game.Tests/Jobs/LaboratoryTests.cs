@@ -7,7 +7,7 @@ namespace Game.Tests.Jobs
 {
     /// <summary>
     /// Jobs 16-20 on an account past the tutorial: the server's content with the tutorial finished, its
-    /// quest done, no daily reward waiting and missions 1 and 2 won (which opens the laboratory).
+    /// quest done, no daily reward waiting, missions 1 and 2 won (which opens the laboratory) and three quantum chips.
     /// </summary>
     public class LaboratoryTests
     {
@@ -22,6 +22,7 @@ namespace Game.Tests.Jobs
             user["is_daily_login_reward_available"] = 0;
             user["user_points"] = JsonNode.Parse("{\"1\": {\"1\": 3, \"2\": 1, \"3\": 0}}");
             content["player"]["quests"] = new JsonArray(2, 3);
+            content["player"]["items"]["14002"] = 3;
             GameServer.Server server = new GameServer.Server();
             server.Start(GameServer.Server.DefaultPort, content.ToJsonString());
             try
@@ -53,6 +54,21 @@ namespace Game.Tests.Jobs
             Assert.Contains("GoldText \"900\"", end);
             Assert.Contains("DonateText \"49\"", end);
             Assert.Contains("Title \"Workshop\"", end);
+        }
+    
+        [Fact]
+        public void LaboratoryUpgradesWithAChipThenAsksForStaff()
+        {
+            string output = RunVeteran("until MainInterface\nwait 60\ntap LaboratoryContainer/BottomButton\nwait 90\ntap TypeButton1\nwait 60\ndump UpgradePanel\n"
+                + "tap UpgradeButton\nwait 120\ndump UpgradePanel\ntap UpgradePanel/ItemsBox/Items/Item0\nwait 90\ndump AddStaff\ntap InviteButton\nwait 30\ndump AddStaff\nquit\n");
+
+            Assert.Contains("TitleText \"Laboratory II\"", output);
+            Assert.Contains("TitleText \"Quantum chip\"", output);
+            Assert.Contains("InfoText \"3/1\"", output);
+            Assert.Contains("TitleText \"Laboratory III\"", output);
+            Assert.Contains("Label \"Need staff: 0/1\"", output);
+            Assert.Contains("HireText \"Hire\"", output);
+            Assert.Contains("NameText \"Nova\"", output);
         }
     }
 }
