@@ -1,0 +1,86 @@
+using System;
+using System.Threading;
+using App.Controller.Currency;
+using App.Controller.Purchases;
+using App.Core.FrameManager;
+using App.Core.GameObjectManager;
+using App.Core.PurchasesManager;
+using App.Data;
+using App.Server;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Server
+{
+    /// <summary>
+    /// A bank purchase through PurchasesController, the Android billing stand-in and the game server
+    /// stand-in on loopback.
+    /// </summary>
+    [Collection("GameServer")]
+    public class StorePurchaseTests : IDisposable
+    {
+        const string Address = "http://127.0.0.1:18765/";
+
+        readonly GameServer.Server _server = new GameServer.Server();
+
+        public StorePurchaseTests()
+        {
+            _server.Start(18765);
+            if (GameObject.Find("EnterPoint") == null)
+            {
+                new GameObject("EnterPoint");
+                GOManager.Init();
+                FrameCreator.Init();
+            }
+            App.Config.ApplicationServer = Address;
+            App.Config.TemplatesPath = Address + "templates.xml";
+            App.Errors.Error.Init();
+            InAppPurchases.UnInitStore();
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+        }
+
+        static void RunUntil(Func<bool> done, int frames = 3000)
+        {
+            for (int frame = 0; frame < frames && !done(); frame++)
+            {
+                PlayerLoop.RunFrame();
+                if (PlayerLoop.WaitingForIO)
+                {
+                    Thread.Sleep(2);
+                }
+            }
+        }
+
+        [Fact]
+        public void ARefusedPurchaseLeavesTheCurrencyAndOnlyAPaidOneAddsIt()
+        {
+            ServerRequest.Init("device-purchase", true);
+            ServerRequest.InitUser(string.Empty, "sid");
+            ServerRequest.Login();
+            RunUntil(() => ServerRequest.CompleteLogin);
+            ServerRequest.InitUser(AppData.User.Uid, AppData.User.SessionId);
+            ServerRequest.GetTemplates();
+            RunUntil(() => ServerRequest.CompleteLoadTemplates);
+            ServerRequest.FirstRequest();
+            RunUntil(() => ServerRequest.CompleteFirstRequest);
+            InAppPurchases.Init();
+            RunUntil(InAppPurchases.IsInit);
+            BankData crystals = AppData.BankList["donate"][0];
+            int donate = AppData.User.Donate.Value;
+
+            PurchasesController.Purchase(crystals);
+            // Long enough for a few sends of the request queue.
+            RunUntil(() => false, 240);
+            Assert.Equal(donate, AppData.User.Donate.Value);
+
+            StorePayment.PayNextPurchase();
+            PurchasesController.Purchase(crystals);
+            RunUntil(() => AppData.User.Donate.Value != donate);
+            Assert.Equal(donate + crystals.Count, AppData.User.Donate.Value);
+        }
+    }
+}
