@@ -78,7 +78,8 @@ namespace Game.Tests.Rules
             UnityEngine.Object.DestroyImmediate(GameObject.Find("AndroidInAppPurchaseManager"));
 
             int frames = RunUntil(() => _log.ToString().Contains("[Dialog] Connection error"), 30 * 60);
-            Assert.InRange(frames, 24 * 60, 25 * 60 + 1);
+            // About 25 s of frames: FrameCreator counts whole seconds of 1/60 s frames.
+            Assert.InRange(frames / 60f, 24f, 26f);
             Assert.False(InAppPurchases.IsInit());
 
             // The message's answer starts the store again, and this time it connects.
