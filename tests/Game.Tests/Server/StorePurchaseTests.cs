@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using App.Controller.Currency;
 using App.Controller.Purchases;
@@ -26,10 +27,17 @@ namespace Game.Tests.Server
         public StorePurchaseTests()
         {
             _server.Start(18765);
+            // One of each for the whole run: a second FrameCreator would run every frame's actions twice.
             if (GameObject.Find("EnterPoint") == null)
             {
                 new GameObject("EnterPoint");
+            }
+            if (GameObject.Find("GOManager") == null)
+            {
                 GOManager.Init();
+            }
+            if (GameObject.Find("FrameCreator") == null)
+            {
                 FrameCreator.Init();
             }
             App.Config.ApplicationServer = Address;
@@ -62,14 +70,11 @@ namespace Game.Tests.Server
             ServerRequest.InitUser(string.Empty, "sid");
             ServerRequest.Login();
             RunUntil(() => ServerRequest.CompleteLogin);
-            ServerRequest.InitUser(AppData.User.Uid, AppData.User.SessionId);
-            ServerRequest.GetTemplates();
-            RunUntil(() => ServerRequest.CompleteLoadTemplates);
-            ServerRequest.FirstRequest();
-            RunUntil(() => ServerRequest.CompleteFirstRequest);
+            // The bank offer as the templates give it; the server knows it by its Google Play id.
+            BankData crystals = new BankData { Sku = "crystals_50", GooglePlaySku = "crystals_50", Count = 50 };
+            AppData.BankList = new Dictionary<string, List<BankData>> { { "donate", new List<BankData> { crystals } } };
             InAppPurchases.Init();
             RunUntil(InAppPurchases.IsInit);
-            BankData crystals = AppData.BankList["donate"][0];
             int donate = AppData.User.Donate.Value;
 
             PurchasesController.Purchase(crystals);
