@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using App.Controller.Achievement;
 using App.Controller.Characters;
 using App.Controller.Combat;
 using App.Controller.Currency;
@@ -27,6 +28,7 @@ namespace Game.Tests.Rules
         protected AppDataRules()
         {
             ServerRequest.Init("rules", false);
+            AppData.AchivList = new List<AchivData>();
             AppData.UpdateAllItemsData(Parse("{" + Item(10007) + "," + Item(12001) + "," + Item(12004) + "," + Item(13001) + "," + Item(14001) + "}"));
         }
 
