@@ -45,10 +45,11 @@ namespace App.Core.InputManager
 			GameObject target = Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
 
 			// Handlers add and remove gestures. One added meanwhile still gets this frame's touch (a
-			// skill's tap starts the aiming swipe on the same press); one removed gets nothing more.
+			// skill's tap starts the aiming swipe on the same press); one removed gets nothing more. A
+			// null one (the hub's offer panel adds its gesture after it was hidden) is passed over.
 			List<Gesture> handled = new List<Gesture>();
 			Gesture gesture;
-			while ((gesture = _gestures.Find(g => !handled.Contains(g))) != null)
+			while ((gesture = _gestures.Find(g => g != null && !handled.Contains(g))) != null)
 			{
 				handled.Add(gesture);
 				if (down)

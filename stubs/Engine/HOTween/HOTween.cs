@@ -286,8 +286,7 @@ namespace Holoville.HOTween
             }
             if (!TargetDestroyed)
             {
-                // The sequence's end minus the insertion time can fall a rounding short of the end.
-                Goto(time >= FullDuration - 0.0001f ? FullDuration : time);
+                Goto(Math.Min(time, FullDuration));
             }
         }
     }
