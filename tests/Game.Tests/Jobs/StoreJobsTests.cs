@@ -137,33 +137,45 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void ItemShopSellsArmorByTheCountChosenInTheBuyDialog()
+        public void ItemShopSellsArmorUpToWhatTheCrystalsPayAndThenSendsToTheBank()
         {
-            string output = Run(Hub + PassResearch + "tap MainMenu/Buttons/Button4\nwait 120\ndump ItemShop\ntap ItemShop/Content/Items/Item0/Bottom\nwait 60\ntap UpButton\nwait 10\n"
-                + "dump BuyItem\ntap OkButton\nwait 120\ndump TopPanel\n", OpenWorkshop);
+            const string Module = "tap ItemShop/Content/Items/Item1/Bottom\nwait 60\n";
+            string output = Run(Hub + PassResearch + "tap MainMenu/Buttons/Button4\nwait 120\ndump ItemShop\n" + Module + "tap UpButton\ntap UpButton\ntap UpButton\ntap UpButton\ntap UpButton\nwait 10\n"
+                + "dump BuyItem\ntap OkButton\nwait 120\n" + Module + "dump BuyItem\ndump OkCancelContainer\ntap OkButton\nwait 120\ndump TopPanel\n", OpenWorkshop);
 
             string shop = output.Substring(output.IndexOf("ItemShop(Clone)", StringComparison.Ordinal));
             Assert.Contains("TitleText \"Plasma blade\"", shop);
-            Assert.Contains("TitleText \"Titan plating\"", shop);
+            Assert.Contains("TitleText \"Targeting module\"", shop);
             Assert.Contains("LevelText \"Required level: 3\"", shop);
-            string dialog = After(output, "BuyItem(Clone)");
-            Assert.Contains("CountText \"2\"", dialog);
-            Assert.Contains("PriceText \"200\"", dialog);
-            Assert.Contains("GoldText \"800\"", After(output, "\nTopPanel"));
+            // 49 crystals pay for four modules at 10.
+            string dialog = output.Substring(output.IndexOf("BuyItem(Clone)", StringComparison.Ordinal));
+            Assert.Contains("CountText \"4\"", dialog);
+            Assert.Contains("PriceText \"40\"", dialog);
+            string broke = After(output, "BuyItem(Clone)");
+            Assert.Contains("NoCurrencyText \"You haven't enough money!\"", broke);
+            Assert.Contains("Label \"Bank\"", broke);
+            string bank = After(output, "\nTopPanel");
+            Assert.Contains("TitleText \"Bank\"", bank);
+            Assert.Contains("DonateText \"9\"", bank);
         }
 
         [Fact]
-        public void BankOffersCrystalsForMoneyAndTheRefusedPurchaseLeavesTheCurrency()
+        public void BankRefusesTheMoneyPurchaseLeavingTheCurrencyAndSellsGoldForCrystals()
         {
-            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap BankButton\nwait 120\ndump Bank\ntap Bank/Content/ItemContainer/Item0\nwait 200\ndump TopPanel\n");
+            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap BankButton\nwait 120\ndump Bank\ntap Bank/Content/ItemContainer/Item0\nwait 200\ndump TopPanel\n"
+                + "tap Bank/Content/ItemContainer/Item5\nwait 60\ntap OkButton\nwait 120\ndump TopPanel\n");
 
             string bank = output.Substring(output.IndexOf("Bank(Clone)", StringComparison.Ordinal));
             Assert.Contains("PriceText \"$0.99\"", bank);
             Assert.Contains("[Store] purchase crystals_50: not paid", output);
             Assert.Contains("[Dialog] Product purchase failed: not paid", output);
-            string top = After(output, "\nTopPanel");
-            Assert.Contains("GoldText \"1,100\"", top);
-            Assert.Contains("DonateText \"50\"", top);
+            string refused = output.Substring(output.IndexOf("\nTopPanel", StringComparison.Ordinal), 120);
+            Assert.Contains("GoldText \"1,100\"", refused);
+            Assert.Contains("DonateText \"50\"", refused);
+            // Gold is bought with crystals in the game.
+            string gold = After(output, "\nTopPanel");
+            Assert.Contains("GoldText \"1,600\"", gold);
+            Assert.Contains("DonateText \"40\"", gold);
         }
     }
 }
