@@ -40,6 +40,7 @@ namespace Game.Tests.Jobs
                     }
                 }
                 string output = LaunchTests.RunPlayer(script + "quit\n");
+                Assert.Contains("Game server already running", output);
                 Assert.DoesNotContain("Error:", output);
                 Assert.DoesNotContain("timeout", output);
                 return output;
@@ -59,13 +60,15 @@ namespace Game.Tests.Jobs
         public void CardShopListsThePackAndItsRobotsAndBuysThePackForGoldUntilTheGoldRunsOut()
         {
             string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap CardShopTypes/Items/Item0\nwait 60\ndump CardShop\n"
-                + "tap BackButton\nwait 60\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ndump Messages\ntap OkButton\nuntil FinishMessage\nwait 400\ntap FinishMessage\nwait 120\n"
+                + "tap CardShop/Items/Item1\nwait 60\ndump CharacterBoxWithHideArmor\ntap BackButton\nwait 60\ntap BackButton\nwait 60\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ndump Messages\ntap OkButton\nuntil FinishMessage\nwait 400\ntap FinishMessage\nwait 120\n"
                 + "dump TopPanel\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ndump Messages\n");
 
             string pack = After(output, "CardShop(Clone)");
             Assert.Contains("CharNameText \"Striker\"", pack);
             Assert.Contains("CharNameText \"Guardian\"", pack);
             Assert.Contains("CharNameText \"Medic\"", pack);
+            // A single robot of the pack opens its character sheet.
+            Assert.Contains("CharNameText \"Guardian\"", After(output, "CharacterBoxWithHideArmor"));
             Assert.Contains("InfoText \"Do you want to buy a random robot from this pack?\"", output);
             Assert.Contains("PriceText \"1,000\"", output);
             Assert.Contains("GoldText \"100\"", After(output, "\nTopPanel"));
