@@ -22,7 +22,8 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			_isStart = Target == null || hit == Target;
+			// A destroyed Target (Unity's null) is not "no Target": its gesture takes no touch.
+			_isStart = (object)Target == null || hit == Target;
 			if (_isStart)
 			{
 				_lastPosition = position;
