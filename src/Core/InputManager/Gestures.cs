@@ -17,9 +17,16 @@ namespace App.Core.InputManager
 			FrameCreator.AddPermanent(Update);
 		}
 
+		/// <summary>
+		/// A null gesture is not kept (SpecialContainer adds its gesture when a picture arrives,
+		/// also after it hid and dropped the gesture).
+		/// </summary>
 		public static void Add(Gesture gesture)
 		{
-			_gestures.Add(gesture);
+			if (gesture != null)
+			{
+				_gestures.Add(gesture);
+			}
 		}
 
 		public static void Remove(Gesture gesture)
