@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using App.Core.DisplayManager;
 using App.Core.GameObjectManager;
 using UnityEngine;
@@ -28,7 +29,8 @@ namespace App.Core.ImageManager
 		public static void Load(ImageResourcesLoaderData data, bool unloadOnClean = false)
 		{
 			Texture2D texture;
-			if (!_cashe.TryGetValue(data.Path, out texture))
+			// A picture named "0" is none (a personage's BgType "0" in QuestDialog).
+			if (!_cashe.TryGetValue(data.Path, out texture) && Path.GetFileName(data.Path) != "0")
 			{
 				texture = Resources.Load(data.Path, typeof(Texture2D)) as Texture2D;
 				if (texture != null && data.Cashe)
