@@ -12,11 +12,16 @@ namespace Game.Tests.Jobs
     {
         /// <summary>
         /// Runs the built Player (beside the tests) as its own process with a fresh PlayerPrefs file and the
-        /// command script on standard input; returns what it printed.
+        /// command script on standard input; returns what it printed. With a prefs file, the game keeps its
+        /// PlayerPrefs there instead.
         /// </summary>
-        public static string RunPlayer(string script)
+        public static string RunPlayer(string script, string prefs = null)
         {
-            ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --fresh");
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", prefs == null ? "Player.dll --fresh" : "Player.dll");
+            if (prefs != null)
+            {
+                start.Environment["UNITY_PLAYERPREFS"] = prefs;
+            }
             start.WorkingDirectory = AppContext.BaseDirectory;
             start.RedirectStandardInput = true;
             start.RedirectStandardOutput = true;
