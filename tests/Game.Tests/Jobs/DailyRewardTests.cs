@@ -1,0 +1,24 @@
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    /// <summary>
+    /// Job 3: after the tutorial, the start shows the daily login reward; Claim adds it and goes to the hub.
+    /// </summary>
+    public class DailyRewardTests
+    {
+        [Fact]
+        public void ClaimAddsTheDaysGoldAndOpensTheHub()
+        {
+            string output = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ndump DailyReward\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button3\nwait 90\ndump TopPanel\nquit\n");
+
+            Assert.DoesNotContain("Error:", output);
+            Assert.Contains("until MainInterface: ok", output);
+            Assert.Contains("ClaimButton [tap]", output);
+            Assert.Contains("TitleText \"Today\"", output);
+            Assert.Contains("TitleText \"Day 5\"", output);
+            // The first day's 100 gold on the account's 1,000.
+            Assert.Contains("GoldText \"1,100\"", output);
+        }
+    }
+}
