@@ -20,7 +20,7 @@ namespace Game.Tests.Jobs
             Assert.Contains("Title \"First blood\"", output);
             Assert.Contains("TitleText \"Win the mission Drone swarm\"", output);
             Assert.Contains("ProgressText \"0/1\"", output);
-            Assert.Contains("MessageText \"The drone swarm holds the first point of the Outer Rim.", output);
+            Assert.Contains("MessageText \"Well done! The drones are scrap.", output);
             string afterDialog = output.Substring(output.LastIndexOf("ScreenContainer(Clone)", StringComparison.Ordinal));
             Assert.DoesNotContain("DialogBox", afterDialog);
             Assert.Contains("until MainInterface: ok", afterDialog);

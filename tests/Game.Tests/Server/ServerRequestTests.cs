@@ -45,6 +45,9 @@ namespace Game.Tests.Server
         {
             Console.SetOut(_console);
             _server.Stop();
+            // The achievements of the templates and the error messages stay out of the tests after.
+            AppData.AchivList.Clear();
+            ((System.Collections.IList)typeof(App.View.Messages.AppMessages).GetField("_turnMessages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(App.View.Gui.Messages)).Clear();
         }
 
         /// <summary>
