@@ -45,8 +45,7 @@ namespace Game.Tests.Server
         {
             Console.SetOut(_console);
             _server.Stop();
-            // The achievements of the templates and the error messages stay out of the tests after.
-            AppData.AchivList.Clear();
+            // The error messages stay out of the tests after.
             ((System.Collections.IList)typeof(App.View.Messages.AppMessages).GetField("_turnMessages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(App.View.Gui.Messages)).Clear();
         }
 
