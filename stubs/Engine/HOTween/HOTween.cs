@@ -378,7 +378,8 @@ namespace Holoville.HOTween
             }
             foreach (KeyValuePair<float, Tweener> item in _items.ToArray())
             {
-                item.Value.Seek(time - item.Key);
+                // At the sequence's end every tween ends too (time - Key may fall a float step short).
+                item.Value.Seek(time >= _duration ? item.Value.FullDuration : time - item.Key);
             }
         }
     }
