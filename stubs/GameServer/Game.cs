@@ -356,6 +356,13 @@ namespace GameServer
                     {
                         StartBoss(p, Int(f["mission_id"]));
                     }
+                    if (method == "joinBossCombat")
+                    {
+                        // A joined invite is answered: it leaves the list as a rejected one does.
+                        JsonObject joined = BossReply(p, true);
+                        joined["boss_combat_request"] = Run(p, "rejectBossCombatRequest", f)["boss_combat_request"].DeepClone();
+                        return joined;
+                    }
                     return BossReply(p, true);
                 case "refreshBossCombat":
                     return BossReply(p, false, Int(f["last_chat_message_id"]));
@@ -1184,6 +1191,7 @@ namespace GameServer
                 chat[message.Key] = message.Value.DeepClone();
             }
             reply["chat"] = chat;
+            reply["boss_combat_result"] = BossResult(p);
             if (withCombat)
             {
                 reply["combat_list_obj"] = new JsonObject { ["combat_id"] = Int(b["combat_id"]), ["mission_id"] = Int(b["mission_id"]), ["enemy_character_list"] = b["enemy_character_list"].DeepClone() };
@@ -1192,29 +1200,27 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Closes the raid: a defeated boss pays the mission's bonus gold and items.
+        /// The result of a raid that is over (boss destroyed or time up), as the client claims it;
+        /// null while it goes on. A defeated boss pays the mission's bonus gold and items.
         /// </summary>
-        JsonObject CompleteBoss(Player p)
+        JsonObject BossResult(Player p)
         {
             JsonObject b = p.Boss;
-            if (b == null)
+            bool victory = Int(b["cur_health"]) == 0;
+            if (!victory && Int(b["finish_combat"]) > Now())
             {
-                return new JsonObject();
+                return null;
             }
-            p.Boss = null;
             JsonNode point;
             int location;
             JsonNode mission = Mission(Int(b["mission_id"]), out point, out location);
-            bool victory = Int(b["cur_health"]) == 0;
             JsonObject reward = new JsonObject();
             if (victory)
             {
                 reward["gold"] = Int(mission["bonus"]?["gold"]);
                 reward["items"] = mission["items"] == null ? new JsonObject() : mission["items"].DeepClone();
-                Award(p, reward);
             }
-            JsonObject reply = Reply(p, "user", "items");
-            reply["boss_combat_result"] = new JsonObject
+            return new JsonObject
             {
                 ["0"] = new JsonObject
                 {
@@ -1222,6 +1228,22 @@ namespace GameServer
                     ["user_list"] = new JsonObject { ["0"] = new JsonObject { ["uid"] = p.Uid, ["name"] = "Commander", ["photo"] = "", ["damage"] = Int(b["damage"]), ["reward"] = reward } }
                 }
             };
+        }
+
+        /// <summary>
+        /// Closes a raid that is over and pays its reward; the claimed result is gone.
+        /// </summary>
+        JsonObject CompleteBoss(Player p)
+        {
+            JsonObject result = p.Boss == null ? null : BossResult(p);
+            if (result == null)
+            {
+                return new JsonObject();
+            }
+            p.Boss = null;
+            Award(p, result["0"]["user_list"]["0"]["reward"].AsObject());
+            JsonObject reply = Reply(p, "user", "items");
+            reply["boss_combat_result"] = new JsonObject();
             return reply;
         }
 
