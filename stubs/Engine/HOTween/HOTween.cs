@@ -378,7 +378,7 @@ namespace Holoville.HOTween
             }
             foreach (KeyValuePair<float, Tweener> item in _items.ToArray())
             {
-                // At the sequence's end every tween ends too (time - Key may fall a float step short).
+                // At the sequence's end every tween is at its own end (float sums may fall just short).
                 item.Value.Seek(time >= _duration ? item.Value.FullDuration : time - item.Key);
             }
         }
