@@ -5,7 +5,7 @@ namespace App.Core.InputManager
 {
 	/// <summary>
 	/// Common part of the touch gestures. Gestures hands it the press, the moves and the release
-	/// of the touch each frame. A gesture with a Target starts only when the touch lands on the
+	/// of the touch each frame. A gesture with a Target (even one destroyed since) starts only when the touch lands on the
 	/// Target's own collider; without one it takes a touch anywhere.
 	/// </summary>
 	public abstract class Gesture
@@ -22,7 +22,7 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			_isStart = Target == null || hit == Target;
+			_isStart = (object)Target == null || hit == Target;
 			if (_isStart)
 			{
 				_lastPosition = position;

@@ -9,7 +9,7 @@ namespace App.Core.InputManager
 	{
 		internal override bool IsFinish(GameObject hit)
 		{
-			return Target == null || hit == Target;
+			return (object)Target == null || hit == Target;
 		}
 	}
 }
