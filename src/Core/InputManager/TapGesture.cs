@@ -9,7 +9,7 @@ namespace App.Core.InputManager
 	{
 		internal override bool IsFinish(GameObject hit)
 		{
-			return (object)Target == null || hit == Target;
+			return Target == null || hit == Target;
 		}
 	}
 }
