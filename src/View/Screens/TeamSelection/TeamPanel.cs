@@ -617,7 +617,7 @@ namespace App.View.Screens.TeamSelection
             var cnt = 0;
             foreach (var currPivot in PivotList)
             {
-                if (currPivot.Clip.transform.position.x > -_scrollItemSize.x - 30)
+                if (currPivot.Clip.transform.position.x > DisplayController.MinX - _scrollItemSize.x - 30)
                 {
                     if (currPivot.Clip.transform.position.x < _scrollArea.y + _scrollItemSize.x +30 && !currPivot.HasCard)
                     {
@@ -640,7 +640,7 @@ namespace App.View.Screens.TeamSelection
                         cnt++;
                     }
                 }
-                if (currPivot.Clip.transform.position.x < -_scrollItemSize.x - 30 || currPivot.Clip.transform.position.x > _scrollArea.y + _scrollItemSize.x + 30)
+                if (currPivot.Clip.transform.position.x < DisplayController.MinX - _scrollItemSize.x - 30 || currPivot.Clip.transform.position.x > _scrollArea.y + _scrollItemSize.x + 30)
                 {
                     // A card being dragged keeps its object even when it passes outside the band.
                     if (currPivot.HasCard && !currPivot.Drag)
@@ -676,9 +676,9 @@ namespace App.View.Screens.TeamSelection
                 var itemX = (_scrollItemsPadding * pivot.ViewId) + _scrollItemSize.x;
                 // Only pivots within two strip paddings of the screen are tweened into place; the
                 // rest snap instantly to avoid off-screen tweens.
-                if (pivot.Clip.transform.position.x - _pivotsPositiontXY.x * 2 < DisplayController.Width)
+                if (pivot.Clip.transform.position.x - _pivotsPositiontXY.x * 2 < DisplayController.MinX + DisplayController.Width)
                 {
-                    if (pivot.Clip.transform.position.x + _pivotsPositiontXY.x * 2 > 0)
+                    if (pivot.Clip.transform.position.x + _pivotsPositiontXY.x * 2 > DisplayController.MinX)
                     {
                         HOTween.Kill(pivot.Clip.transform);
                         HOTween.To(pivot.Clip.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(itemX, _pivotsPositiontXY.y, 0)).Ease(EaseType.Linear)
