@@ -1,0 +1,33 @@
+using System;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    /// <summary>
+    /// Job 4: the hub's Attack button opens the tactical map; a point of an open location fills the
+    /// frame's mission panel, a point of a location behind a research asks for that research.
+    /// </summary>
+    public class MapTests
+    {
+        [Fact]
+        public void MapPointShowsItsMissionOrTheResearchItNeeds()
+        {
+            string output = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
+                + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ndump Background(Clone)\ndump Galaxy1\n"
+                + "tap System0/Planets/Planet0\nwait 60\ndump SelectMissionPanel\n"
+                + "tap System1/Planets/Planet0\nwait 90\ndump Messages\nquit\n");
+
+            Assert.DoesNotContain("Error:", output);
+            Assert.Contains("TitleText \"Tactical map\"", output);
+            Assert.Contains("LabelUL(Clone) \"Mining outpost\"", output);
+            Assert.Contains("LabelUL(Clone) \"Nebula gate\"", output);
+            string panel = output.Substring(output.IndexOf("\nSelectMissionPanel", StringComparison.Ordinal));
+            Assert.Contains("TitleText \"Drone swarm\"", panel);
+            Assert.Contains("InfoText \"Easy\\nEnergy: 1\\nGold: 50\"", panel);
+            Assert.Contains("StartButton [tap]", panel);
+            Assert.Contains("TitleText \"Sensors\"", output);
+            Assert.Contains("InfoText \"You need research\"", output);
+            Assert.Contains("Label \"Research\"", output);
+        }
+    }
+}
