@@ -4,22 +4,27 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 9: the hub's invite notice lists a friend's raid; Cancel rejects it on the server, so the
-    /// notice is gone on the way back.
+    /// Job 9: the hub's invite notice lists a friend's raid; OK and the confirmation join it, and
+    /// the answered invite leaves the hub.
     /// </summary>
     public class BossInviteTests
     {
         [Fact]
-        public void InviteListShowsTheRaidAndCancelRejectsIt()
+        public void InviteListShowsTheRaidAndOkJoinsIt()
         {
             string output = Account.RunPlayer("until MainInterface\nwait 200\ndump RightContainer\ntap BossInvite\nuntil BossRequest\nwait 100\ndump BossRequest\n"
-                + "tap Item0/CancelButton\nwait 100\ntap BackButton\nuntil MainInterface\nwait 100\ndump RightContainer\nquit\n",
+                + "tap Item0/OkButton\nwait 100\ndump Messages\ntap OkCancelContainer/OkButton\nuntil BossCombat\nwait 200\ndump BossCombat\n"
+                + "tap HomeButton\nuntil MainInterface\nwait 100\ndump RightContainer\nquit\n",
                 "completeTutorial", "claimDailyLoginReward");
 
             Assert.DoesNotContain("Error:", output);
             Assert.Contains("BossInvite [tap]", output);
             Assert.Contains("TitleText \"Nova\"", output);
             Assert.Contains("TitleText \"Dreadnought\"", output);
+            Assert.Contains("InfoText \"Are you ready to fight with boss?\"", output);
+            Assert.Contains("until BossCombat: ok", output);
+            Assert.Contains("TitleText \"Pirate flagship\"", output);
+            Assert.Contains("Time left:", output);
             string hub = output.Substring(output.LastIndexOf("RightContainer", StringComparison.Ordinal));
             Assert.DoesNotContain("BossInvite", hub);
         }
