@@ -22,8 +22,9 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			// A destroyed Target (Unity's null) is not "no Target": its gesture takes no touch.
-			_isStart = (object)Target == null || hit == Target;
+			// A destroyed Target (Unity's null) is not "no Target": its gesture takes no touch, not
+			// even one that hits nothing (which Unity's rule would make equal to it).
+			_isStart = (object)Target == null || (hit != null && hit == Target);
 			if (_isStart)
 			{
 				_lastPosition = position;
