@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using Xunit;
 
 namespace Game.Tests.Jobs
@@ -17,38 +15,20 @@ namespace Game.Tests.Jobs
         const string BuyPack = "tap MainMenu/Buttons/Button3\nwait 60\ntap CardShopTypes/Items/Item0/BuyButton\nwait 60\ntap OkButton\nuntil FinishMessage\n";
 
         // Research 1 opens the workshop (and the hub's Armor button); its reveal is passed at the start.
-        static readonly string[] OpenWorkshop = { "method=startResearch&research_id=1", "method=instantCompleteResearch&research_id=1" };
+        static readonly string[] OpenWorkshop = { "startResearch&research_id=1", "instantCompleteResearch&research_id=1" };
 
         const string PassResearch = "until NewResearchWindow\nwait 400\ntap Title\nuntil MainInterface\nwait 60\n";
 
         /// <summary>
-        /// Runs the Player against a game server of the test's own, which first gets from the test the game's
-        /// own requests that a player would have sent before: completeTutorial, then the given ones.
+        /// Runs the Player on the account brought forward by completeTutorial and the given actions.
         /// </summary>
-        static string Run(string script, params string[] requests)
+        static string Run(string script, params string[] actions)
         {
-            GameServer.Server server = new GameServer.Server();
-            server.Start(GameServer.Server.DefaultPort);
-            try
-            {
-                using (HttpClient http = new HttpClient())
-                {
-                    foreach (string request in new[] { "method=completeTutorial" }.Concat(requests))
-                    {
-                        string body = request + "&udid=" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
-                        http.PostAsync("http://127.0.0.1:" + GameServer.Server.DefaultPort + "/", new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
-                    }
-                }
-                string output = LaunchTests.RunPlayer(script + "quit\n");
-                Assert.Contains("Game server already running", output);
-                Assert.DoesNotContain("Error:", output);
-                Assert.DoesNotContain("timeout", output);
-                return output;
-            }
-            finally
-            {
-                server.Stop();
-            }
+            string output = Account.RunPlayer(script + "quit\n", new[] { "completeTutorial" }.Concat(actions).ToArray());
+            Assert.Contains("Game server already running", output);
+            Assert.DoesNotContain("Error:", output);
+            Assert.DoesNotContain("timeout", output);
+            return output;
         }
 
         static string After(string output, string mark)
@@ -95,7 +75,7 @@ namespace Game.Tests.Jobs
         public void CharacterSheetLearnsAndResetsSkillsAndTheCollectionFusesTheDuplicateOfABoughtRobot()
         {
             // Two won fights of mission 1 take the Guardian (robot 101) to level 2: one skill point.
-            const string Win = "method=finishNPCCombat&mission_id=1&victory=1&character_damage_array[101]=1";
+            const string Win = "finishNPCCombat&mission_id=1&victory=1&character_damage_array[101]=1";
             const string Learn = "tap SkillsPanel/Items/Item2\nwait 60\ntap Hint/Button\nwait 60\n";
             string output = Run(Hub + "tap MainMenu/Buttons/Button2\nwait 120\ntap MyCollection/Items/Item1\nwait 120\ndump SkillsPanel\n" + Learn + "dump SkillsPanel\n"
                 + "tap ReloadButton\nwait 60\ndump Messages\ntap OkButton\nwait 120\ndump SkillsPanel\n" + Learn + "tap HomeButton\nwait 120\n"
