@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Core.EventManager;
 using App.Data;
 using App.Data.Settings;
 using App.Server;
@@ -8,7 +7,7 @@ namespace App.Controller.User
 {
     /// <summary>
     /// The tutorial state. The device keeps a finished tutorial in the local setting
-    /// is_finish_tutorial, which the start reads before the server's user reply.
+    /// is_finish_tutorial, which the start reads before it takes the server's state.
     /// </summary>
     public static class UserController
     {
@@ -16,7 +15,6 @@ namespace App.Controller.User
 
         public static void Init()
         {
-            AppEvents.AddListener(AppEventType.ServerUser, SaveFinishTutorial, false);
         }
 
         private static void SaveFinishTutorial()
@@ -30,11 +28,15 @@ namespace App.Controller.User
         }
 
         /// <summary>
-        /// The first level's content is wanted once the tutorial was finished on this device.
+        /// The first level's content is wanted once the tutorial was finished on this device. The
+        /// bundle list at the start reads the earlier sessions' setting; then the server's state is kept,
+        /// so a new device of a player past the tutorial is asked for that content after loading.
         /// </summary>
         public static bool NeedLoadFirstlevel()
         {
-            return PlayerPrefs.GetString(FinishTutorialSetting) == "1";
+            bool need = PlayerPrefs.GetString(FinishTutorialSetting) == "1";
+            SaveFinishTutorial();
+            return need;
         }
 
         public static void CompleteTutorial()

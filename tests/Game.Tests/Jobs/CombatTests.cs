@@ -22,10 +22,10 @@ namespace Game.Tests.Jobs
         /// </summary>
         public static string PlayFirstMission(string afterResult)
         {
-            return HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
+            return Account.RunPlayer("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
                 + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ntap System0/Planets/Planet0\nwait 60\ntap SelectMissionPanel/StartButton\n"
                 + "until TeamSelection\nwait 120\ndump TeamSelection\ntap TeamSelection/StartButton\nuntil CombatContainer\nwait 200\n" + Fight
-                + "until SkipButton 600\nwait 60\ntap SkipButton\nuntil CombatResult 600\nwait 120\ndump CombatResult\n" + afterResult + "quit\n");
+                + "until SkipButton 600\nwait 60\ntap SkipButton\nuntil CombatResult 600\nwait 120\ndump CombatResult\n" + afterResult + "quit\n", "completeTutorial");
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void ClaimAddsTheDaysGoldAndOpensTheHub()
         {
-            string output = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ndump DailyReward\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button3\nwait 90\ndump TopPanel\nquit\n");
+            string output = Account.RunPlayer("until ClaimButton\nwait 30\ndump DailyReward\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button3\nwait 90\ndump TopPanel\nquit\n", "completeTutorial");
 
             Assert.DoesNotContain("Error:", output);
             Assert.Contains("until MainInterface: ok", output);

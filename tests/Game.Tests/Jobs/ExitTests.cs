@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -18,7 +19,9 @@ namespace Game.Tests.Jobs
         {
             GameServer.Server server = Account.Start("completeTutorial", "claimDailyLoginReward");
             bool stopped = false;
-            ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --fresh");
+            string prefs = Account.Prefs();
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll");
+            start.Environment["UNITY_PLAYERPREFS"] = prefs;
             start.WorkingDirectory = AppContext.BaseDirectory;
             start.RedirectStandardInput = true;
             start.RedirectStandardOutput = true;
@@ -55,6 +58,7 @@ namespace Game.Tests.Jobs
             }
             finally
             {
+                File.Delete(prefs);
                 if (!stopped)
                 {
                     server.Stop();

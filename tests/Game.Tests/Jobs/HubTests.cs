@@ -1,6 +1,4 @@
 using System;
-using System.Net.Http;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Jobs
@@ -10,29 +8,6 @@ namespace Game.Tests.Jobs
     /// </summary>
     public class HubTests
     {
-        /// <summary>
-        /// Runs the Player against a game server whose account for this device has finished the
-        /// tutorial (as at the end of the story), so the game starts on the hub with no story dialog.
-        /// </summary>
-        public static string RunAfterTutorial(string script, string prefs = null)
-        {
-            GameServer.Server server = new GameServer.Server();
-            server.Start(GameServer.Server.DefaultPort);
-            try
-            {
-                using (HttpClient http = new HttpClient())
-                {
-                    string form = "method=completeTutorial&udid=" + SystemInfo.deviceUniqueIdentifier;
-                    http.PostAsync("http://127.0.0.1:" + GameServer.Server.DefaultPort + "/", new StringContent(form)).Result.EnsureSuccessStatusCode();
-                }
-                return LaunchTests.RunPlayer(script, prefs);
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-
         [Fact]
         public void HubButtonsOpenTheirScreens()
         {
@@ -43,7 +18,7 @@ namespace Game.Tests.Jobs
             {
                 script += tap + "\nwait 90\ndump ScreenContainer\nback\nuntil MainInterface\nwait 60\n";
             }
-            string output = RunAfterTutorial(script + "quit\n");
+            string output = Account.RunPlayer(script + "quit\n", "completeTutorial");
 
             Assert.DoesNotContain("Error:", output);
             Assert.DoesNotContain("timeout", output);

@@ -27,7 +27,7 @@ namespace Game.Tests.Jobs
             server.Start(GameServer.Server.DefaultPort, content.ToJsonString());
             try
             {
-                string output = LaunchTests.RunPlayer(script);
+                string output = Account.Play(script);
                 Assert.Contains("Game server already running", output);
                 Assert.DoesNotContain("Error:", output);
                 return output;

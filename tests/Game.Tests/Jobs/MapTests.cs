@@ -12,10 +12,10 @@ namespace Game.Tests.Jobs
         [Fact]
         public void MapPointShowsItsMissionOrTheResearchItNeeds()
         {
-            string output = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
+            string output = Account.RunPlayer("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
                 + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ndump Background(Clone)\ndump Galaxy1\n"
                 + "tap System0/Planets/Planet0\nwait 60\ndump SelectMissionPanel\n"
-                + "tap System1/Planets/Planet0\nwait 90\ndump Messages\nquit\n");
+                + "tap System1/Planets/Planet0\nwait 90\ndump Messages\nquit\n", "completeTutorial");
 
             Assert.DoesNotContain("Error:", output);
             Assert.Contains("TitleText \"Tactical map\"", output);

@@ -12,9 +12,9 @@ namespace Game.Tests.Jobs
         [Fact]
         public void QuestListShowsATaskWhoseStoryStepIsPassed()
         {
-            string output = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
+            string output = Account.RunPlayer("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
                 + "tap QuestsButton\nuntil ShowButton\nwait 30\ndump QuestWindow\ntap ShowButton\nuntil SkipButton\nwait 60\ndump DialogBox\n"
-                + "tap SkipButton\nwait 10\ntap SkipButton\nwait 120\ndump ScreenContainer\ntap BackButton\nuntil MainInterface 300\nquit\n");
+                + "tap SkipButton\nwait 10\ntap SkipButton\nwait 120\ndump ScreenContainer\ntap BackButton\nuntil MainInterface 300\nquit\n", "completeTutorial");
 
             Assert.DoesNotContain("Error:", output);
             Assert.Contains("Title \"First blood\"", output);

@@ -11,11 +11,11 @@ namespace Game.Tests.Jobs
         [Fact]
         public void MusicTurnedOffStaysOffAtTheNextStart()
         {
-            string prefs = Path.GetTempFileName();
+            string prefs = Account.Prefs();
             try
             {
-                string first = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button6\nuntil MusicCheck\nwait 30\ntap MusicCheck\nwait 10\nquit\n", prefs);
-                string second = HubTests.RunAfterTutorial("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button6\nuntil MusicCheck\nwait 30\ndump BasePanel\nquit\n", prefs);
+                string first = Account.RunOnDevice(prefs, "until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button6\nuntil MusicCheck\nwait 30\ntap MusicCheck\nwait 10\nquit\n", "completeTutorial");
+                string second = Account.RunOnDevice(prefs, "until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button6\nuntil MusicCheck\nwait 30\ndump BasePanel\nquit\n", "completeTutorial");
 
                 Assert.DoesNotContain("Error:", first + second);
                 Assert.Contains("\"is_music\":0", File.ReadAllText(prefs));
