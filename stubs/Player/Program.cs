@@ -163,7 +163,8 @@ namespace Player
                         Swipe(rest, 0f, 0f, "tap");
                         break;
                     case "swipe":
-                        Swipe(words[0], float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), "swipe");
+                        // The path may hold spaces ("Card: 0"); the offsets are the last two words.
+                        Swipe(string.Join(" ", words, 0, words.Length - 2), float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture), "swipe");
                         break;
                     case "type":
                         if (!PlayerInput.Type(rest))

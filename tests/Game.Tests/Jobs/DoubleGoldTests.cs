@@ -12,7 +12,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void WatchingTheAdDoublesTheGoldShown()
         {
-            string output = CombatTests.PlayFirstMission("tap DoubleRewardButton\nwait 30\ndump PriceContainer\n");
+            string output = CombatTests.PlayFirstMission("", "tap DoubleRewardButton\nwait 30\ndump PriceContainer\n");
 
             Assert.DoesNotContain("Error:", output);
             string result = output.Substring(output.IndexOf("\nCombatResult", StringComparison.Ordinal));
