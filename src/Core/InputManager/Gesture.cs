@@ -22,7 +22,8 @@ namespace App.Core.InputManager
 
 		internal virtual void Press(GameObject hit, Vector3 position)
 		{
-			_isStart = Target == null || hit == Target;
+			// A Target destroyed since (Unity's null) takes no touch; only a gesture given none takes any.
+			_isStart = (object)Target == null || hit == Target;
 			if (_isStart)
 			{
 				_lastPosition = position;

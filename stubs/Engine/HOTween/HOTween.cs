@@ -378,7 +378,9 @@ namespace Holoville.HOTween
             }
             foreach (KeyValuePair<float, Tweener> item in _items.ToArray())
             {
-                item.Value.Seek(time - item.Key);
+                // At the sequence's end each tween is sought to its own end, so float sums (0.3 + 0.2) do
+                // not leave it a hair short of completing.
+                item.Value.Seek(time >= _duration ? item.Value.FullDuration : time - item.Key);
             }
         }
     }

@@ -104,6 +104,24 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
+        public void AButtonWhoseObjectWasDestroyedTakesNoTouch()
+        {
+            // As a card dropped with its list box while its fuse button stays listed.
+            GameObject fuse = Tappable("LevelUpPanel", -200);
+            GameObject close = Tappable("CloseButton", 200);
+            List<string> taps = new List<string>();
+            Buttons.Add(fuse, data => taps.Add("fuse"));
+            Buttons.Add(close, data => taps.Add("close"));
+            Object.Destroy(fuse);
+            PlayerLoop.RunFrame();
+
+            Mouse(680, 320, true);
+            Mouse(680, 320, false);
+            Assert.Equal(new[] { "close" }, taps);
+            Buttons.Remove(close);
+        }
+
+        [Fact]
         public void TheBackKeyCallsTheNewestEscapeListenerElseTheDefault()
         {
             List<string> calls = new List<string>();
