@@ -378,8 +378,7 @@ namespace Holoville.HOTween
             }
             foreach (KeyValuePair<float, Tweener> item in _items.ToArray())
             {
-                // At the sequence's end each tween is sought to its own end, so float sums (0.3 + 0.2) do
-                // not leave it a hair short of completing.
+                // At the sequence's end every tween is at its own end (float sums may fall just short).
                 item.Value.Seek(time >= _duration ? item.Value.FullDuration : time - item.Key);
             }
         }
