@@ -26,6 +26,10 @@ namespace App
         public static string FilePath = string.Empty;
         public static string ForumPath = string.Empty;
         public static string RateUrl = string.Empty;
+        /// <summary>
+        /// Kongregate's REST API, read by the web build's Kongregate sign-in.
+        /// </summary>
+        public static string KongApiPath = string.Empty;
         public static string[] SettingsPathAllowed = new string[0];
         /// <summary>
         /// Set by SettingsXmlSelector to the settings file that loaded.

@@ -35,7 +35,7 @@ using System;
 		private string _udid = string.Empty; //device id
 		private string _sid = "session_id"; //session_id
 		
-		private static string _apiPath = "http://api.kongregate.com/api/";
+		private static string _apiPath = App.Config.KongApiPath;
 		
 		/// <summary>
 		/// Inits the SeverRequester

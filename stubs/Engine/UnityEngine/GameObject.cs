@@ -140,6 +140,33 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // Calls the method of that name on every behaviour of the object, with the value if it takes one.
+        public void SendMessage(string methodName, object value)
+        {
+            int receivers = 0;
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+            {
+                MethodInfo method = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (method == null)
+                {
+                    continue;
+                }
+                receivers++;
+                try
+                {
+                    method.Invoke(mb, method.GetParameters().Length == 0 ? null : new[] { value });
+                }
+                catch (TargetInvocationException e)
+                {
+                    PlayerLoop.LogException(e.InnerException);
+                }
+            }
+            if (receivers == 0)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
         // Unity finds an active object by its name, or by a path of names joined by '/'.
         public static GameObject Find(string name)
         {

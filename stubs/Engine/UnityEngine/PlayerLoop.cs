@@ -1,6 +1,6 @@
 // Part of the Unity engine stand-in (see README.md): the scene and the frame loop that the Unity player ran.
 // The Player (stubs/Player) drives it: it feeds input, then calls RunFrame() once a frame. A frame is:
-// Start for new behaviours, FixedUpdate, Update, coroutines, LateUpdate, OnBecameVisible/Invisible,
+// the host page's answers, Start for new behaviours, FixedUpdate, Update, coroutines, LateUpdate, OnBecameVisible/Invisible,
 // WaitForEndOfFrame coroutines, then the objects destroyed during the frame go. Time moves 1/60 s before
 // every frame but the first.
 using System;
@@ -17,6 +17,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _toDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly List<Action> _nextFrame = new List<Action>();
         private static int _frame;
 
         public static bool QuitRequested { get; internal set; }
@@ -60,6 +61,7 @@ namespace UnityEngine
             }
             _frame++;
             Input.BeginFrame();
+            RunNextFrame();
             RunStarts();
             Broadcast("FixedUpdate");
             Broadcast("Update");
@@ -69,6 +71,22 @@ namespace UnityEngine
             ResumeCoroutines(true);
             DestroyPending();
             Input.EndFrame();
+        }
+
+        // What the host sends back (the web page's answers) arrives at the start of the next frame.
+        internal static void AtNextFrame(Action action)
+        {
+            _nextFrame.Add(action);
+        }
+
+        private static void RunNextFrame()
+        {
+            Action[] actions = _nextFrame.ToArray();
+            _nextFrame.Clear();
+            foreach (Action action in actions)
+            {
+                action();
+            }
         }
 
         internal static IEnumerable<GameObject> AllObjects()

@@ -1,6 +1,7 @@
 // Stands in for Unity's Resources: loads from the Resources folder beside the program
 // (src/Resources, copied to the output). "Normal/Gui/Energy" reads Normal/Gui/Energy.prefab, .xml, .txt or
-// .json; what the assets become is in Assets.cs.
+// .json; what the assets become is in Assets.cs. Another build's files (UNITY_RESOURCES: a folder beside the
+// program, or a full path) stand before them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly string BuildRoot = Path.Combine(AppContext.BaseDirectory, Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? "Resources");
         // Unity hands back the same asset for the same path while it is loaded.
         private static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
 
@@ -57,7 +59,12 @@ namespace UnityEngine
 
         private static string Find(string path)
         {
-            string folder = Path.Combine(Root, Path.GetDirectoryName(path));
+            return Find(BuildRoot, path) ?? Find(Root, path);
+        }
+
+        private static string Find(string root, string path)
+        {
+            string folder = Path.Combine(root, Path.GetDirectoryName(path));
             string name = Path.GetFileName(path);
             if (!Directory.Exists(folder))
             {

@@ -85,14 +85,15 @@ namespace UnityEngine
             Console.WriteLine("[Application] OpenURL " + url);
         }
 
+        // The page that hosts the web build runs these (stubs/Engine/Kongregate).
         public static void ExternalCall(string functionName, params object[] args)
         {
-            Console.WriteLine("[Application] ExternalCall " + functionName + "(" + string.Join(", ", args) + ")");
+            KongregatePage.Run(functionName + "(" + string.Join(", ", args) + ")");
         }
 
         public static void ExternalEval(string script)
         {
-            Console.WriteLine("[Application] ExternalEval " + script);
+            KongregatePage.Run(script);
         }
     }
 

@@ -13,14 +13,18 @@ namespace Game.Tests.Jobs
         /// <summary>
         /// Runs the built Player (beside the tests) as its own process with a fresh PlayerPrefs file and the
         /// command script on standard input; returns what it printed. With a prefs file, the game keeps its
-        /// PlayerPrefs there instead.
+        /// PlayerPrefs there instead; with resources, the build of that folder (UNITY_RESOURCES).
         /// </summary>
-        public static string RunPlayer(string script, string prefs = null)
+        public static string RunPlayer(string script, string prefs = null, string resources = null)
         {
             ProcessStartInfo start = new ProcessStartInfo("dotnet", prefs == null ? "Player.dll --fresh" : "Player.dll");
             if (prefs != null)
             {
                 start.Environment["UNITY_PLAYERPREFS"] = prefs;
+            }
+            if (resources != null)
+            {
+                start.Environment["UNITY_RESOURCES"] = resources;
             }
             start.WorkingDirectory = AppContext.BaseDirectory;
             start.RedirectStandardInput = true;
@@ -54,6 +58,20 @@ namespace Game.Tests.Jobs
             Assert.Contains("PersNameText \"Admiral Vega\"", output);
             Assert.Contains("MessageText \"Welcome aboard, commander!", output);
             Assert.Contains("SkipButton [tap]", output);
+        }
+
+        [Fact]
+        public void KongregateWebBuildSignsInAsThePagesPlayerReadsItsFriendsAndLoadsToTheHub()
+        {
+            string output = RunPlayer("until MainInterface\nquit\n", resources: "WebKong");
+
+            Assert.Contains("[Kongregate] signed in as Pilot", output);
+            Assert.Contains("Parsing auth data: 2001|Pilot|token2001", output);
+            Assert.Contains("Recieve info: {\"success\":true,\"user_id\":2001,\"username\":\"Pilot\"", output);
+            Assert.Contains("\"friend_ids\":[2002,2003]", output);
+            Assert.Contains("Kong parsed data successfully", output);
+            Assert.Contains("until MainInterface: ok", output);
+            Assert.DoesNotContain("Error:", output);
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace App.Social.Core.Kongregate
         private KongReciever _kongReciever;
 
         SocialData _socialData = new SocialData();
-        string _apiPath = "http://api.kongregate.com/api/";
+        string _apiPath = Config.KongApiPath;
         /// <summary>
         /// Static, so it is shared by every adapter instance; the shown code never sets it, which
         /// leaves the shout box, feed box and chat calls inactive.
