@@ -488,6 +488,8 @@ namespace App.Data
 					award.Gold = ToInt(data["gold"]);
 				if (data.ContainsKey("donate"))
 					award.Donate = ToInt(data["donate"]);
+				if (data.ContainsKey("rating"))
+					award.Rating = ToInt(data["rating"]);
 				if (data.ContainsKey("items"))
 				{
 					Dictionary<string, object> items = data["items"] as Dictionary<string, object>;

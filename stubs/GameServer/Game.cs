@@ -100,6 +100,7 @@ namespace GameServer
                 case "firstLoad":
                 {
                     JsonObject reply = Reply(p, "user", "character_list", "items", "quests", "user_research", "user_animation", "user_letter", "user_staff", "user_combat_item", "user_achievement_list", "user_sp_list", "friend_list", "user_pvp_arena_info", "boss_combat_request", "message");
+                    Tournament(p, reply);
                     if (p.Combat != null)
                     {
                         reply["combat_list_obj"] = p.Combat.DeepClone();
@@ -342,13 +343,7 @@ namespace GameServer
                 case "finishPVPCombat":
                     return FinishPvp(p, f);
                 case "refreshUserTournament":
-                {
-                    JsonObject reply = Reply(p, "user_pvp_arena_info");
-                    reply["tournament_list"] = Rating(p);
-                    reply["arena_enemy_list"] = _content["arena"].DeepClone();
-                    reply["league_template_list"] = Tmpl("league_template_list").DeepClone();
-                    return reply;
-                }
+                    return Tournament(p, Reply(p, "user_pvp_arena_info"));
                 case "startBossCombat":
                 case "joinBossCombat":
                 case "returnBossCombat":
@@ -1074,15 +1069,16 @@ namespace GameServer
 
         /// <summary>
         /// A tournament fight moves the rating by 10 and counts the game; a victory pays the
-        /// gold of the content's "pvp_gold".
+        /// gold of the content's "pvp_gold". The reward names the rating change.
         /// </summary>
         JsonObject FinishPvp(Player p, JsonObject f)
         {
             bool victory = Int(f["victory"]) == 1;
             JsonObject arena = Sect(p, "user_pvp_arena_info");
-            arena["pvp_rating"] = Math.Max(0, Int(arena["pvp_rating"]) + (victory ? 10 : -10));
+            int rating = Int(arena["pvp_rating"]);
+            arena["pvp_rating"] = Math.Max(0, rating + (victory ? 10 : -10));
             arena["count_all_game"] = Int(arena["count_all_game"]) + 1;
-            JsonObject reward = new JsonObject { ["gold"] = victory ? Int(_content["pvp_gold"]) : 0 };
+            JsonObject reward = new JsonObject { ["gold"] = victory ? Int(_content["pvp_gold"]) : 0, ["rating"] = Int(arena["pvp_rating"]) - rating };
             if (victory)
             {
                 arena["win_count"] = Int(arena["win_count"]) + 1;
@@ -1110,7 +1106,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The arena's players and this one, by rating.
+        /// The player's tournament, added to the reply: the rating, the rivals and the leagues.
+        /// </summary>
+        JsonObject Tournament(Player p, JsonObject reply)
+        {
+            reply["tournament_list"] = Rating(p);
+            reply["arena_enemy_list"] = _content["arena"].DeepClone();
+            reply["league_template_list"] = Tmpl("league_template_list").DeepClone();
+            return reply;
+        }
+
+        /// <summary>
+        /// The arena's players and this one, by rating, listed from 0 as the client numbers them;
+        /// the player's place counts from 1.
         /// </summary>
         JsonObject Rating(Player p)
         {
@@ -1121,7 +1129,7 @@ namespace GameServer
             int position = 0;
             foreach (JsonObject player in players.OrderByDescending(e => Int(e["pvp_rating"])))
             {
-                list[(++position).ToString()] = player;
+                list[(position++).ToString()] = player;
                 if (Str(player["uid"]) == p.Uid)
                 {
                     arena["position"] = position;

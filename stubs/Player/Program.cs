@@ -8,6 +8,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -292,7 +293,8 @@ namespace Player
             Dump(target, 0);
         }
 
-        // One active object a line: its name, text (text meshes), sprite name and [tap] for an enabled collider.
+        // One active object a line: its name, text (text meshes) and its colour unless white, sprite name and [tap]
+        // for an enabled collider.
         private static void Dump(GameObject go, int depth)
         {
             if (!go.activeInHierarchy)
@@ -304,6 +306,11 @@ namespace Player
             if (text != null)
             {
                 line.Append(" \"").Append(text.ToString().Replace("\n", "\\n")).Append('"');
+                Color color = (Color)Member(go, "tk2dTextMesh", "color");
+                if (color != Color.white)
+                {
+                    line.Append(" color=").Append(string.Concat(new[] { color.r, color.g, color.b, color.a }.Select(e => ((int)Math.Round(e * 255)).ToString("X2"))));
+                }
             }
             object sprite = Member(go, null, "CurrentSprite");
             object spriteName = sprite != null ? Member(sprite, "name") : null;

@@ -11,6 +11,7 @@ using App.Core.GameObjectManager;
 using App.Core.TaskManager;
 using App.Data;
 using App.Localization;
+using App.Server;
 using App.Statistic;
 using DevTools.DebugConsole;
 using Holoville.HOTween;
@@ -527,6 +528,7 @@ namespace App.View.Combat.Result
 
         private void OnCompleteShow()
         {
+            ServerRequest.DoubleGold();
             if (_goldEmitter != null)
             {
                 _goldEmitter.PlayEmitter();
