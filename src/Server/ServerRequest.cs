@@ -668,6 +668,7 @@ namespace App.Server
         private static void FirstRequestResponse(object obj)
         {
             CompleteFirstRequest = CompleteLoadData = CheckData(obj);
+            CombatController.SetViewBossCombatComplete(CombatController.IsCompleteBossCombat());
         }
 
         /// <summary>

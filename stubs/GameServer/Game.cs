@@ -105,6 +105,10 @@ namespace GameServer
                         reply["combat_list_obj"] = p.Combat.DeepClone();
                         reply["combat_status_obj"] = p.Status == null ? new JsonObject() : p.Status.DeepClone();
                     }
+                    foreach (KeyValuePair<string, JsonNode> raid in BossReply(p, false))
+                    {
+                        reply[raid.Key] = raid.Value?.DeepClone();
+                    }
                     return reply;
                 }
                 case "restartGame":
@@ -408,7 +412,8 @@ namespace GameServer
                 case "rejectBossCombatRequest":
                     foreach (KeyValuePair<string, JsonNode> request in Sect(p, "boss_combat_request").ToList())
                     {
-                        if (Int(request.Value["combat_id"]) == Int(f["combat_id"]))
+                        // A rejection sends the invite's id as "combat_id"; a join sends the raid's combat id.
+                        if (Int(request.Value[Str(f["method"]) == "joinBossCombat" ? "combat_id" : "id"]) == Int(f["combat_id"]))
                         {
                             Sect(p, "boss_combat_request").Remove(request.Key);
                         }
@@ -429,7 +434,7 @@ namespace GameServer
                         }
                         Sect(p, "user_letter").Remove(Str(f["letter_id"]));
                     }
-                    return Reply(p, "user_letter", "items");
+                    return Reply(p, "user_letter", "items", "user");
                 }
                 case "addFreeStaff":
                 {

@@ -294,13 +294,6 @@ namespace App.View.Interface
 			this._workshopContainer.Show();
 			this._hangarContainer.Show();
 			this._specialContainer.Show();
-			// The completion flag is cleared before the screen opens, so the boss-complete screen
-			// appears only once per completion.
-			if (CombatController.NeedShowBossCombatComplete())
-			{
-				CombatController.SetViewBossCombatComplete(false);
-				Gui.ShowScreen(Gui.ScreenType.BossComplete, null, false, false, false);
-			}
 			// Runs after the menu buttons exist. Enabling flags are applied on every show because
 			// feature availability can change between shows.
 			this.UpdateMenu(false);
@@ -312,6 +305,13 @@ namespace App.View.Interface
 			else
 			{
 				this.ShowGalaxyPoints();
+			}
+			// The completion flag is cleared before the screen opens, so the boss-complete screen
+			// appears only once per completion. It opens last: opening it hides the hub.
+			if (CombatController.NeedShowBossCombatComplete())
+			{
+				CombatController.SetViewBossCombatComplete(false);
+				Gui.ShowScreen(Gui.ScreenType.BossComplete, CombatController.GetCompleteBossCombat(), false, false, false);
 			}
 		}
 		/// <summary>

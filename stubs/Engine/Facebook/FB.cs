@@ -1,8 +1,8 @@
 // Stands in for the Facebook SDK for Unity (5.x/6.x API): FB, FBResult and the Facebook namespace's
 // delegates and enums. Nothing leaves the process: a small in-memory graph of its own holds the one
-// account that Login signs in, its friends and one app request sent to it. Init and Login complete at
-// once; API answers "me", friends and apprequests from the graph, DELETE removes a request; AppRequest,
-// Feed and photo posts print what was sent and answer at once.
+// account that Login signs in, its friends and two app requests sent to it (one friend sends energy, the
+// other asks for it). Init and Login complete at once; API answers "me", friends and apprequests from the
+// graph, DELETE removes a request; AppRequest, Feed and photo posts print what was sent and answer at once.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -51,16 +51,8 @@ public static class FB
     private static readonly List<object> Friends = new List<object> { User("100002", "Alex", "Rivers", true), User("100003", "Kim", "Stone", false) };
     private static readonly List<object> Requests = new List<object>
     {
-        new Dictionary<string, object>
-        {
-            { "id", "500001_" + MeId },
-            { "application", new Dictionary<string, object> { { "id", "700001" }, { "name", "Game" }, { "namespace", "game" } } },
-            { "to", new Dictionary<string, object> { { "id", MeId }, { "name", Me["name"] } } },
-            { "from", new Dictionary<string, object> { { "id", "100002" }, { "name", "Alex Rivers" } } },
-            { "data", "{\"type\":\"send\",\"item\":\"10007\"}" },
-            { "message", "Give my energy!" },
-            { "created_time", "2014-05-01T10:00:00+0000" }
-        }
+        Request("500001", "100002", "Alex Rivers", "send", "Give my energy!", "2014-05-01T10:00:00+0000"),
+        Request("500002", "100003", "Kim Stone", "ask", "Give me energy!", "2014-05-02T10:00:00+0000")
     };
     private static bool _isLoggedIn;
     private static int _posts;
@@ -152,6 +144,20 @@ public static class FB
         {
             callback(new FBResult(JsonSerializer.Serialize(json)));
         }
+    }
+
+    private static Dictionary<string, object> Request(string id, string fromId, string fromName, string type, string message, string time)
+    {
+        return new Dictionary<string, object>
+        {
+            { "id", id + "_" + MeId },
+            { "application", new Dictionary<string, object> { { "id", "700001" }, { "name", "Game" }, { "namespace", "game" } } },
+            { "to", new Dictionary<string, object> { { "id", MeId }, { "name", Me["name"] } } },
+            { "from", new Dictionary<string, object> { { "id", fromId }, { "name", fromName } } },
+            { "data", "{\"type\":\"" + type + "\",\"item\":\"10007\"}" },
+            { "message", message },
+            { "created_time", time }
+        };
     }
 
     private static Dictionary<string, object> User(string id, string firstName, string lastName, bool installed)

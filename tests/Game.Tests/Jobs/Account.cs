@@ -17,15 +17,23 @@ namespace Game.Tests.Jobs
         {
             GameServer.Server server = new GameServer.Server();
             server.Start(GameServer.Server.DefaultPort);
-            using (HttpClient http = new HttpClient())
+            foreach (string action in actions)
             {
-                foreach (string action in actions)
-                {
-                    string form = "udid=" + SystemInfo.deviceUniqueIdentifier + "&method=" + action;
-                    http.PostAsync("http://127.0.0.1:" + GameServer.Server.DefaultPort + "/", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
-                }
+                Post(action);
             }
             return server;
+        }
+
+        /// <summary>
+        /// Posts one of the server's actions for the device, as a session of the device would.
+        /// </summary>
+        public static void Post(string action)
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                string form = "udid=" + SystemInfo.deviceUniqueIdentifier + "&method=" + action;
+                http.PostAsync("http://127.0.0.1:" + GameServer.Server.DefaultPort + "/", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
+            }
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Game.Tests.Jobs
     /// <summary>
     /// Job 8: a boss raid started from its map point (open once the missions before it are won):
     /// chat, inviting a friend, buying boss items, hitting the boss at a station until it falls,
-    /// and claiming the reward.
+    /// and claiming the reward; after a restart, the running raid and a finished raid's result.
     /// </summary>
     public class BossRaidTests
     {
@@ -40,6 +40,32 @@ namespace Game.Tests.Jobs
             // The claimed raid leaves no notice on the hub.
             string hub = output.Substring(output.LastIndexOf("RightContainer", StringComparison.Ordinal));
             Assert.DoesNotContain("BossCombat", hub);
+        }
+
+        [Fact]
+        public void AfterARestartTheMapReturnsToTheRunningRaidAndAFinishedRaidOpensItsResult()
+        {
+            GameServer.Server server = Account.Start("completeTutorial", "claimDailyLoginReward", "finishNPCCombat&mission_id=1&victory=1",
+                "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1", "startBossCombat&mission_id=5");
+            try
+            {
+                string running = Account.Play("until MainInterface\nwait 200\ntap NextMissionButton\nuntil Galaxy1\nwait 120\n"
+                    + "tap System0/Planets/Planet2\nwait 60\ntap SelectMissionPanel/StartButton\nuntil BossCombat 300\nquit\n");
+                Assert.Contains("until BossCombat: ok", running);
+
+                // The boss falls while the game is closed.
+                Account.Post("addStrike&damage_array[0]=1000");
+                string finished = Account.Play("until BossComplete\nwait 200\ndump BossComplete\ndump TopPanel\nquit\n");
+
+                Assert.DoesNotContain("Error:", running + finished);
+                Assert.Contains("until BossComplete: ok", finished);
+                Assert.Contains("TitleText \"Victory\"", finished);
+                Assert.Contains("DamageText \"1,000\"", finished);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }
