@@ -619,6 +619,23 @@ namespace GameServer
             return Sect(p, "items").Select(e => e.Value).Where(e => Int(e["item_tid"]) == tid).Sum(e => Int(e["count"]));
         }
 
+        /// <summary>
+        /// The items of the player's combat slots that the bag holds, as {tid: count}, for a fight:
+        /// at most the item's stack of each, as the team selection's slot shows.
+        /// </summary>
+        JsonObject CombatItems(Player p)
+        {
+            JsonObject items = new JsonObject();
+            foreach (JsonNode slot in Sect(p, "user_combat_item").Select(e => e.Value))
+            {
+                if (Count(p, Int(slot)) > 0)
+                {
+                    items[Str(slot)] = Math.Min(Count(p, Int(slot)), Int(Tmpl("item_template_list")[Str(slot)]["stack"]));
+                }
+            }
+            return items;
+        }
+
         static bool HasItems(Player p, JsonNode need)
         {
             return (need as JsonObject ?? new JsonObject()).All(e => Count(p, int.Parse(e.Key)) >= Int(e.Value));
@@ -959,7 +976,7 @@ namespace GameServer
             p.Combat = new JsonObject
             {
                 ["combat_id"] = p.NextId++, ["mission_id"] = Int(mission["id"]), ["point_bg"] = Str(point["combat_bg"]),
-                ["enemy_character_list"] = Enemies(p, mission["enemy_list"])
+                ["enemy_character_list"] = Enemies(p, mission["enemy_list"]), ["user_combat_item"] = CombatItems(p)
             };
             p.Status = null;
             JsonObject reply = Reply(p, "character_list");
@@ -1068,7 +1085,7 @@ namespace GameServer
                 copy["uid"] = Str(enemy["uid"]);
                 enemies[ch.Key] = copy;
             }
-            p.Combat = new JsonObject { ["combat_id"] = p.NextId++, ["mission_id"] = 1000, ["emeny_uid"] = int.Parse(Str(enemy["uid"])), ["point_bg"] = "space_1", ["enemy_character_list"] = enemies };
+            p.Combat = new JsonObject { ["combat_id"] = p.NextId++, ["mission_id"] = 1000, ["emeny_uid"] = int.Parse(Str(enemy["uid"])), ["point_bg"] = "space_1", ["enemy_character_list"] = enemies, ["user_combat_item"] = CombatItems(p) };
             return new JsonObject { ["combat_list_obj"] = p.Combat.DeepClone() };
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Controller.Characters;
 using App.Controller.Laboratory;
+using App.Core.EventManager;
 using App.Data;
 using App.Server;
 
@@ -217,6 +218,7 @@ namespace App.Controller.Items
         {
             AppData.CombatItems[number] = item.Tid;
             _isChangeCombatItems = true;
+            AppEvents.Dispatch(AppEventType.SelectCombatItem);
         }
 
         /// <summary>
