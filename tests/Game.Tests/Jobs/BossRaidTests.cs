@@ -14,7 +14,7 @@ namespace Game.Tests.Jobs
         public void RaidFromTheMapChatsBuysItemsHitsTheBossDownAndClaimsTheVictory()
         {
             string output = Account.RunPlayer("until MainInterface\nwait 200\ntap NextMissionButton\nuntil Galaxy1\nwait 120\n"
-                + "tap System0/Planets/Planet2\nwait 60\ndump SelectMissionPanel\ntap SelectMissionPanel/StartButton\nwait 100\ntap OkCancelContainer/OkButton\nuntil BossCombat\nwait 200\ndump BossCombat\n"
+                + "tap System0/Planets/Planet4\nwait 60\ndump SelectMissionPanel\ntap SelectMissionPanel/StartButton\nwait 100\ntap OkCancelContainer/OkButton\nuntil BossCombat\nwait 200\ndump BossCombat\n"
                 + "tap ChatButton\nuntil CombatChat\nwait 100\ntap InputBox\nwait 10\ntype Hold the line\nwait 10\ntap SendButton\nwait 100\ndump ChatPanel\n"
                 + "tap DamagePanel/InviteButton\nwait 100\ntap InviteFriends/Items/Item0/InviteButton\ntap OkContainer/OkButton\nwait 100\n"
                 + "tap BackButton\nuntil BossCombat\nwait 200\n"
@@ -22,7 +22,7 @@ namespace Game.Tests.Jobs
                 + "tap ItemsContainer/Item0\nwait 30\ntap BossDreadnought/Items/Item0\nwait 100\ntap BossDreadnought/Items/Item0\nwait 200\ndump BossCombat\n"
                 + "tap ClaimRewardBox\nuntil BossComplete\nwait 300\ndump BossComplete\ndump Background/TopPanel\ntap NextButton\nwait 300\ndump RightContainer\nquit\n",
                 "completeTutorial", "claimDailyLoginReward",
-                "finishNPCCombat&mission_id=1&victory=1", "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1");
+                "finishNPCCombat&mission_id=1&victory=1", "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1", "finishNPCCombat&mission_id=4&victory=1");
 
             Assert.DoesNotContain("Error:", output);
             Assert.Contains("TitleText \"Dreadnought\"", output);
