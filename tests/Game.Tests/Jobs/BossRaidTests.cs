@@ -46,11 +46,11 @@ namespace Game.Tests.Jobs
         public void AfterARestartTheMapReturnsToTheRunningRaidAndAFinishedRaidOpensItsResult()
         {
             GameServer.Server server = Account.Start("completeTutorial", "claimDailyLoginReward", "finishNPCCombat&mission_id=1&victory=1",
-                "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1", "startBossCombat&mission_id=5");
+                "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1", "finishNPCCombat&mission_id=4&victory=1", "startBossCombat&mission_id=5");
             try
             {
                 string running = Account.Play("until MainInterface\nwait 200\ntap NextMissionButton\nuntil Galaxy1\nwait 120\n"
-                    + "tap System0/Planets/Planet2\nwait 60\ntap SelectMissionPanel/StartButton\nuntil BossCombat 300\nquit\n");
+                    + "tap System0/Planets/Planet4\nwait 60\ntap SelectMissionPanel/StartButton\nuntil BossCombat 300\nquit\n");
                 Assert.Contains("until BossCombat: ok", running);
 
                 // The boss falls while the game is closed.

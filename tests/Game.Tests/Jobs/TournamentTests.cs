@@ -16,7 +16,7 @@ namespace Game.Tests.Jobs
             string output = Account.RunPlayer("until MainInterface\nwait 200\ntap MainMenu/Buttons/Button1\nuntil Tournament\nwait 100\ndump Tournament\n"
                 + "tap TypeButton0\nwait 60\ndump RatingPanel\ntap TypeButton1\nwait 60\n"
                 + "tap Item1/AttackButton\nuntil TeamSelectionWindow\nwait 100\ntap TeamSelection/StartButton\nuntil CombatContainer\nwait 60\ndump RightTeamBox\n"
-                + CombatTests.Fight + "until CombatResult 600\nwait 120\ndump InfoPanel\nquit\n",
+                + CombatTests.Fight + CombatTests.Fight + "until CombatResult 600\nwait 120\ndump InfoPanel\nquit\n",
                 "completeTutorial", "claimDailyLoginReward",
                 "startResearch&research_id=1", "instantCompleteResearch&research_id=1",
                 "startResearch&research_id=2", "instantCompleteResearch&research_id=2");
