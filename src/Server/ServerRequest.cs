@@ -927,6 +927,7 @@ namespace App.Server
             if (mediumData.ContainsKey("quests") && mediumData["quests"] != null)
             {
                 App.Data.AppData.UpdateQuestData(mediumData["quests"]);
+                AppEvents.Dispatch(AppEventType.ServerQuests);
             }
 
             if (mediumData.ContainsKey("combat_finish_obj") && mediumData["combat_finish_obj"] != null)

@@ -3,7 +3,8 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 3: after the tutorial, the start shows the daily login reward; Claim adds it and goes to the hub.
+    /// Job 3: after the tutorial, the start shows the daily login reward, each day's cell with its reward;
+    /// Claim adds it and goes to the hub.
     /// </summary>
     public class DailyRewardTests
     {
@@ -16,7 +17,8 @@ namespace Game.Tests.Jobs
             Assert.Contains("until MainInterface: ok", output);
             Assert.Contains("ClaimButton [tap]", output);
             Assert.Contains("TitleText \"Today\"", output);
-            Assert.Contains("TitleText \"Day 5\"", output);
+            Assert.Matches("itemdonate[\\s\\S]*TitleText \"Day 5\"\\s+InfoText \"10\"", output);
+            Assert.Contains("InfoText \"400\"", output);
             // The first day's 100 gold on the account's 1,000.
             Assert.Contains("GoldText \"1,100\"", output);
         }

@@ -124,8 +124,6 @@ namespace App.View.Screens.Quests
     public void ButtonListener( object obj = null )
     {
       QuestController.SetQuestShow( Data );
-      // Throws if _changeQuestNum was never assigned.
-      _changeQuestNum( Id );
     }
 
     public void Highlight( bool active )
