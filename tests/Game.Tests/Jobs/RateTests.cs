@@ -24,11 +24,11 @@ namespace Game.Tests.Jobs
                     + "tap LeftTeamBox/Character3/CharacterContainer\nwait 20\nswipe SelectCharacterPanel/Items/Item0 650 120\nwait 300\n";
                 string output = LaunchTests.RunPlayer("until MainInterface\nwait 120\ntap SkipButton\nwait 10\ntap SkipButton\nuntil CombatContainer\nwait 200\n"
                     + string.Concat(Enumerable.Repeat(attack, 12))
-                    + "until SkipButton\nwait 60\ntap SkipButton\nwait 10\ntap SkipButton\nuntil NextBigButton\nwait 30\ntap NextBigButton\nuntil MainInterface\nwait 120\n"
+                    + "until SkipButton\nwait 60\ntap SkipButton\nwait 10\ntap SkipButton\nuntil NextButton\nwait 30\ntap NextButton\nuntil MainInterface\nwait 120\n"
                     + "tap Button2\nwait 90\nback\nuntil MainInterface\nwait 90\nquit\n", prefs);
 
                 Assert.DoesNotContain("Error:", output);
-                Assert.Contains("until NextBigButton: ok", output);
+                Assert.Contains("until NextButton: ok", output);
                 Assert.Contains("Please rate us in the Google Play", output);
                 Assert.Contains(": Ask me later", output);
                 Assert.Contains("\"rate_session\":6", File.ReadAllText(prefs));

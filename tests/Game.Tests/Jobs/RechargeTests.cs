@@ -14,7 +14,7 @@ namespace Game.Tests.Jobs
         public void AnEnergyCellFillsARobotAndTheTeamGoesToFight()
         {
             string output = LaunchTests.RunPlayer("until MainInterface\nwait 120\ntap SkipButton\nwait 10\ntap SkipButton\nuntil CombatContainer\nwait 200\n"
-                + CombatTests.Fight + "until SkipButton 600\nwait 60\ntap SkipButton\nuntil NextBigButton 600\nwait 30\ntap NextBigButton\nuntil MainInterface 600\nwait 60\n"
+                + CombatTests.Fight + "until SkipButton 600\nwait 60\ntap SkipButton\nuntil NextButton 600\nwait 30\ntap NextButton\nuntil MainInterface 600\nwait 60\n"
                 + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ntap System0/Planets/Planet0\nwait 60\ntap SelectMissionPanel/StartButton\nuntil TeamSelection\nwait 120\n"
                 + "tap RechargeButton\nuntil RechargeTeamWindow\nwait 120\ndump RechargeTeamWindow\ntap RechargePivot1/RechargeButton\nwait 60\ndump EnergyLeft\n"
                 + "tap AddEnergybutton\nuntil Energy\nwait 120\ndump Background(Clone)/TopPanel\ndump Energy/Content/CountText\nback\nuntil RechargeTeamWindow\nwait 120\ndump RechargeTeamWindow\n"
