@@ -20,30 +20,35 @@ namespace UnityEngine
         private static bool _up;
         private static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
+        private static bool _taken;
+
+        // A native dialog of the plug-in stand-in (stubs/Engine/Native) over the game: asked at the start
+        // of each frame, it answers true while one is open, and the game then sees no touch and no key.
+        internal static Func<bool> TakenByDialog;
 
         public static Vector3 mousePosition { get { return _mousePosition; } }
 
         // A phone: one touch while the finger (the Player's mouse) is down.
-        public static int touchCount { get { return _pressed ? 1 : 0; } }
+        public static int touchCount { get { return _pressed && !_taken ? 1 : 0; } }
 
         public static bool GetMouseButton(int button)
         {
-            return button == 0 && _pressed;
+            return button == 0 && _pressed && !_taken;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return button == 0 && _down;
+            return button == 0 && _down && !_taken;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return button == 0 && _up;
+            return button == 0 && _up && !_taken;
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return _keysDown.Contains(key);
+            return !_taken && _keysDown.Contains(key);
         }
 
         internal static void SetMouse(float x, float y, bool pressed)
@@ -64,6 +69,8 @@ namespace UnityEngine
             _wasPressed = _pressed;
             _keysDown.UnionWith(_keys);
             _keys.Clear();
+            _taken = false;
+            _taken = TakenByDialog != null && TakenByDialog();
         }
 
         internal static void EndFrame()

@@ -5,13 +5,13 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 25: from the third session on, the hub shown after a won fight asks to rate the app; "Ask me
-    /// later" puts the prompt off by three sessions.
+    /// Job 25: from the third session on, the hub shown after a won fight asks to rate the app; "Rate now",
+    /// tapped, opens the rate address and ends the prompts.
     /// </summary>
     public class RateTests
     {
         [Fact]
-        public void ThirdSessionWonFightAsksToRateAndRemindLaterPutsItOff()
+        public void ThirdSessionWonFightAsksToRateAndRateNowOpensTheRateAddressForGood()
         {
             string prefs = Path.GetTempFileName();
             File.WriteAllText(prefs, "{\"session_count\":2}");
@@ -25,13 +25,14 @@ namespace Game.Tests.Jobs
                 string output = LaunchTests.RunPlayer("until MainInterface\nwait 120\ntap SkipButton\nwait 10\ntap SkipButton\nuntil CombatContainer\nwait 200\n"
                     + string.Concat(Enumerable.Repeat(attack, 12))
                     + "until SkipButton\nwait 60\ntap SkipButton\nwait 10\ntap SkipButton\nuntil NextBigButton\nwait 30\ntap NextBigButton\nuntil MainInterface\nwait 120\n"
-                    + "tap Button2\nwait 90\nback\nuntil MainInterface\nwait 90\nquit\n", prefs);
+                    + "tap Button2\nwait 90\nback\nuntil MainInterface\nwait 90\ntap AndroidRateUsPopUp/Rate now\nwait 10\nquit\n", prefs);
 
                 Assert.DoesNotContain("Error:", output);
                 Assert.Contains("until NextBigButton: ok", output);
                 Assert.Contains("Please rate us in the Google Play", output);
-                Assert.Contains(": Ask me later", output);
-                Assert.Contains("\"rate_session\":6", File.ReadAllText(prefs));
+                Assert.Contains("Like playing Mecha Titans?: Rate now", output);
+                Assert.Contains("[Application] OpenURL http://127.0.0.1:18765/rate", output);
+                Assert.Contains("\"rate_complete\":1", File.ReadAllText(prefs));
             }
             finally
             {

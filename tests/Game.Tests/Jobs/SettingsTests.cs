@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 22: Settings' music switch is kept in PlayerPrefs and shown so at the next start.
+    /// Job 22: Settings' music switch is kept in PlayerPrefs and shown so at the next start; Reset game,
+    /// confirmed, starts the account over.
     /// </summary>
     public class SettingsTests
     {
@@ -24,6 +25,30 @@ namespace Game.Tests.Jobs
             }
             finally
             {
+                File.Delete(prefs);
+            }
+        }
+
+        [Fact]
+        public void ResetGameAfterItsConfirmStartsTheAccountOverAndQuits()
+        {
+            string prefs = Account.Prefs();
+            GameServer.Server server = Account.Start("completeTutorial");
+            try
+            {
+                string reset = Account.Play("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\ntap Button6\nuntil ResetButton\nwait 30\ndump ResetButton\ntap ResetButton\nwait 60\ndump Messages\ntap OkButton\nwait 200\n", prefs);
+                string next = Account.Play("until MainInterface\nwait 120\ndump DialogBox\nquit\n", prefs);
+
+                Assert.DoesNotContain("Error:", reset + next);
+                Assert.Contains("Label \"Reset game\"", reset);
+                Assert.Contains("Reset game? All progress will be lost", reset);
+                Assert.Contains("[Application] Quit", reset);
+                Assert.Contains("is finish tutorial:False", next);
+                Assert.Contains("MessageText \"Welcome aboard, commander!", next);
+            }
+            finally
+            {
+                server.Stop();
                 File.Delete(prefs);
             }
         }

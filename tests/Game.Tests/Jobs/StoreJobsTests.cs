@@ -145,7 +145,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void BankRefusesTheMoneyPurchaseLeavingTheCurrencyAndSellsGoldForCrystals()
         {
-            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap BankButton\nwait 120\ndump Bank\ntap Bank/Content/ItemContainer/Item0\nwait 200\ndump TopPanel\n"
+            string output = Run(Hub + "tap MainMenu/Buttons/Button3\nwait 60\ntap BankButton\nwait 120\ndump Bank\ntap Bank/Content/ItemContainer/Item0\nwait 200\ndump TopPanel\ntap AndroidMessage/Ok\nwait 10\n"
                 + "tap Bank/Content/ItemContainer/Item5\nwait 60\ntap OkButton\nwait 120\ndump TopPanel\n");
 
             string bank = output.Substring(output.IndexOf("Bank(Clone)", StringComparison.Ordinal));

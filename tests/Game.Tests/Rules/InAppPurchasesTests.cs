@@ -35,6 +35,12 @@ namespace Game.Tests.Rules
 
         public void Dispose()
         {
+            // The player answers the refusals' messages, which would otherwise cover later tests' input.
+            while (GameObject.Find("AndroidMessage") != null)
+            {
+                PlayerInput.PressKey(KeyCode.Escape);
+                PlayerLoop.RunFrame();
+            }
             Console.SetOut(_console);
         }
 
@@ -82,7 +88,8 @@ namespace Game.Tests.Rules
             Assert.InRange(frames / 60f, 24f, 26f);
             Assert.False(InAppPurchases.IsInit());
 
-            // The message's answer starts the store again, and this time it connects.
+            // The back key answers the message ("Try again"), which starts the store again, and this time it connects.
+            PlayerInput.PressKey(KeyCode.Escape);
             RunUntil(InAppPurchases.IsInit, 10);
             Assert.True(InAppPurchases.IsInit());
         }
