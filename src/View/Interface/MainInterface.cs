@@ -267,7 +267,7 @@ namespace App.View.Interface
 			this.UpdateButtonsCount();
 			BattleShipController.TriggerCanUpgrade();
 			this._questsButton = new GestureButton(this._questsButtonObject, new Action(this.OnClickQuests), null, null);
-			this._questsButton.SetLabel("Quests");
+			this._questsButton.SetLabel(Lang.Transl("Quests"));
 			this._nextMissionButton = new GestureButton(this._nextMissionButtonObject, new Action(this.OnClickNextMission), null, null);
 			this._nextMissionButton.SetLabel(Lang.Transl("Attack"));
 			this._backToGalaxyButton = new GestureButton(this._backToGalaxyButtonObject, new Action(this.ShowGalaxyPoints), null, null);

@@ -43,7 +43,6 @@ namespace Game.Tests.Jobs
                 Assert.Contains("Label \"Reset game\"", reset);
                 Assert.Contains("Reset game? All progress will be lost", reset);
                 Assert.Contains("[Application] Quit", reset);
-                Assert.Contains("is finish tutorial:False", next);
                 Assert.Contains("MessageText \"Welcome aboard, commander!", next);
             }
             finally

@@ -81,6 +81,8 @@ namespace Game.Tests.Server
             // Long enough for a few sends of the request queue.
             RunUntil(() => false, 240);
             Assert.Equal(donate, AppData.User.Donate.Value);
+            // The player closes the refusal's message.
+            PlayerInput.PressKey(KeyCode.Escape);
 
             StorePayment.PayNextPurchase();
             PurchasesController.Purchase(crystals);
