@@ -99,6 +99,7 @@ namespace GameServer
                     return Reply(p, "user", "message");
                 case "firstLoad":
                 {
+                    Researches(p);
                     JsonObject reply = Reply(p, "user", "character_list", "items", "quests", "user_research", "user_animation", "user_letter", "user_staff", "user_combat_item", "user_achievement_list", "user_sp_list", "friend_list", "user_pvp_arena_info", "boss_combat_request", "message");
                     if (p.Combat != null)
                     {

@@ -3,6 +3,7 @@ using UnityEngine;
 using App.Controller.Social;
 using App.Data;
 using App.Server;
+using App.Core.EventManager;
 
 namespace App.Controller.Staff
 {
@@ -73,12 +74,15 @@ namespace App.Controller.Staff
         }
 
         /// <summary>
-        /// The wait starts at once; the server adds the worker and answers with user_staff.
+        /// The wait starts and the worker joins at once, with a placeholder id until the server's
+        /// user_staff reply replaces the list.
         /// </summary>
         public static void UseFreeman(FriendData friend, string type, int subtype)
         {
             AppData.User.LastFreeStaff = AppData.User.GetServerTime();
+            AppData.StaffList.Add(new StaffData { Id = int.MaxValue, Uid = friend.Uid, Name = friend.Name, Photo = friend.Photo, Type = type, Subtype = subtype });
             ServerRequest.AddFreeman(type, subtype);
+            AppEvents.Dispatch(AppEventType.ChangeStaff);
         }
 
         public static bool CanUseFreeman()

@@ -12,9 +12,10 @@ namespace Game.Tests.Jobs
     public class LaboratoryTests
     {
         /// <summary>
-        /// Runs the Player against an in-process game server that serves that account.
+        /// Runs the Player against an in-process game server that serves that account, with the
+        /// researches (user_research) given, if any.
         /// </summary>
-        public static string RunVeteran(string script)
+        public static string RunVeteran(string script, string research = null)
         {
             JsonObject content = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServerData", "content.json"))).AsObject();
             JsonObject user = content["player"]["user"].AsObject();
@@ -23,6 +24,10 @@ namespace Game.Tests.Jobs
             user["user_points"] = JsonNode.Parse("{\"1\": {\"1\": 3, \"2\": 1, \"3\": 0}}");
             content["player"]["quests"] = new JsonArray(2, 3);
             content["player"]["items"]["14002"] = 3;
+            if (research != null)
+            {
+                content["player"]["user_research"] = JsonNode.Parse(research);
+            }
             GameServer.Server server = new GameServer.Server();
             server.Start(GameServer.Server.DefaultPort, content.ToJsonString());
             try
@@ -56,11 +61,28 @@ namespace Game.Tests.Jobs
             Assert.Contains("Title \"Workshop\"", end);
         }
     
+        /// <summary>
+        /// The start finishes the research on the server: its mission is open, and the hub reveals it
+        /// when it is shown again.
+        /// </summary>
+        [Fact]
+        public void ResearchEndedWhileTheGameWasClosedOpensItsMissionAndIsRevealed()
+        {
+            string output = RunVeteran("until MainInterface\nwait 60\ntap NextMissionButton\nuntil Galaxy1\nwait 120\ntap System1/Planets/Planet0\nwait 60\ndump SelectMissionPanel\n"
+                + "tap HomeButton\nuntil NewResearchWindow\nwait 200\ndump ScreenContainer\nquit\n",
+                "{\"1\": {\"research_id\": 3, \"id\": 1, \"estimated_complete_time\": 1, \"server_time\": 0, \"finish\": 0}}");
+
+            Assert.Contains("TitleText \"Research Complete\"", output);
+            Assert.Contains("Title \"Sensors\"", output);
+            Assert.Contains("TitleText \"Gate guards\"", output);
+        }
+
         [Fact]
         public void LaboratoryUpgradesWithAChipThenAsksForStaff()
         {
             string output = RunVeteran("until MainInterface\nwait 60\ntap LaboratoryContainer/BottomButton\nwait 90\ntap TypeButton1\nwait 60\ndump UpgradePanel\n"
-                + "tap UpgradeButton\nwait 120\ndump UpgradePanel\ntap UpgradePanel/ItemsBox/Items/Item0\nwait 90\ndump AddStaff\ntap InviteButton\nwait 30\ndump AddStaff\nquit\n");
+                + "tap UpgradeButton\nwait 120\ndump UpgradePanel\ntap UpgradePanel/ItemsBox/Items/Item0\nwait 90\ndump AddStaff\ntap InviteButton\nwait 30\ndump AddStaff\n"
+                + "tap AddStaff/Items/Item1/InviteButton\nwait 30\ndump UpgradePanel\ntap OkButton\nwait 60\ntap UpgradeButton\nwait 120\ndump UpgradePanel\nquit\n");
 
             Assert.Contains("TitleText \"Laboratory II\"", output);
             Assert.Contains("TitleText \"Quantum chip\"", output);
@@ -69,6 +91,10 @@ namespace Game.Tests.Jobs
             Assert.Contains("Label \"Need staff: 0/1\"", output);
             Assert.Contains("HireText \"Hire\"", output);
             Assert.Contains("NameText \"Nova\"", output);
+            // The free worker is hired at once: the panel counts it and upgrades.
+            Assert.Contains("Label \"Need staff: 1/1\"", output);
+            Assert.Contains("TitleText \"Engineer\"", output);
+            Assert.Contains("TitleText \"Laboratory has maximum level\"", output);
         }
     }
 }
