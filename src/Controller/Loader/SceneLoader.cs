@@ -76,6 +76,7 @@ namespace App.Controller.Loader
             _loadedComponents.Add(Gui.SpecialPropositionScrn);
             _loadedComponents.Add(Gui.DailyRewardScrn);
             _loadedComponents.Add(Gui.BossCombatScrn);
+            _loadedComponents.Add(Gui.HangarScrn);
 
             _mainComponents = new List<VisualComponent>();
             _mainComponents.Add(Gui.ItemShopScrn);
@@ -103,6 +104,7 @@ namespace App.Controller.Loader
             _mainComponents.Add(Gui.SpecialPropositionScrn);
             _mainComponents.Add(Gui.DailyRewardScrn);
             _mainComponents.Add(Gui.BossCombatScrn);
+            _mainComponents.Add(Gui.HangarScrn);
 
             _spaceComponents = new List<VisualComponent>();
             _spaceComponents.Add(Gui.SpaceMissionWnd);

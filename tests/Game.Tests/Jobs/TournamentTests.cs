@@ -14,7 +14,7 @@ namespace Game.Tests.Jobs
         {
             string output = Account.RunPlayer("until MainInterface\nwait 200\ntap MainMenu/Buttons/Button1\nuntil Tournament\nwait 100\n"
                 + "tap TypeButton0\nwait 60\ntap TypeButton1\nwait 60\ndump Tournament\n"
-                + "tap Item1/AttackButton\nuntil TeamSelectionWindow\nwait 100\ntap TeamSelection/StartButton\nuntil CombatContainer\nwait 60\ndump RightTeamBox\nquit\n",
+                + "tap Item1/AttackButton\nuntil TeamSelectionWindow\nwait 100\ntap TeamSelection/StartButton\nuntil CombatContainer\nuntil RightTeamBox\nwait 30\ndump RightTeamBox\nquit\n",
                 "completeTutorial", "claimDailyLoginReward",
                 "startResearch&research_id=1", "instantCompleteResearch&research_id=1",
                 "startResearch&research_id=2", "instantCompleteResearch&research_id=2");

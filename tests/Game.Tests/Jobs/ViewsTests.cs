@@ -130,6 +130,7 @@ namespace Game.Tests.Jobs
                 OpenScreen("NewSpace", "NewSpaceScrn", mission);
                 OpenScreen("Workshop", "WorkshopScrn", null);
                 OpenScreen("Laboratory", "LaboratoryScrn", null);
+                OpenScreen("Hangar", "HangarScrn", null);
                 OpenScreen("Letter", "LetterScrn", null);
                 OpenScreen("SpecialProposition", "SpecialPropositionScrn", null);
                 OpenScreen("DailyReward", "DailyRewardScrn", null);
