@@ -494,6 +494,7 @@ namespace App.Controller.Characters
                 // their item are kept.
                 if (character.InstallArmor[i] != null)
                 {
+                    ItemController.AddBuyItem(character.InstallArmor[i], 1);
                     character.InstallArmor[i] = null;
                     character.Armor[i] = null;
                 }

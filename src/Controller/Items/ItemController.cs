@@ -125,7 +125,7 @@ namespace App.Controller.Items
 
         /// <summary>
         /// count more of the shop lot's item go into the bag; the shop's request buys them on the
-        /// server.
+        /// server. A cancelled install puts its pieces back the same way.
         /// </summary>
         public static void AddBuyItem(ItemData item, int count)
         {

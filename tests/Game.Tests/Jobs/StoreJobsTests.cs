@@ -100,12 +100,17 @@ namespace Game.Tests.Jobs
         {
             string output = Run(Hub + PassResearch + "tap WorkshopContainer\nwait 120\ntap Workshop/Content/Items/Item1\nwait 120\ntap DressItemsBox/Item1\nwait 60\ndump ResearchNeed\ntap CancelButton\nwait 60\n"
                 + "tap InstallPanel/Items/Item0\nwait 120\n"
-                + "tap ShopPanel/Items/Item0\nwait 120\ntap OkButton\nwait 120\ntap DressItemsBox/Item0\nwait 60\ntap InstallPanel/Items/Item1\nwait 60\ntap InstallButton\nwait 120\ndump Workshop\n"
+                + "tap ShopPanel/Items/Item0\nwait 120\ntap OkButton\nwait 120\ntap DressItemsBox/Item0\nwait 60\ntap InstallPanel/Items/Item1\nwait 60\ntap InstallButton\nwait 120\n"
+                + "tap CancelButton\nwait 60\ntap OkButton\nwait 120\ndump InstallPanel\ntap InstallPanel/Items/Item1\nwait 60\ntap InstallButton\nwait 120\n"
+                + "tap HomeButton\nwait 120\ntap MainMenu/Buttons/Button2\nwait 120\ntap MyCollection/Items/Item1\nwait 120\ndump Workshop\n"
                 + "tap AccelerateButton\nwait 120\ndump Workshop\ndump TopPanel\n", OpenWorkshop);
 
             // The second slot waits for the research "Armor slots".
             Assert.Contains("TitleText \"Armor slots\"", output);
             Assert.Contains("InfoText \"You need research\"", output);
+            // A cancelled install gives the armor back to the owned list at once.
+            Assert.Contains("TitleText \"Plasma blade\"", After(output, "\nInstallPanel"));
+            // The collection opens the Workshop on the robot being upgraded.
             string installing = output.Substring(output.IndexOf("Workshop(Clone)", StringComparison.Ordinal));
             Assert.Contains("CharNameText \"Striker\"", installing);
             Assert.Contains("itemitem_12001", installing.Substring(installing.IndexOf("DressItemsBox", StringComparison.Ordinal)));
@@ -114,6 +119,7 @@ namespace Game.Tests.Jobs
             Assert.DoesNotContain("WaitPanel", done);
             Assert.DoesNotContain("FlagInstall", done);
             Assert.Contains("Label \"Install\"", done);
+            Assert.DoesNotContain("Plasma blade", done);
             string top = After(output, "\nTopPanel");
             Assert.Contains("GoldText \"900\"", top);
             Assert.Contains("DonateText \"44\"", top);

@@ -52,7 +52,7 @@ namespace App.View.Screens.MyCollection
 			// character selected.
 			if (_character.IsUpgrade())
 			{
-				Gui.ShowScreen(Gui.ScreenType.Workshop, _data);
+				Gui.ShowScreen(Gui.ScreenType.Workshop, _character);
 			}
 			else
 			{

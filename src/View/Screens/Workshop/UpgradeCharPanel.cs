@@ -507,6 +507,7 @@ namespace App.View.Screens.Workshop
         void AccelerateListener(object obj)
         {
             CharactersController.AccelerateInstallArmor(_character);
+            UpdateScrollType();
             UpdatePanel();
         }
 
