@@ -20,19 +20,18 @@ public class AlphaMeshColliderCopyColliderEnabled : MonoBehaviour {
 		if(mReferenceCollider == null)
 			mReferenceCollider = gameObject.GetComponent<CapsuleCollider>();
 		
-		// These parent lookups throw if the object has no parent and none of the earlier searches
-		// found a collider.
-		if(mReferenceCollider == null)
+		// These parent lookups are skipped if the object has no parent.
+		if(mReferenceCollider == null && gameObject.transform.parent != null)
 			mReferenceCollider = 
 				gameObject.transform.parent
 				.GetComponent<BoxCollider>();
 		
-		if(mReferenceCollider == null)
+		if(mReferenceCollider == null && gameObject.transform.parent != null)
 			mReferenceCollider = 
 				gameObject.transform.parent
 				.GetComponent<SphereCollider>();
 		
-		if(mReferenceCollider == null)
+		if(mReferenceCollider == null && gameObject.transform.parent != null)
 			mReferenceCollider = 
 				gameObject.transform.parent
 				.GetComponent<CapsuleCollider>();
