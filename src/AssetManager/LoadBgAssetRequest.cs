@@ -72,7 +72,10 @@ namespace AssetManager {
         }
 
         private void Complete(WWW www) {
-            if (www.error == null) {
+            if (_bundl.Bundl != null) {
+                // Another request for the same record has already loaded the bundle.
+                CreateImage();
+            } else if (www.error == null) {
                 // The bundle is stored on the shared record, so later requests for the same image
                 // skip the download.
                 _bundl.Bundl = www.assetBundle;
