@@ -72,6 +72,10 @@ namespace AssetManager {
         }
 
         private void Complete(WWW www) {
+            if (_bundl.Bundl != null) {
+                CreateImage();
+                return;
+            }
             if (www.error == null) {
                 // The shared record keeps the bundle, so other users of it skip the download.
                 _bundl.Bundl = www.assetBundle;
