@@ -740,8 +740,7 @@ namespace App.Controller.Combat
 
 		public static int CountNotReadMessages()
 		{
-			// LastMessageId is never changed in this class, so the count equals the newest message
-			// id.
+			// LastMessageId holds the newest id seen when the chat messages were last read.
 			return GetLastMessageId() - LastMessageId;
 		}
 
@@ -756,6 +755,7 @@ namespace App.Controller.Combat
 				messages.Add(AppData.Chat[i].GetText());
 			}
 			messages.Reverse();
+			LastMessageId = GetLastMessageId();
 			
 			return messages;
 		}
