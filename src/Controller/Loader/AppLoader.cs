@@ -66,14 +66,14 @@ namespace App.Controller.Loader
         }
 
         /// <summary>
-        /// When a load is already running, this queues only a wait and a fresh server load with a
-        /// new session on top of the existing queue. Otherwise it runs a full cycle of its own:
-        /// show the loader, load, hide the loader, clear the flag.
+        /// When the startup load is still running, this queues only a wait and a fresh server load
+        /// with a new session on top of the existing queue. Otherwise it runs a full cycle of its
+        /// own: show the loader, load, hide the loader, clear the flag.
         /// </summary>
         public void ReloadGameData ()
         {
             Debug.Log("reload");
-            if (_processLoad)
+            if (_processLoad && !_completeMainLoad)
             {
                 // Waits for the data load already in progress before the new LoadServerData is
                 // queued, so the two server sequences do not overlap.
@@ -88,8 +88,7 @@ namespace App.Controller.Loader
             }
             else
             {
-                // Set right away so a second call before this sequence ends takes the branch
-                // above.
+                // Set right away to mark that a sequence is queued.
                 _processLoad = true;
                 _taskExecutor.AddInstantTask(new TaskAction(() =>
                                                                 {
@@ -197,7 +196,6 @@ namespace App.Controller.Loader
             _taskExecutor.AddInstantTask(new TaskAction(GameVideo.PlayLoadVideo), false);
 
             Buttons.AddDefaultEscapeListener(ShowMessage.ExitGame);
-            _taskExecutor.AddInstantTask(new TaskAction<int>(SetPercent, 1), false);
             _taskExecutor.Pause(2);
 
             // The side borders are added only on displays that need them.
@@ -206,10 +204,10 @@ namespace App.Controller.Loader
                 _taskExecutor.AddInstantTask(new TaskAction<int>(RetinaBorder.Init, 10), false);
                 _taskExecutor.AddInstantTask(new TaskAction(RetinaBorder.Show), false);
             }
-            // Setting up the loader here means every SetPercent before this point, such as the 1
-            // queued above, runs before MainLoader exists.
+            // The loader is set up here, before the first SetPercent is queued.
             _taskExecutor.AddInstantTask(new TaskAction<int>(MainLoader.Init, 105), false);
             _taskExecutor.AddInstantTask(new TaskAction(MainLoader.Show), false);
+            _taskExecutor.AddInstantTask(new TaskAction<int>(SetPercent, 1), false);
             _taskExecutor.AddInstantTask(new TaskAction(ConnectChecker.Check), false);
             _taskExecutor.AddTask(new TaskFunction(ConnectChecker.HasConnect), false);
             _taskExecutor.AddInstantTask(new TaskAction(SocialApi.Init), false);
