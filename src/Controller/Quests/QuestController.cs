@@ -224,6 +224,7 @@ namespace App.Controller.Quests
                         if (item == step.Id)
                         {
                             choseStep = null;
+                            stepChose = false;
                             foundIt = true;                            
                         }
                         else if (!foundIt)
