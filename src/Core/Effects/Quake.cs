@@ -104,6 +104,7 @@ namespace App.Core.Effects
 
 		public void Destruct()
         {
+			_taskmanager.Clean();
 			_clip = null;
 			_startPosition = new Vector3(0, 0, 0);
         }
