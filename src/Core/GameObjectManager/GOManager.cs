@@ -330,9 +330,9 @@ namespace App.Core.GameObjectManager
 			foreach (GameObject obj in gameObjectList)
 			{
 				// Only BoxColliders on direct children are affected.
-				Component collider = obj.GetComponent<BoxCollider>();
+				BoxCollider collider = obj.GetComponent<BoxCollider>();
 				if (collider != null)
-					collider.active = state;
+					collider.enabled = state;
 			}
 		}
 
@@ -348,17 +348,28 @@ namespace App.Core.GameObjectManager
 		public static Bounds GetBounds(GameObject obj)
 		{
 			Bounds bounds = new Bounds();
+			bool hasBounds = false;
 
 			Renderer renderer = obj.transform.GetComponent<Renderer>();
 
 			if (renderer != null)
 			{
-				bounds.Encapsulate(renderer.bounds);
+				bounds = renderer.bounds;
+				hasBounds = true;
 			}
 			// Рекурсивный сбор
 			foreach (Transform transform in obj.transform)
 			{
-				bounds.Encapsulate(GetBounds(transform.gameObject));
+				if (transform.GetComponentsInChildren<Renderer>(true).Length == 0)
+					continue;
+				Bounds childBounds = GetBounds(transform.gameObject);
+				if (hasBounds)
+					bounds.Encapsulate(childBounds);
+				else
+				{
+					bounds = childBounds;
+					hasBounds = true;
+				}
 			}
 
 			return bounds;

@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in (see README.md): UnityEngine.Component, Behaviour and MonoBehaviour.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -59,6 +60,20 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            if (includeInactive || _gameObject.activeInHierarchy)
+            {
+                list.AddRange(_gameObject.GetComponents<T>());
+            }
+            foreach (Transform child in transform)
+            {
+                list.AddRange(child.GetComponentsInChildren<T>(includeInactive));
+            }
+            return list.ToArray();
         }
     }
 
