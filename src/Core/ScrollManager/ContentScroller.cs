@@ -353,9 +353,12 @@ namespace App.Core.ScrollManager
         return true;
       }
       // The move-complete callback fires when within 1 unit, before the exact stop.
-      if (Vector3.Distance(_needScrollPosition, _currScrollPosition) < 1 && _isStartMove && OnCompleteMove != null)
+      if (Vector3.Distance(_needScrollPosition, _currScrollPosition) < 1 && _isStartMove)
       {
-        OnCompleteMove();
+        if (OnCompleteMove != null)
+        {
+          OnCompleteMove();
+        }
         _isStartMove = false;
       }
       if (Vector3.Distance(_needScrollPosition, _currScrollPosition) < 0.01)
@@ -373,16 +376,16 @@ namespace App.Core.ScrollManager
     }
     public void Destruct()
     {
-      // The content position is reset before the init check, so Destruct must not run on a
-      // scroller whose content was never set.
-      _content.transform.position = _globalStartPositionContent;
-      _content                    = null;
-      _swipeObject                = null;
-      
+      // The content position is reset after the init check, so a scroller whose content was never
+      // set is left untouched.
       if (!_isInit)
       {
         return;
       }
+      _content.transform.position = _globalStartPositionContent;
+      _content                    = null;
+      _swipeObject                = null;
+      
       _slider.Destruct();
       _slider = null;
       
@@ -422,6 +425,7 @@ namespace App.Core.ScrollManager
       {
         // Without animation there is no CheckNeedPosition, so a percent outside 0 to 100 lands
         // past the bounds.
+        _maxSpeedMove = new Vector3();
         Move(_needScrollPosition - _currScrollPosition);
       }
     }
@@ -441,6 +445,7 @@ namespace App.Core.ScrollManager
       minDelta /= _listPointer.Count;
       _minDelta = minDelta/10;
       _needScrollPosition = new Vector3(_currScrollPosition.x +(DisplayController.CenterX - _listPointer[_numberPointer].transform.position.x), _currScrollPosition.y, _currScrollPosition.z);
+      _maxSpeedMove = new Vector3();
       Move(_needScrollPosition - _currScrollPosition);
     }
     public void MoveToPointer(int currentPointer)
