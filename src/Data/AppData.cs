@@ -1362,12 +1362,14 @@ namespace App.Data
 		}
 		
 		/// <summary>
-		/// SpinList and SpinBonusGameList are appended, not cleared, so calling this twice
-		/// duplicates entries. Spin ends up as the last entry parsed.
+		/// SpinList and SpinBonusGameList are rebuilt on each call. Spin ends up as the last entry
+		/// parsed.
 		/// </summary>
 		public static void UpdateSpinData(object obj)
 		{
 			Spin = new SpinData();
+			SpinList = new List<SpinData>();
+			SpinBonusGameList = new List<SpinData>();
 
 			Dictionary<string, object> parse = obj as Dictionary<string, object>;
 			
