@@ -43,15 +43,18 @@ namespace App.Data.Settings
 
 
             }
-            catch
+            catch (Exception e)
             {
-                
-
+                Debug.LogException(e);
             }
 
-            // Malformed XML is swallowed above, so the callback is never invoked in that case.
+            // Malformed XML is logged above and the callback receives null in that case.
             if (root == null)
             {
+                if (_onCompleteLoad != null)
+                {
+                    _onCompleteLoad(null);
+                }
                 return;
             }
 

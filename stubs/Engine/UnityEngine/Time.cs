@@ -133,6 +133,11 @@ namespace UnityEngine
         {
             Console.WriteLine("Error: " + message);
         }
+
+        public static void LogException(Exception exception)
+        {
+            LogError(exception);
+        }
     }
 
     public enum FullScreenMovieControlMode
