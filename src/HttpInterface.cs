@@ -58,12 +58,13 @@ using System.Collections.Generic;
 	
 	/// <summary>
 	/// Only the last started request is kept for retries. A new GET or POST replaces it and resets
-	/// the try count.
+	/// the try count; a failure of an older request is dropped without retry, callback or error.
 	/// </summary>
 	class HttpSender : MonoBehaviour
 	{
 		System.Action<string> _callbackTmp = null;
         UnityEngine.WWW _wwwTmp = null;
+        UnityEngine.WWWForm _formTmp = null;
         int _tryCount = 0;
 		
 		internal UnityEngine.WWW GET(string url, System.Action<string> callback) 
@@ -71,6 +72,7 @@ using System.Collections.Generic;
             _tryCount = 0;
 			DevTools.DebugConsole.DebugConsole.Log(url);
 			UnityEngine.WWW www = new UnityEngine.WWW(url);
+			_formTmp = null;
 			_callbackTmp = callback;
             _wwwTmp = www;
 			StartCoroutine(WaitForRequest(www, callback));
@@ -88,6 +90,7 @@ using System.Collections.Generic;
 	        }
 	        
 	        UnityEngine.WWW www = new UnityEngine.WWW(url, form);
+			_formTmp = form;
 			_callbackTmp = callback;
             _wwwTmp = www;
 			StartCoroutine(WaitForRequest(www, callback));
@@ -108,12 +111,15 @@ using System.Collections.Generic;
 			else
 			{
 				UnityEngine.Debug.Log("WWW Error: "+ www.error);
+				if (www != _wwwTmp) yield break;
 				_tryCount++;
                 // There are at most 10 tries in total, then connection error 109 is raised.
-                // Retries wait on _wwwTmp and _callbackTmp, the most recent request.
+                // Only the most recent request is retried: it is sent again with the same url and
+                // form, and its result goes to _callbackTmp.
                 if (_tryCount < 10)
                 {
                     // If failed, try again
+                    _wwwTmp = _formTmp != null ? new UnityEngine.WWW(_wwwTmp.url, _formTmp) : new UnityEngine.WWW(_wwwTmp.url);
                     StartCoroutine(WaitForRequest(_wwwTmp, _callbackTmp));
                 }
                 else

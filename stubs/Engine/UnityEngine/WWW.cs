@@ -57,6 +57,11 @@ namespace UnityEngine
             return www;
         }
 
+        public string url
+        {
+            get { return _url; }
+        }
+
         public bool isDone
         {
             get { return _isDone; }
