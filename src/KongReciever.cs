@@ -42,7 +42,7 @@ public class KongReciever : MonoBehaviour {
 	{
 		DevTools.DebugConsole.DebugConsole.Log("Loggin attempt");
 		_onLogin = onLogin;
-		Application.ExternalCall("kongregate.services.showRegistrationBox();");
+		Application.ExternalCall("kongregate.services.showRegistrationBox");
 		// On login, the page sends "userId|username|token" to OnKongregateUserSignedIn.
 		Application.ExternalEval("kongregate.services.addEventListener('login', function(){"+"\tvar services = kongregate.services;"+"\tvar params=[services.getUserId(), services.getUsername(), services.getGameAuthToken()].join('|');"+"\tkongregateUnitySupport.getUnityObject().SendMessage('" + gameObject.name + "', 'OnKongregateUserSignedIn', params);});");
 	}
