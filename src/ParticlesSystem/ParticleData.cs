@@ -449,6 +449,7 @@ namespace ParticlesSystem
 			EmmiterStartRotation = data.EmmiterStartRotation;
 			StartRotationType = data.StartRotationType;
 			ParticleRandomStart = data.ParticleRandomStart;
+			LocalOffsetPosition = data.LocalOffsetPosition;
 			ParticleRotationSpeed = data.ParticleRotationSpeed;
 
 			ParticleScaleSpeed = data.ParticleScaleSpeed;
