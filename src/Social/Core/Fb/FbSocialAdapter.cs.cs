@@ -202,11 +202,11 @@ namespace App.Social.Core.Fb
 				if(users!=null)
 				{
 					DevTools.DebugConsole.DebugConsole.Log("--2");
-					// An exception aborts the rest of this page, but paging below still continues
+					// An exception drops only that friend entry, and paging below still continues
 					// with the next page.
-					try
+					foreach(object item in users)
 					{
-						foreach(object item in users)
+						try
 						{
 							DevTools.DebugConsole.DebugConsole.Log("--3.0");
 							Dictionary<string, object> user_dict = item as Dictionary<string, object>;
@@ -229,10 +229,10 @@ namespace App.Social.Core.Fb
 								_socialData.FriendList.Add(user);
 							}
 						}
-					}
-					catch(System.Exception)
-					{
-						DevTools.DebugConsole.DebugConsole.Log("OnLoadFriends catch exception");
+						catch(System.Exception)
+						{
+							DevTools.DebugConsole.DebugConsole.Log("OnLoadFriends catch exception");
+						}
 					}
 				}
 				
