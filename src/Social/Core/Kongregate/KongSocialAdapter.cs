@@ -32,8 +32,8 @@ namespace App.Social.Core.Kongregate
         SocialData _socialData = new SocialData();
         string _apiPath = Config.KongApiPath;
         /// <summary>
-        /// Static, so it is shared by every adapter instance; the shown code never sets it, which
-        /// leaves the shout box, feed box and chat calls inactive.
+        /// Static, so it is shared by every adapter instance; it is set once a user_info response
+        /// is parsed, which enables the shout box, feed box and chat calls.
         /// </summary>
         static bool _isLoggedIn = false;
 
@@ -152,7 +152,7 @@ namespace App.Social.Core.Kongregate
             // LoadComplete twice.
             SocialApi.LoadComplete();
 
-            Application.ExternalCall("kongregate.services.getUserId();");
+            Application.ExternalCall("kongregate.services.getUserId");
         }
 
         public bool IsLogged()
@@ -314,6 +314,8 @@ namespace App.Social.Core.Kongregate
                     data.GameUrl = TryParseString(uservars, "game_url");
                 }
             }
+
+            _isLoggedIn = true;
 
             // Finishes Init on the first successful parse, then clears the callback so later loads
             // don't repeat it.
