@@ -38,8 +38,10 @@ namespace App.View.Animation
                     mainSymbolNewAssambly.SetPosition(0, 0);
                     mainSymbolNewAssambly.SetZIndex(0);
                 }
-                // A failed assembly is still cached, so later calls with this name hit the null
-                // main symbol below.
+                // A failed assembly is not cached, so a later call with this name loads it
+                // again.
+                if (mainSymbolNewAssambly == null)
+                    return null;
                 _assemblyList.Add(casheName, newAssembly);
             }
 
