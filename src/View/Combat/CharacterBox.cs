@@ -354,7 +354,7 @@ namespace App.View.Combat
 					
 					for (int i = 0; i < _namesWeapoon.Length; i++)
 					{
-						if (_cloth.GetChild("top").GetChild(_namesWeapoon[i]) != null)
+						if (_cloth.GetChild("top").GetChild(_namesWeapoon[i]) != null && _char.GetChild(_namesWeapoon[i]) != null)
 						{
 							symbol = _cloth.GetChild("top").GetChild(_namesWeapoon[i]).Dublicate();
 							_char.GetChild(_namesWeapoon[i]).RemoveAllChilds();
