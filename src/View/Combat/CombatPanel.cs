@@ -232,7 +232,9 @@ namespace App.View.Combat
 			_tapCloserAllGesture.Destruct();
 			_tapCloserAllGesture = null;
 			
-			_lightBackground.Destruct();
+			if (_lightBackground != null) {
+				_lightBackground.Destruct();
+			}
 			_lightBackground = null;
 			
 			_overheadPanel.Destruct();
