@@ -245,7 +245,8 @@ namespace App.View.Combat
       // The queue is cleaned before the team controller is destroyed so no pending task touches it
       // afterwards.
       _loadManager.Clean();
-      _teamControll.Destruct();
+      if (_teamControll != null)
+        _teamControll.Destruct();
       _teamControll = null;
       _combatResult.Hide();
       _combatPanel.Hide();
