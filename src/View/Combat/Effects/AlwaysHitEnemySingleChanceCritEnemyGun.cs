@@ -4,7 +4,7 @@ namespace App.View.Combat.Effects
   using App.Controller.Skills;
 
   /// <summary>
-  /// Against this character, OneAlly skills always hit and Gun damage gets a higher crit chance.
+  /// Against this character, OneEnemy skills always hit and Gun damage gets a higher crit chance.
   /// </summary>
   public class AlwaysHitEnemySingleChanceCritEnemyGun : BaseEffect
   {
@@ -15,8 +15,8 @@ namespace App.View.Combat.Effects
 
     public override bool IsAlwaysHit(BaseEffectData effect, bool possitive)
     {
-      // Only skills targeting OneAlly are forced to hit.
-      if (!possitive && (effect.Skill.Target == SkillData.TargetType.OneAlly))
+      // Only skills targeting OneEnemy are forced to hit.
+      if (!possitive && (effect.Skill.Target == SkillData.TargetType.OneEnemy))
       {
         _charTarget.AddActivateSkill(Skill);
         return true;
