@@ -97,6 +97,7 @@ namespace App.View.Combat
 				return;
 			}
 			
+			HOTween.Kill(_content.transform);
 			// Snaps to the hidden position before tweening, so every open slides in from the same
 			// place.
 			_content.transform.localPosition = _hidePosition; 
