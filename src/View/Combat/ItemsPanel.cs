@@ -55,6 +55,7 @@ namespace App.View.Combat
 			}
 			_isShow = true;
 
+			HOTween.Kill(_content.transform);
 			GOManager.SetActive(_content, true);
 			_content.transform.localPosition = _hidePosition;
 			_itemsContainer.Show(false);
