@@ -45,11 +45,13 @@ namespace App.View.Combat
 			// the aligned layout.
 			_startPosContent = _content.transform.position;
 			_startPosCharpanel = _charPanel.transform.position;
+			_shownLocalContent = _content.transform.localPosition;
+			_shownLocalCharpanel = _charPanel.transform.localPosition;
 
 			SetType(ShowType.Skills, false);
 
-			// Offsets are relative, so this must happen exactly once. Show's +100 and +500
-			// relative tweens then return the panels to these positions.
+			// Offsets are relative, so this must happen exactly once. Show's tweens then return
+			// the panels to these positions.
 			HideWithoutAnimations();
 		}
 
@@ -69,6 +71,8 @@ namespace App.View.Combat
 
 		private Vector3 _startPosContent = new Vector3();
 		private Vector3 _startPosCharpanel = new Vector3();
+		private Vector3 _shownLocalContent = new Vector3();
+		private Vector3 _shownLocalCharpanel = new Vector3();
 		private bool _isShow;
 
 		private SimpleButton _itemsButton;
@@ -123,16 +127,18 @@ namespace App.View.Combat
 			GOManager.SetActive(_content, true);
 			GOManager.SetActive(_charPanel, true);
 
-			// Relative moves: Show and Hide must alternate, which the _isShow guard enforces.
-			// Otherwise the offsets would add up.
+			// Absolute moves to the shown positions; a running tween is stopped first so the
+			// offsets never add up.
+			HOTween.Kill(_content.transform);
+			HOTween.Kill(_charPanel.transform);
 			HOTween.To(_content.transform, 0.2f,
-				new TweenParms().Prop("localPosition", new Vector3(0, 100, 0), true).Ease(EaseType.EaseOutQuad)
+				new TweenParms().Prop("localPosition", _shownLocalContent, false).Ease(EaseType.EaseOutQuad)
 					.OnStepComplete(() =>
 					{
 				}));
 
 			HOTween.To(_charPanel.transform, 0.2f,
-				new TweenParms().Prop("localPosition", new Vector3(500, 0, 0), true).Ease(EaseType.EaseOutQuad)
+				new TweenParms().Prop("localPosition", _shownLocalCharpanel, false).Ease(EaseType.EaseOutQuad)
 					.OnStepComplete(() =>
 					{
 					}));
@@ -146,15 +152,17 @@ namespace App.View.Combat
 			}
 			_isShow = false;
 
+			HOTween.Kill(_content.transform);
+			HOTween.Kill(_charPanel.transform);
 			HOTween.To(_content.transform, 0.2f,
-				new TweenParms().Prop("localPosition", new Vector3(0, -100, 0), true).Ease(EaseType.EaseOutQuad)
+				new TweenParms().Prop("localPosition", _shownLocalContent + new Vector3(0, -100, 0), false).Ease(EaseType.EaseOutQuad)
 					.OnStepComplete(() =>
 					{
 						GOManager.SetActive(_content, false);
 					}));
 
 			HOTween.To(_charPanel.transform, 0.2f,
-				new TweenParms().Prop("localPosition", new Vector3(-500, 0, 0), true).Ease(EaseType.EaseOutQuad)
+				new TweenParms().Prop("localPosition", _shownLocalCharpanel + new Vector3(-500, 0, 0), false).Ease(EaseType.EaseOutQuad)
 					.OnStepComplete(() =>
 					{
 						GOManager.SetActive(_charPanel, false);
