@@ -92,6 +92,7 @@ namespace App.View.Combat.Result
             _character = CharactersController.GetCharById(_data.Id);
             if (_character == null)
             {
+                _data = null;
                 return;
             }
             GOManager.SetActive(_container, true);
