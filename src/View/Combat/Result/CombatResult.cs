@@ -129,7 +129,7 @@ namespace App.View.Combat.Result
             _doubleRewardEnd = new Vector3(_doubleRewardPosition.x + DisplayController.Width / 2f, _doubleRewardPosition.y, _doubleRewardPosition.z);
 
             _buttonsBox = GOManager.GetChildByName(rightPanel, "ButtonsBox");
-            _buttonsBoxPosition = _infoPanel.transform.localPosition;
+            _buttonsBoxPosition = _buttonsBox.transform.localPosition;
             _buttonsBoxEnd = new Vector3(_buttonsBoxPosition.x + DisplayController.Width / 2f, _buttonsBoxPosition.y, _buttonsBoxPosition.z);
 
             _nextButtonContainer = GOManager.GetChildByName(_buttonsBox, "NextButton");
