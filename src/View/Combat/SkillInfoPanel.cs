@@ -73,6 +73,10 @@ namespace App.View.Combat {
             }
             _isShow = true;
             GOManager.SetActive(_content, true);
+            // A slide-out still running is stopped, so it can neither move nor hide the panel; the
+            // effect boxes it would have destroyed are destroyed here.
+            HOTween.Kill(_content.transform);
+            OnHideComplete();
 
             _skill = skill;
 
