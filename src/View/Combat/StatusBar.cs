@@ -77,6 +77,9 @@ namespace App.View.Combat {
 		}
 		
 		public void ShowChangePecent (int percent) {
+			if (!_isChange) {
+				return;
+			}
 			int p=percent;
 			if (p<0) {
 				p=0;
@@ -109,7 +112,9 @@ namespace App.View.Combat {
 		}
 		
 		public void HideChangePecent () {
-			_change.SetActive(false);
+			if (_isChange) {
+				_change.SetActive(false);
+			}
 		}
 		
 		public void SetActive (bool value) {
