@@ -123,6 +123,7 @@ namespace App.View.Combat
                 CharTeamData data = new CharTeamData();
                 foreach (CombatCharacterData ccd in lst)
                     data.AddCharacter(CharactersController.GetCharById(ccd.Id));
+                _teamData = data;
             }
         }
 
