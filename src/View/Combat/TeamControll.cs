@@ -199,13 +199,14 @@ namespace App.View.Combat
 
                 Debug.Log("NextStep = " + this._attacker);
 
-                // Once the recursive NextStep returns, the code below still queues its tasks for
-                // this call, with a null attacker.
+                // With no enemy fighter left, the turn passes on and nothing more is queued for
+                // this call.
                 if (this._attacker == null)
                 {
                     this._taskManager.Clean();
                     NextTeam();
                     NextStep();
+                    return;
                 }
 			}
 
@@ -452,9 +453,9 @@ namespace App.View.Combat
 		{
 			foreach (Fighter f in this._fighters)
 			{
-                // Because && binds tighter than ||, every non-enemy is activated whether or not it
-                // is alive. The liveness test applies only to the caster branch.
-                f.SetActive(!f.IsEnemy() || (fighter == f && this._selectSkill.ItemCreator == null) && f.GetCharacterData() != null && !f.GetCharacterData().IsDie());
+                // An ally can be a target if it is alive. The liveness test applies to every
+                // candidate.
+                f.SetActive((!f.IsEnemy() || (fighter == f && this._selectSkill.ItemCreator == null)) && f.GetCharacterData() != null && !f.GetCharacterData().IsDie());
 			}
 		}
 
