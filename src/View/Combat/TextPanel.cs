@@ -63,11 +63,13 @@ namespace App.View.Combat {
                 return;
             }
             _isShow = false;
-            // Hiding waits for 10 ticks of the executor before deactivating, so a Show in between
-            // can be undone by the queued hide.
+            // Hiding waits for 10 ticks of the executor before deactivating; a Show in between
+            // keeps the panel visible.
             _taskExecutor.Pause(10);
             _taskExecutor.AddInstantTask(new TaskAction(() => {
-                GOManager.SetActive(_content, false);
+                if (!_isShow) {
+                    GOManager.SetActive(_content, false);
+                }
             }));
             // Reset so that the next request of any type is accepted.
             _currenType = ShowType.None;
