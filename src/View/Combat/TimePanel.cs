@@ -27,10 +27,11 @@ namespace App.View.Combat {
         }
 
         public void Show(int timeLeft, Action onTimeLeft) {
-            // The time is set even when already shown, so a repeat call resets the count but keeps
-            // the first callback.
+            // While the count runs, a repeat call only resets the time and keeps the first
+            // callback; once it has run out, Show starts it again with the new callback.
+            bool isCounting = _isShow && _timeLeft > 0;
             _timeLeft = timeLeft;
-            if (_isShow) {
+            if (isCounting) {
                 return;
             }
             _isShow = true;
