@@ -419,9 +419,8 @@ namespace App.View
 				ScreenComponent scrn = GetScreen(screenType);
 
 				if (scrn != null) {
-					// Remove drops the first matching entry, so when a type appears more than once
-					// in the history, an earlier entry goes instead of the last one.
-					_prevScrens.Remove(screenType);
+					// Drops the last history entry, the one being returned to.
+					_prevScrens.RemoveAt(_prevScrens.Count - 1);
 					
 					_screenType = screenType;
 					

@@ -29,5 +29,24 @@ namespace Game.Tests.Jobs
             Assert.Contains("InfoText \"You need research\"", output);
             Assert.Contains("Label \"Research\"", output);
         }
+
+        /// <summary>
+        /// The map opened a second time through the hub holds the map twice in the history: Back
+        /// from its team selection returns to the map, and Back from there to the hub.
+        /// </summary>
+        [Fact]
+        public void BackReturnsThroughTheMapOpenedTwiceToTheHub()
+        {
+            string output = Account.RunPlayer("until ClaimButton\nwait 30\ntap ClaimButton\nuntil MainInterface\nwait 60\n"
+                + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ntap HomeButton\nuntil MainInterface\nwait 60\n"
+                + "tap NextMissionButton\nuntil Galaxy1\nwait 120\ntap System0/Planets/Planet0\nwait 60\ntap SelectMissionPanel/StartButton\nuntil TeamSelection\nwait 60\n"
+                + "tap BackButton\nwait 150\ndump TitleText\ntap BackButton\nwait 150\ndump ScreenContainer\nquit\n", "completeTutorial");
+
+            Assert.DoesNotContain("Error:", output);
+            Assert.Contains("TitleText \"Tactical map\"", output.Substring(output.LastIndexOf("until TeamSelection", StringComparison.Ordinal)));
+            string last = output.Substring(output.LastIndexOf("ScreenContainer(Clone)", StringComparison.Ordinal));
+            Assert.Contains("MainInterface(Clone)", last);
+            Assert.DoesNotContain("Galaxy1", last);
+        }
     }
 }
