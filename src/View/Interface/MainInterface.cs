@@ -500,8 +500,7 @@ namespace App.View.Interface
 		private void ClickBossCombat(object obj = null)
 		{
 			BossCombatResultData activeBossCombatResults = CombatController.GetCompleteBossCombat();
-			BossCombatResultData completeBossCombat = CombatController.GetCompleteBossCombat();
-			if (completeBossCombat == null && activeBossCombatResults != null)
+			if (activeBossCombatResults != null)
 			{
 				Gui.ShowScreen(Gui.ScreenType.BossComplete, activeBossCombatResults, true, false, false);
 			}

@@ -42,6 +42,26 @@ namespace Game.Tests.Jobs
             Assert.DoesNotContain("BossCombat", hub);
         }
 
+        /// <summary>
+        /// A raid won and left without claiming: the hub's raid button opens its result.
+        /// </summary>
+        [Fact]
+        public void TheHubsRaidButtonOpensTheResultOfARaidLeftUnclaimed()
+        {
+            string output = Account.RunPlayer("until MainInterface\nwait 200\ntap NextMissionButton\nuntil Galaxy1\nwait 120\n"
+                + "tap System0/Planets/Planet4\nwait 60\ntap SelectMissionPanel/StartButton\nwait 100\ntap OkCancelContainer/OkButton\nuntil BossCombat\nwait 200\n"
+                + "tap ItemsContainer/Item0\nwait 100\ntap UpButton\ntap OkCancelContainer/OkButton\nwait 200\n"
+                + "tap ItemsContainer/Item0\nwait 30\ntap BossDreadnought/Items/Item0\nwait 100\ntap BossDreadnought/Items/Item0\nwait 200\n"
+                + "tap BackButton\nwait 200\ntap BackButton\nwait 200\ntap RightContainer/BossCombat\nwait 300\ndump ScreenContainer\nquit\n",
+                "completeTutorial", "claimDailyLoginReward",
+                "finishNPCCombat&mission_id=1&victory=1", "finishNPCCombat&mission_id=2&victory=1", "finishNPCCombat&mission_id=3&victory=1", "finishNPCCombat&mission_id=4&victory=1");
+
+            Assert.DoesNotContain("Error:", output);
+            string screen = output.Substring(output.LastIndexOf("ScreenContainer(Clone)", StringComparison.Ordinal));
+            Assert.Contains("BossComplete(Clone)", screen);
+            Assert.Contains("TitleText \"Victory\"", screen);
+        }
+
         [Fact]
         public void AfterARestartTheMapReturnsToTheRunningRaidAndAFinishedRaidOpensItsResult()
         {
