@@ -300,6 +300,7 @@ namespace App.View.Messages
 		private void OnStartShow()
 		{
 			SetStartPosition();
+			_isShow = true;
 			GOManager.SetActive(_parent, true);
 			_baseMessage.StartShow();
 			_alphaMask.SetActive(true);
@@ -307,19 +308,23 @@ namespace App.View.Messages
 		}
 
 		/// <summary>
-		/// Close button and backdrop tap are only registered once the show animation ends, so the
-		/// window can't be dismissed while it is still arriving.
+		/// Close button and backdrop tap are only registered once the show animation ends, and not
+		/// at all if hiding started meanwhile (by the back key).
 		/// </summary>
 		private void OnCompleteShow()
 		{
 			App.Controller.Quests.TriggerController.Add("complete_show_message", _type.ToString().Camel2Lower(), 1);
-			Buttons.Add(_closeButton, HideMessage);
-			Gestures.Add(_tapGesture);
+			if (_isShow)
+			{
+				Buttons.Add(_closeButton, HideMessage);
+				Gestures.Add(_tapGesture);
+			}
 			_baseMessage.CompleteShow();
 		}
 
 		private void OnStartHide()
 		{
+			_isShow = false;
 			Buttons.Remove(_closeButton);
 			Gestures.Remove(_tapGesture);
 			// The backdrop fades out to zero over the default frames; the handler then deactivates it.
