@@ -109,9 +109,15 @@ namespace App.View.Screens.Boss
 			_bg = null;
 			_content = null;
 			_colliderMask = null;
-			_leftPanel.Destruct();
+			if (_leftPanel != null)
+			{
+				_leftPanel.Destruct();
+			}
 			_leftPanel = null;
-			_rightPanel.Destruct();
+			if (_rightPanel != null)
+			{
+				_rightPanel.Destruct();
+			}
 			_rightPanel = null;
 			_timeBox.Destruct();
 			_timeBox = null;
@@ -222,7 +228,10 @@ namespace App.View.Screens.Boss
 				{
 					CombatController.StartBossCombat(_pointData);
 				}
-				AppEvents.AddListener(AppEventType.ServerBossCombatUsers, CompleteLoadBossData, true);
+				if (!flag)
+				{
+					AppEvents.AddListener(AppEventType.ServerBossCombatUsers, CompleteLoadBossData, true);
+				}
 			}
 			SetCompleteLoadContent(true);
 		}
