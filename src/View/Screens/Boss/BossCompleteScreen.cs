@@ -28,8 +28,8 @@ namespace App.View.Screens.Boss {
         private BossCombatResultData _bossCombatResult;
 
         /// <summary>
-        /// The prefab must hold this many "ItemN" rows, and InitScroll uses sCount + 1 of them, so
-        /// a display tall enough for more visible rows will run past the list.
+        /// The prefab must hold this many "ItemN" rows, and InitScroll uses up to sCount + 1 of them,
+        /// never more than the list holds.
         /// </summary>
         private int _maxCountItems = 13;
         private int _itemHeight = 80;
@@ -209,7 +209,7 @@ namespace App.View.Screens.Boss {
             List<BaseScrollItem> itemsScrolled = new List<BaseScrollItem>();
             // One more row than fit on screen is built so a partly scrolled row can fill the gap
             // at the edge.
-            for(int k = 0; k < sCount + 1; k++) {
+            for(int k = 0; k < sCount + 1 && k < _itemList.Count; k++) {
                 var item = new AwardBox(_itemList[k]);
                 item.SetSize(900, _itemHeight, cellHeight - _itemHeight);
                 itemsScrolled.Add(item);
