@@ -23,8 +23,8 @@ namespace App.View.Screens.Boss {
         private Scroller _scroller;
 
         /// <summary>
-        /// The prefab must hold this many "ItemN" rows; InitScroll takes sCount + 1 of them, so
-        /// more than 8 visible rows runs past the list.
+        /// The prefab must hold this many "ItemN" rows; InitScroll takes up to sCount + 1 of them,
+        /// never more than the list holds.
         /// </summary>
         private int _maxCountItems = 9;
         private int _itemHeight = 110;
@@ -117,7 +117,7 @@ namespace App.View.Screens.Boss {
 
             List<BaseScrollItem> itemsScrolled = new List<BaseScrollItem>();
             // One spare row beyond those visible lets rows recycle smoothly while scrolling.
-            for(int k = 0; k < sCount + 1; k++) {
+            for(int k = 0; k < sCount + 1 && k < _itemList.Count; k++) {
                 var item = new RequestBox(_itemList[k]);
                 item.SetSize(900, _itemHeight, cellHeight - _itemHeight);
                 itemsScrolled.Add(item);
