@@ -397,6 +397,7 @@ namespace App.View.Screens.Boss
 		public void Destruct()
 		{
 			Hide();
+			HOTween.Kill(this);
 			_container = null;
 			_hpText.Destruct();
 			_hpText = null;
