@@ -434,6 +434,10 @@ namespace App.View.Screens.Card
 				}
 				_alphaCard = new Alpha(_cardContainer);
 				_alphaCard.SetAlpha(1);
+				if (_podiumAlphaList == null)
+				{
+					_podiumAlphaList = new Alpha(_podiumFront.gameObject);
+				}
 				_podiumAlphaList.SetAlpha(1);
 
 				ShowSeq();
@@ -623,7 +627,10 @@ namespace App.View.Screens.Card
 			_cardStep = ViewPhase.TapWait;
 			_lightFlash.gameObject.SetActive(false);
 			// Reports the shown card to quest tracking. Tid must have a value at this point.
-			TriggerController.Add("complete_card_show", _prevCharData.Tid.Value.ToString(), _prevCharData.Tid.Value);
+			if (_prevCharData != null)
+			{
+				TriggerController.Add("complete_card_show", _prevCharData.Tid.Value.ToString(), _prevCharData.Tid.Value);
+			}
 		}
 
 		public void StopEmmLights()
