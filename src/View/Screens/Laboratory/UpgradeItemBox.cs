@@ -72,6 +72,7 @@ namespace App.View.Screens.Laboratory
             if (_itemData != null)
             {
                 _titleText.SetText(_itemData.Title);
+                _titleText.SetActive(true);
                 _hireText.SetActive(false);
 
                 GOManager.SetActive(_plusImg, false);
