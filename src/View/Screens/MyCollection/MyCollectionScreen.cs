@@ -55,7 +55,7 @@ namespace App.View.Screens.MyCollection
 			}
 			// Slot width is the distance between the first two prefab items, rounded up; needs at
 			// least two items.
-			_itemWidth = Mathf.CeilToInt(_itemList[1].transform.position.x - _itemList[0].transform.position.x);
+			_itemWidth = Mathf.CeilToInt(_itemList[1].transform.localPosition.x - _itemList[0].transform.localPosition.x);
 			// Slots are repositioned edge to edge from x = 0 using that width, with no gap.
 			this.AlignToStartPosition();
 			List<BaseScrollItem> items = new List<BaseScrollItem>();
