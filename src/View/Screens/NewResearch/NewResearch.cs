@@ -277,6 +277,10 @@ namespace App.View.Screens.NewResearch
     protected override void OnHide()
     {
       Gui.BackgroundScrn.Hide();
+      HOTween.Kill( this );
+      HOTween.Kill( _apearenceFlare.transform );
+      _apearenceFlareAlpha.OnFadeOut = null;
+      _blaskSquareAlpha.OnFadeIn = null;
       if( _bracketsSeq != null )
       {
         // Rewind before Kill puts the bracket children back at their start positions for the next
