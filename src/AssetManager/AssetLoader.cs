@@ -136,9 +136,8 @@ namespace AssetManager {
             }
 
             if (_loaderNoLoad.Count > 0) {
-                // Random.value lies in [0, 1] inclusive, so this index picks one of the unseen
-                // loaders. With 3 entries, 0.5 gives index 1.
-                BgBundlData bundlData = _loaderNoLoad[Mathf.FloorToInt(_loaderNoLoad.Count * UnityEngine.Random.value)];
+                // Picks one of the unseen loaders at random; with 3 entries the index is 0, 1 or 2.
+                BgBundlData bundlData = _loaderNoLoad[UnityEngine.Random.Range(0, _loaderNoLoad.Count)];
                 _loaderLoad.Add(bundlData);
                 PlayerPrefs.SetString(LocalSettingsLoader.Loaders, loaders == string.Empty ? bundlData.Name : loaders + "," + bundlData.Name);
             }
@@ -366,7 +365,7 @@ namespace AssetManager {
 
             // Only loaders picked in CasheLoaders are candidates, and one whose bundle has not
             // finished loading yields the zero vector and no image.
-            BgBundlData data = _loaderLoad[Mathf.FloorToInt(_loaderLoad.Count * UnityEngine.Random.value)];
+            BgBundlData data = _loaderLoad[UnityEngine.Random.Range(0, _loaderLoad.Count)];
             if (data != null && data.IsLoad()) {
                 LoadBg(container, BgLoaderBundl, data.Name, null);
                 return new Vector2(data.PositionX, data.PositionY);

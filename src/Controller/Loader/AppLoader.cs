@@ -477,7 +477,7 @@ namespace App.Controller.Loader
             for (int i = 0; i < 3; ++i)
             {
                 WebImageLoader.Load(GameObject.Find("PhotoContainer"),
-                                    urls[(int) (UnityEngine.Random.value*urls.Length)],
+                                    urls[UnityEngine.Random.Range(0, urls.Length)],
                                     WebImageLoader.AnchorType.TopLeft);
             }
         }

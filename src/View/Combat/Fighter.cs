@@ -392,7 +392,7 @@ namespace App.View.Combat {
 			skills = canSkills;
 			// If every skill is filtered out, no attack is made this time.
 			if (skills.Count > 0) {
-				int num = Mathf.FloorToInt(UnityEngine.Random.value * skills.Count);
+				int num = UnityEngine.Random.Range(0, skills.Count);
 				_lastAutoSkill = skills[num];
 				BaseEffect effect = SkillController.GetEffect(_lastAutoSkill);
 				// A skill with no effect is not used, but it is still remembered as the last auto

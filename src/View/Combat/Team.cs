@@ -273,7 +273,7 @@ namespace App.View.Combat
             if (lst.Count == 0)
                 return null;
             // Picks uniformly among living fighters, and returns null when none are alive.
-            return lst[Mathf.FloorToInt(lst.Count * UnityEngine.Random.value)];
+            return lst[UnityEngine.Random.Range(0, lst.Count)];
         }
 
         private Fighter GetOpponentForAttack()
@@ -286,7 +286,7 @@ namespace App.View.Combat
             }
             if (lst.Count == 0)
                 return null;
-            return lst[Mathf.FloorToInt(lst.Count * UnityEngine.Random.value)];
+            return lst[UnityEngine.Random.Range(0, lst.Count)];
         }
 
         public void AutoAttackFighter(SkillData skill)
@@ -606,7 +606,7 @@ namespace App.View.Combat
                         lst.Add(f);
 
             if (lst.Count > 0)
-                return lst[Mathf.FloorToInt(lst.Count * UnityEngine.Random.value)];
+                return lst[UnityEngine.Random.Range(0, lst.Count)];
 
             return null;
         }

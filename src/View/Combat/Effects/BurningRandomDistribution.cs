@@ -40,8 +40,7 @@ namespace App.View.Combat.Effects
             // fewer than two living enemies, fewer are burned.
             for(var i = 0; eTmpTarget.Count > 0 && i < 2; i++)
             {
-                // Random.value can return 1, which would make the index equal to Count.
-                var targetCharacterData = eTmpTarget[Mathf.FloorToInt(Random.value*eTmpTarget.Count)];
+                var targetCharacterData = eTmpTarget[Random.Range(0, eTmpTarget.Count)];
                 eTmpTarget.Remove(targetCharacterData);
                 
                 var bse = SkillController.GetEffectBySkill(_charCreator, "Burning");

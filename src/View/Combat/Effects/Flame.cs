@@ -33,7 +33,7 @@ namespace App.View.Combat.Effects
             if(tmpTarget.Count <= 0)
                 return;
 
-            var targetCharacterData = tmpTarget[Mathf.FloorToInt(tmpTarget.Count*Random.value)];
+            var targetCharacterData = tmpTarget[Random.Range(0, tmpTarget.Count)];
             
             var bed = _charTarget.EffectModificator.GetEffectByClassName("Flame");
             if(bed != null)

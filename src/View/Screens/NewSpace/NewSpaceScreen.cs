@@ -231,8 +231,8 @@ namespace App.View.Screens.NewSpace
             {
                 for (var i = 0; i <= 200; i++)
                 {
-                    // Random.value can return 1, which gives an index equal to the list count.
-                    var itemId = Mathf.FloorToInt(UnityEngine.Random.value * _starPrefabs.Count);
+                    // The integer Random.Range excludes its upper bound, so the index stays below the list count.
+                    var itemId = UnityEngine.Random.Range(0, _starPrefabs.Count);
                     var itemPref = _starPrefabs[itemId];
                     if (itemPref != null)
                     {
@@ -255,7 +255,7 @@ namespace App.View.Screens.NewSpace
 
                 for (var i = 0; i <= 100; i++)
                 {
-                    var itemId = Mathf.FloorToInt(UnityEngine.Random.value * _starPrefabs.Count);
+                    var itemId = UnityEngine.Random.Range(0, _starPrefabs.Count);
                     var itemPref = _starPrefabs[itemId];
                     if (itemPref != null)
                     {
