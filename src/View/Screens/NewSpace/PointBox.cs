@@ -445,7 +445,7 @@ namespace App.View.Screens.NewSpace
 				return;
 			}
 
-			var openLock = _location.Open && _isOpenResearch;
+			var openLock = _location.Open && (research == null || research.IsComplete());
 			// СООБЩЕНИЕ О НЕВОЗМОЖНОСТИ ОТКРЫТИЯ
 			if (!openLock && Config.OpenAllMissions == false)
 			{
@@ -479,7 +479,7 @@ namespace App.View.Screens.NewSpace
 			if (value)
 			{
 				_alpha.FadeIn(1, 10, false, 0);
-				if (_isInfoSwords)
+				if (_isInfoSwords && _pointEmmiter != null)
 				{
 					_pointEmmiter.PlayEmitter();
 				}
@@ -487,7 +487,10 @@ namespace App.View.Screens.NewSpace
 			else
 			{
 				_alpha.FadeOut(0, 10, 0);
-				_pointEmmiter.StopEmitter();
+				if (_pointEmmiter != null)
+				{
+					_pointEmmiter.StopEmitter();
+				}
 			}
 		}
 	}
