@@ -52,6 +52,7 @@ namespace App.View.Screens.Quests
 
     public void UpdateContainer( QuestData data )
     {
+      ClearPanel();
       _data = data;
       UpdateFace( data );
       UpdateRewardContainer();
