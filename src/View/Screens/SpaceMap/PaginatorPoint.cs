@@ -24,9 +24,9 @@ namespace App.View.Screens.SpaceMap
         }
 
         /// <summary>
-        /// Creates and registers the tap gesture only on the first activation. Any other call made
-        /// while a gesture exists removes and destroys it, including SetActive(true) on an already
-        /// active point.
+        /// Creates and registers the tap gesture only on the first activation. SetActive(false)
+        /// made while a gesture exists removes and destroys it; SetActive(true) on an already
+        /// active point keeps it.
         /// </summary>
         public void SetActive(bool value)
         {
@@ -37,7 +37,7 @@ namespace App.View.Screens.SpaceMap
                 _tapGesture.OnFinish = OnClick;
                 Gestures.Add(_tapGesture);
             }
-            else if (_tapGesture != null)
+            else if (!value && _tapGesture != null)
             {
                 Gestures.Remove(_tapGesture);
                 _tapGesture.Destruct();
