@@ -55,6 +55,7 @@ namespace App.View.Screens.SpaceMap
     /// tween's OnComplete clears it.
     /// </summary>
     private bool _zoom, _tweenProcess;
+    private Tweener _panTween;
     public bool _mouseCheck;
     public bool _busyPos;
     public bool _busyZoom;
@@ -600,14 +601,18 @@ namespace App.View.Screens.SpaceMap
       else {
         anchorPos = new Vector3(_centerSpace.transform.position.x, _centerSpace.transform.position.y, 0);
       }
-      // Kill targets _clip, not the container, so a running pan tween on the container is not
-      // stopped by this call.
+      // Kill targets _clip, not the container, so a running pan tween on the container is
+      // stopped separately through _panTween.
       HOTween.Kill(_clip);
+      if (_panTween != null)
+      {
+        _panTween.Kill();
+      }
       _tweenProcess = true;
 
       // Relative tween ("true") by the offset that brings the anchor to screen centre over 0.45 s.
       // EndTweenProcess re-enables input.
-      HOTween.To(_spaceContainer.transform, 0.45f, new TweenParms().Prop("position", new Vector3(-anchorPos.x + Screen.width / 2, -anchorPos.y + Screen.height / 2, 0), true).Ease(EaseType.EaseOutSine).OnComplete(EndTweenProcess));
+      _panTween = HOTween.To(_spaceContainer.transform, 0.45f, new TweenParms().Prop("position", new Vector3(-anchorPos.x + Screen.width / 2, -anchorPos.y + Screen.height / 2, 0), true).Ease(EaseType.EaseOutSine).OnComplete(EndTweenProcess));
       ButtonsScript.ActiveNextButton(_currAnchor < _systemCount);
       ButtonsScript.ActivePrevButton(_currAnchor > 1);
       // Guards the title lookup when the anchor exceeds the list. An anchor of 0 still reaches the
