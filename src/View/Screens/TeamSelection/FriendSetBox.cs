@@ -54,9 +54,7 @@ namespace App.View.Screens.TeamSelection
                 for (int i = 0; i < _items; i++)
                 {
                     
-                    _data[i] = data as FriendItem;
-
-                    _isInit = _data != null;
+                    _isInit = _data[i] != null;
                     {
                         Core.GameObjectManager.GOManager.SetActive(_clip, _isInit);
                     }
