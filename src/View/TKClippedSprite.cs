@@ -75,9 +75,11 @@ namespace App.View
 		
 		public void Destruct()
 		{
+			if (!_isInit) return;
 			// The full clip is restored so a reused sprite does not stay cut off.
 			_sprite.ClipRect = new Rect(0, 0, 1, 1);
 
+			_isInit = false;
 			_container = null;
 			_sprite = null;
 		}
