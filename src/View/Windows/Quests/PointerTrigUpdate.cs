@@ -22,7 +22,7 @@ namespace App.View.Windows.Quests
                 _mousePosMod = 1 / tk2DCamera.ZoomFactor;
         }
 
-        void FixedUpdate ()
+        void Update ()
         {
             if (Input.GetMouseButtonDown (0))
                 _onClickRightPosition = ClickZone.Contains (new Vector2 (Input.mousePosition.x * _mousePosMod, Input.mousePosition.y * _mousePosMod));
