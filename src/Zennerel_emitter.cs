@@ -995,7 +995,7 @@ public class Zennerel_emitter : MonoBehaviour
 
 
         //Check if child emmiters are also done (last childs will always be 'done')
-        if (!_isChild)
+        if (EmmData.childEmmitersList.Count > 0)
         {
             foreach (var childEmm in EmmData.childEmmitersList)
             {
