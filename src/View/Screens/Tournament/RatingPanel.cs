@@ -88,7 +88,7 @@ namespace App.View.Screens.Tournament
 			
 			foreach (var item in _itemList)
 			{
-				RatingBox2 miss = new RatingBox2(item);
+				RatingBox miss = new RatingBox(item);
 				miss.SetSize(900, _itemHeight);
 				itemObjList.Add(miss);
 			}
