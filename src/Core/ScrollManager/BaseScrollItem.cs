@@ -10,7 +10,7 @@ namespace App.Core.ScrollManager
   /// </summary>
   public class BaseScrollItem
   {
-    protected GameObject nd;
+    protected GameObject _clip;
     private int _width;
     private int _height;
     private int _delta;
@@ -33,24 +33,21 @@ namespace App.Core.ScrollManager
     private bool _isMove;
     private GameObject _startSwipeObject;
     protected Scroller _scroller;
-    protected object ne;
-    // The names subclasses use for the box's view, its datum and its swipe (AwardBox,
-    // MyCollection's CharBox, QuestIcon).
-    protected GameObject _clip { get { return nd; } }
-    protected object _data { get { return ne; } }
+    protected object _data;
+    // The swipe under the name subclasses use (QuestIcon).
     protected SwipeGesture _gesture { get { return _swipeGesture; } }
 
     public BaseScrollItem(GameObject clip)
     {
-      nd = clip;
+      _clip = clip;
       FixPosition();
       // The position captured at construction is the one SetInitPosition and Destruct restore.
-      _initPosition = nd.transform.localPosition;
+      _initPosition = _clip.transform.localPosition;
     }
 
     public void SetInitPosition()
     {
-      nd.transform.localPosition = _initPosition;
+      _clip.transform.localPosition = _initPosition;
       FixPosition();
     }
     
@@ -107,16 +104,16 @@ namespace App.Core.ScrollManager
     /// </summary>
     public void AddPosition(Vector3 offset)
     {
-      nd.transform.localPosition = nd.transform.localPosition + offset;
+      _clip.transform.localPosition = _clip.transform.localPosition + offset;
     }
 
     public Vector3 GetPosition()
     {
-      return nd.transform.localPosition;
+      return _clip.transform.localPosition;
     }
     public Vector3 GetGlobalPosition()
     {
-      return nd.transform.position;
+      return _clip.transform.position;
     }
 
     public int GetDelta()
@@ -127,20 +124,20 @@ namespace App.Core.ScrollManager
     public void SetPosition(Vector3 position)
     {
       // Keeps the current z so depth ordering is unchanged, then re-fixes the start position.
-      nd.transform.localPosition = new Vector3(position.x, position.y, nd.transform.localPosition.z);
+      _clip.transform.localPosition = new Vector3(position.x, position.y, _clip.transform.localPosition.z);
       FixPosition();
     }
 
     public void FixPosition()
     {
-      _startPosition = nd.transform.localPosition;
+      _startPosition = _clip.transform.localPosition;
     }
     /// <summary>
     /// update element in scrolling list
     /// </summary>
     public virtual void UpdateInfo(object data)
     {
-      ne = data;
+      _data = data;
     }
 
     public bool IsInit()
@@ -149,7 +146,7 @@ namespace App.Core.ScrollManager
     }
     
     /// <summary>
-    /// The position is restored before nd is cleared, because SetInitPosition needs the object.
+    /// The position is restored before _clip is cleared, because SetInitPosition needs the object.
     /// </summary>
     public virtual void Destruct()
     {
@@ -163,11 +160,11 @@ namespace App.Core.ScrollManager
       _onStart = null;
       _onFinish = null;
       _onMove = null;
-      nd = null;
+      _clip = null;
       _onClickAction = null;
       _startSwipeObject = null;
       _scroller = null;
-      ne = null;
+      _data = null;
     }
 
     /// <summary>
@@ -175,16 +172,16 @@ namespace App.Core.ScrollManager
     /// </summary>
     public Vector3 GetNextPosition(bool isHorizontal, bool isVertical)
     {
-      float x = nd.transform.localPosition.x + (isHorizontal ? (_delta + _width) : 0);
-      float y = nd.transform.localPosition.y - (isVertical ? (_delta + _height) : 0);
-      return new Vector3(x, y, nd.transform.localPosition.z);
+      float x = _clip.transform.localPosition.x + (isHorizontal ? (_delta + _width) : 0);
+      float y = _clip.transform.localPosition.y - (isVertical ? (_delta + _height) : 0);
+      return new Vector3(x, y, _clip.transform.localPosition.z);
     }
 
     public Vector3 GetPrevPosition(bool isHorizontal, bool isVertical)
     {
-      float x = nd.transform.localPosition.x - (isHorizontal ? (_delta + _width) : 0);
-      float y = nd.transform.localPosition.y + (isVertical ? (_delta + _height) : 0);
-      return new Vector3(x, y, nd.transform.localPosition.z);
+      float x = _clip.transform.localPosition.x - (isHorizontal ? (_delta + _width) : 0);
+      float y = _clip.transform.localPosition.y + (isVertical ? (_delta + _height) : 0);
+      return new Vector3(x, y, _clip.transform.localPosition.z);
     }
 
     /// <summary>
@@ -195,7 +192,7 @@ namespace App.Core.ScrollManager
       _type = type;
       _onClickAction     = onClickAction;
       _swipeGesture      = new SwipeGesture();
-      _swipeGesture.Target = nd;
+      _swipeGesture.Target = _clip;
       if (_type == Scroller.Type.Horizontal)
       {
         _swipeGesture.Direction = GestureDirection.Horizontal;

@@ -31,12 +31,12 @@ namespace App.View.Messages
             : base(clip)
         {
 
-            _inviteButton = Buttons.Add(GOManager.GetChildByName(nd, "InviteButton"), OnInviteCkick);
+            _inviteButton = Buttons.Add(GOManager.GetChildByName(_clip, "InviteButton"), OnInviteCkick);
             _inviteButton.SetLabel(Lang.Transl("Hire"));
 
-            GameObject userPict = GOManager.GetChildByName(nd, "UserPict");
+            GameObject userPict = GOManager.GetChildByName(_clip, "UserPict");
             _pict = GOManager.GetChildByName(userPict, "Pict");
-            _nameText = new TKText(GOManager.GetChildByName(nd, "NameText"));
+            _nameText = new TKText(GOManager.GetChildByName(_clip, "NameText"));
         }
 
 
@@ -97,7 +97,7 @@ namespace App.View.Messages
             _data = data as FriendData;
             // A null entry hides the row and leaves it uninitialised.
             _isInit = (_data != null);
-            GOManager.SetActive(nd, _isInit);
+            GOManager.SetActive(_clip, _isInit);
             if (!_isInit)
             {
                 return;

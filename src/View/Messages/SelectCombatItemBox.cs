@@ -28,14 +28,14 @@ namespace App.View.Messages
 
 		public SelectCombatItemBox(GameObject clip) : base(clip)
 		{
-			_itemBox = GOManager.GetChildByName(nd, "ItemBox");
+			_itemBox = GOManager.GetChildByName(_clip, "ItemBox");
 			_pict = GOManager.GetChildByName(_itemBox, "Pict");
-			_plus = GOManager.GetChildByName(nd, "Plus");
-			_over = GOManager.GetChildByName(nd, "Over");
-			_titleText = new TKText(GOManager.GetChildByName(nd, "TitleText"));
-			_descriptionText = new TKText(GOManager.GetChildByName(nd, "DescriptionText"));
-			_countText = new TKText(GOManager.GetChildByName(nd, "CountText"));
-			_addText = new TKText(GOManager.GetChildByName(nd, "AddText"));
+			_plus = GOManager.GetChildByName(_clip, "Plus");
+			_over = GOManager.GetChildByName(_clip, "Over");
+			_titleText = new TKText(GOManager.GetChildByName(_clip, "TitleText"));
+			_descriptionText = new TKText(GOManager.GetChildByName(_clip, "DescriptionText"));
+			_countText = new TKText(GOManager.GetChildByName(_clip, "CountText"));
+			_addText = new TKText(GOManager.GetChildByName(_clip, "AddText"));
 		}
 
 		public override void UpdateInfo(object data)
@@ -43,7 +43,7 @@ namespace App.View.Messages
 			_data = data as ItemData;
 			// A null item marks a pooled row with no data. The row is hidden and left untouched.
 			_isInit = _data != null;
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			if(!_isInit) return;
 
 			// Reset because a reused row may have been pressed when it was last shown.

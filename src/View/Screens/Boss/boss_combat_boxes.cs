@@ -42,18 +42,18 @@ namespace App.View.Screens.Boss
 
 		public RequestBox(GameObject clip) : base(clip)
 		{
-			GameObject hexagon = GOManager.GetChildByName(nd, "Hexagon");
+			GameObject hexagon = GOManager.GetChildByName(_clip, "Hexagon");
 			_numberText = new TKText(GOManager.GetChildByName(hexagon, "Label"), false);
-			_okButton = GOManager.GetChildByName(nd, "OkButton");
+			_okButton = GOManager.GetChildByName(_clip, "OkButton");
 			_okSimpleButton = Buttons.Add(_okButton, OnClick, null);
-			_cancelButton = GOManager.GetChildByName(nd, "CancelButton");
+			_cancelButton = GOManager.GetChildByName(_clip, "CancelButton");
 			_cancelSimpleButton = Buttons.Add(_cancelButton, OnCancelClick, null);
-			GameObject infoBoxLeft = GOManager.GetChildByName(nd, "InfoBoxLeft");
+			GameObject infoBoxLeft = GOManager.GetChildByName(_clip, "InfoBoxLeft");
 			GameObject borderLeft = GOManager.GetChildByName(infoBoxLeft, "Border70x70");
 			_pictLeft = GOManager.GetChildByName(borderLeft, "Pict");
 			_leftTitleText = new TKText(GOManager.GetChildByName(infoBoxLeft, "TitleText"), false);
 			_leftInfoText = new TKText(GOManager.GetChildByName(infoBoxLeft, "InfoText"), false);
-			GameObject infoBoxRight = GOManager.GetChildByName(nd, "InfoBoxRight");
+			GameObject infoBoxRight = GOManager.GetChildByName(_clip, "InfoBoxRight");
 			GameObject borderRight = GOManager.GetChildByName(infoBoxRight, "Border70x70");
 			_pictRight = GOManager.GetChildByName(borderRight, "Pict");
 			_rightTitleText = new TKText(GOManager.GetChildByName(infoBoxRight, "TitleText"), false);
@@ -68,7 +68,7 @@ namespace App.View.Screens.Boss
 		{
 			_data = data as CombatRequestData;
 			_isInit = _data != null;
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			if (!_isInit)
 			{
 				return;

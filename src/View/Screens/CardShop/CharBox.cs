@@ -22,8 +22,8 @@ namespace App.View.Screens.CardShop
 
 		public CharBox(GameObject clip) : base(clip)
 		{
-			_cardBox = GOManager.GetChildByName(nd, "CardBox");
-			_buyButton = GOManager.GetChildByName(nd, "BuyButton");
+			_cardBox = GOManager.GetChildByName(_clip, "CardBox");
+			_buyButton = GOManager.GetChildByName(_clip, "BuyButton");
 			GOManager.SetActive(_buyButton, false);
 		}
 
@@ -33,7 +33,7 @@ namespace App.View.Screens.CardShop
 			// Null data marks an unused cell. It is hidden, and its previous card object is
 			// destroyed either way.
 			_isInit = (_character != null);
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			GOManager.DestroyAllGhilds(_cardBox);
 
 			if (!_isInit)

@@ -26,10 +26,10 @@ namespace App.View.Screens.CardShop
 
 		public CharBoxTypes(GameObject clip) : base(clip)
 		{
-			_cardBox = GOManager.GetChildByName(nd, "CardBox");
-			_buyButton = GOManager.GetChildByName(nd, "BuyButton");
+			_cardBox = GOManager.GetChildByName(_clip, "CardBox");
+			_buyButton = GOManager.GetChildByName(_clip, "BuyButton");
 			_priceBox = new PriceBox(GOManager.GetChildByName(_buyButton, "PriceContainer"));
-			_infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"), false);
+			_infoText = new TKText(GOManager.GetChildByName(_clip, "InfoText"), false);
 
             // The buy button is registered once per cell lifetime and removed again in Destruct.
             Core.ButtonsManager.Buttons.Add(_buyButton, OnClickBuy, null);
@@ -39,7 +39,7 @@ namespace App.View.Screens.CardShop
 		{
 			_character = (data as CharacterData);
 			_isInit = (_character != null);
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			// Old card children are destroyed before rebuilding so a recycled cell never stacks
 			// two cards.
 			GOManager.DestroyAllGhilds(_cardBox);

@@ -15,10 +15,10 @@ namespace App.View.Screens.Hangar
 
         public ShipBox(UnityEngine.GameObject clip) : base(clip)
         {
-            _titleText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "Title"), false);
-            _descriptionText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "Description"), false);
+            _titleText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Title"), false);
+            _descriptionText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Description"), false);
 
-            _pict = App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "Pict");
+            _pict = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "Pict");
 
             _overlay = new App.Core.Effects.Overlay(this._pict);
 
@@ -28,7 +28,7 @@ namespace App.View.Screens.Hangar
         {
             _data = data as App.Controller.Locations.BattleShipData;
             _isInit = _data != null;
-            App.Core.GameObjectManager.GOManager.SetActive(this.nd, _isInit);
+            App.Core.GameObjectManager.GOManager.SetActive(this._clip, _isInit);
             if (!this._isInit)
             {
                 return;

@@ -17,9 +17,9 @@ namespace App.View.Screens.Inventory
 		//-------------------- Construct / Destruct -----------------------------//
 
 	    public ItemBox(GameObject clip) : base(clip) { 
-	        _titleText = new TKText(GOManager.GetChildByName(nd, "TitleText"), false);
+	        _titleText = new TKText(GOManager.GetChildByName(_clip, "TitleText"), false);
 
-	        _goldText = new TKText(GOManager.GetChildByName(nd, "PriceText"), false);
+	        _goldText = new TKText(GOManager.GetChildByName(_clip, "PriceText"), false);
 	    }
 
 	    public override void UpdateInfo(object data) {
@@ -29,7 +29,7 @@ namespace App.View.Screens.Inventory
 			// its texts are left unchanged.
 			_isInit = _data != null;
 
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 
 			if (!_isInit) {
 				return;

@@ -14,8 +14,8 @@ namespace App.View.Screens.ItemShop
 		private ItemShopContent _bottomBox;
 
 	    public ItemShopBox(GameObject clip) : base(clip) {
-			_topBox = new ItemShopContent(GOManager.GetChildByName(nd, "Top"));
-			_bottomBox = new ItemShopContent(GOManager.GetChildByName(nd, "Bottom"));
+			_topBox = new ItemShopContent(GOManager.GetChildByName(_clip, "Top"));
+			_bottomBox = new ItemShopContent(GOManager.GetChildByName(_clip, "Bottom"));
 		}
 
 		/// <summary>

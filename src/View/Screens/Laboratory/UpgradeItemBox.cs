@@ -34,17 +34,17 @@ namespace App.View.Screens.Laboratory
 
         public UpgradeItemBox(GameObject clip) : base(clip)
         {
-            _titleText = new TKText(GOManager.GetChildByName(nd, "TitleText"));
-            _infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"));
+            _titleText = new TKText(GOManager.GetChildByName(_clip, "TitleText"));
+            _infoText = new TKText(GOManager.GetChildByName(_clip, "InfoText"));
 
-            _hireText = new TKText(GOManager.GetChildByName(nd, "HireText"));
+            _hireText = new TKText(GOManager.GetChildByName(_clip, "HireText"));
             _hireText.SetText(Lang.Transl("Hire"));
 
-            _pict = GOManager.GetChildByName(nd, "Pict");
-            _userPict = GOManager.GetChildByName(nd, "UserPict");
-            _over = GOManager.GetChildByName(nd, "Over");
-            _plusImg = GOManager.GetChildByName(nd, "PlusImg");
-            _itemBorder = GOManager.GetChildByName(nd, "ItemBorder");
+            _pict = GOManager.GetChildByName(_clip, "Pict");
+            _userPict = GOManager.GetChildByName(_clip, "UserPict");
+            _over = GOManager.GetChildByName(_clip, "Over");
+            _plusImg = GOManager.GetChildByName(_clip, "PlusImg");
+            _itemBorder = GOManager.GetChildByName(_clip, "ItemBorder");
 
             GOManager.SetActive(_over, false);
         }
@@ -58,7 +58,7 @@ namespace App.View.Screens.Laboratory
             // row past the end of the data is not drawn.
             _isInit = _itemData != null || _staffData != null;
 
-            GOManager.SetActive(nd, _isInit);
+            GOManager.SetActive(_clip, _isInit);
 
             if (!_isInit)
                 return;

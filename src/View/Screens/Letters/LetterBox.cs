@@ -28,19 +28,19 @@ namespace App.View.Screens.Letters
 
         public LetterBox(GameObject clip) : base(clip)
         {
-            _checkBox = GOManager.GetChildByName(nd, "CheckBox");
+            _checkBox = GOManager.GetChildByName(_clip, "CheckBox");
 
-            GameObject userNode = GOManager.GetChildByName(nd, "UserBox");
+            GameObject userNode = GOManager.GetChildByName(_clip, "UserBox");
             _nameText = new TKText(GOManager.GetChildByName(userNode, "NameText"));
             _userPict = GOManager.GetChildByName(userNode, "Pict");
 
-            GameObject itemNode = GOManager.GetChildByName(nd, "ItemBox");
+            GameObject itemNode = GOManager.GetChildByName(_clip, "ItemBox");
             _itemPict = GOManager.GetChildByName(itemNode, "Pict");
-            _infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"));
+            _infoText = new TKText(GOManager.GetChildByName(_clip, "InfoText"));
 
-            _okButton = Buttons.Add(GOManager.GetChildByName(nd, "OkButton"), OkListener);
+            _okButton = Buttons.Add(GOManager.GetChildByName(_clip, "OkButton"), OkListener);
             _okButton.SetLabel(Lang.Transl("Accept"));
-            _cancelButton = Buttons.Add(GOManager.GetChildByName(nd, "CancelButton"), CancelListener);
+            _cancelButton = Buttons.Add(GOManager.GetChildByName(_clip, "CancelButton"), CancelListener);
             _cancelButton.SetLabel(Lang.Transl("Cancel"));
         }
 
@@ -78,7 +78,7 @@ namespace App.View.Screens.Letters
             // Rows without a letter, past the end of the list, are hidden.
             _isInit = (_data != null);
 
-            GOManager.SetActive(nd, _isInit);
+            GOManager.SetActive(_clip, _isInit);
 
             if (!_isInit)
                 return;

@@ -19,14 +19,14 @@ namespace App.View.Screens.Tournament
 		
 		public RatingBox(UnityEngine.GameObject clip) : base(clip)
 		{
-			// nd is the clip set up by BaseScrollItem; all child lookups start from it.
-			var hexagon = GOManager.GetChildByName(nd, "Hexagon");
+			// _clip is set up by BaseScrollItem; all child lookups start from it.
+			var hexagon = GOManager.GetChildByName(_clip, "Hexagon");
 			_numberText = new TKText(GOManager.GetChildByName(hexagon, "Label"));
-			_nameText = new TKText(GOManager.GetChildByName(nd, "NameText"));
-			_levelText = new TKText(GOManager.GetChildByName(nd, "LevelText"));
-			_ratingText = new TKText(GOManager.GetChildByName(nd, "RatingText"));
+			_nameText = new TKText(GOManager.GetChildByName(_clip, "NameText"));
+			_levelText = new TKText(GOManager.GetChildByName(_clip, "LevelText"));
+			_ratingText = new TKText(GOManager.GetChildByName(_clip, "RatingText"));
 			
- 			var userPict = GOManager.GetChildByName(nd, "UserPict");
+ 			var userPict = GOManager.GetChildByName(_clip, "UserPict");
  			_pict = GOManager.GetChildByName(userPict, "Pict");
 		}
 		
@@ -35,7 +35,7 @@ namespace App.View.Screens.Tournament
 			_data = data as TournamentUserData;
 			_isInit = _data != null;
 			
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			
 			if (!_isInit)
 			{

@@ -18,7 +18,7 @@ namespace App.View.Screens.Workshop
 		
 		public CharBox(GameObject clip):base(clip)
 		{
-			_cardBox = GOManager.GetChildByName(nd, "CardBox");
+			_cardBox = GOManager.GetChildByName(_clip, "CardBox");
 			
 			_charContaner = new CharacterCard(null, false, true, false, false);
 			_charContaner.ShowInfoPanel(false);
@@ -33,7 +33,7 @@ namespace App.View.Screens.Workshop
 			// Null or non-character data hides the entry and makes it report as not initialised.
 			_isInit = _data != null;
 			
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			if(!_isInit) return;
 			
 			_charContaner.UpdateFace(_data, false, false, false, false);

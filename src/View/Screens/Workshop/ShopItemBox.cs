@@ -26,15 +26,15 @@ namespace App.View.Screens.Workshop
 		
 		public ShopItemBox(GameObject clip):base(clip)
 		{
-			_titleText = new TKText(GOManager.GetChildByName(nd, "TitleText"));
+			_titleText = new TKText(GOManager.GetChildByName(_clip, "TitleText"));
 			// Initial colour only; UpdateInfo replaces it with the grade colour.
 			_titleText.SetColor(new Color32(255, 254, 113, 255));
 			
-			_infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"));
+			_infoText = new TKText(GOManager.GetChildByName(_clip, "InfoText"));
 			
-			_pict = GOManager.GetChildByName(nd, "Pict");
+			_pict = GOManager.GetChildByName(_clip, "Pict");
 			
-			GameObject priceContainer = GOManager.GetChildByName(nd, "PriceContainer");
+			GameObject priceContainer = GOManager.GetChildByName(_clip, "PriceContainer");
 			
 			GameObject priceBox = GOManager.GetChildByName(priceContainer, "PriceBox");
 			_donateImg = GOManager.GetChildByName(priceBox, "DonateImg");
@@ -55,7 +55,7 @@ namespace App.View.Screens.Workshop
 			// initialised.
 			_isInit = _data != null;
 			
-			GOManager.SetActive(nd, _isInit);
+			GOManager.SetActive(_clip, _isInit);
 			if(!_isInit) return;
 			
 			_titleText.SetText(_data.Title);

@@ -688,17 +688,17 @@ namespace App.View.Screens.Workshop
 
         public UpgradeItemBox(GameObject clip) : base(clip)
         {
-            _titleText = new TKText(GOManager.GetChildByName(nd, "TitleText"));
+            _titleText = new TKText(GOManager.GetChildByName(_clip, "TitleText"));
             _titleText.SetColor(new Color32(255, 254, 113, 255));
 
-            _infoText = new TKText(GOManager.GetChildByName(nd, "InfoText"));
-            _timeText = new TKText(GOManager.GetChildByName(nd, "TimeText"));
-            _countText = new TKText(GOManager.GetChildByName(nd, "CountText"));
-            _addText = new TKText(GOManager.GetChildByName(nd, "AddText"));
+            _infoText = new TKText(GOManager.GetChildByName(_clip, "InfoText"));
+            _timeText = new TKText(GOManager.GetChildByName(_clip, "TimeText"));
+            _countText = new TKText(GOManager.GetChildByName(_clip, "CountText"));
+            _addText = new TKText(GOManager.GetChildByName(_clip, "AddText"));
 
-            _pict = GOManager.GetChildByName(nd, "Pict");
-            _over = GOManager.GetChildByName(nd, "BorderOver");
-            _plus  = GOManager.GetChildByName(nd, "Plus");
+            _pict = GOManager.GetChildByName(_clip, "Pict");
+            _over = GOManager.GetChildByName(_clip, "BorderOver");
+            _plus  = GOManager.GetChildByName(_clip, "Plus");
 
             SetSelect(false);
         }
@@ -714,7 +714,7 @@ namespace App.View.Screens.Workshop
             _data = data as ItemData;
 
             _isInit = _data != null;
-            GOManager.SetActive(nd, _isInit);
+            GOManager.SetActive(_clip, _isInit);
 
             if (!_isInit)
             {

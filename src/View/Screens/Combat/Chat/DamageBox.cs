@@ -15,10 +15,10 @@ namespace App.View.Screens.Combat.Chat
 
         public DamageBox(GameObject clip) : base(clip)
         {
-            var user = App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "UserPict");
+            var user = App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "UserPict");
             _pict = App.Core.GameObjectManager.GOManager.GetChildByName(user, "Pict");
-            _nameText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "NameText"), false);
-            _damageText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this.nd, "DamageText"), false);
+            _nameText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "NameText"), false);
+            _damageText = new TKText(App.Core.GameObjectManager.GOManager.GetChildByName(this._clip, "DamageText"), false);
 
         }
 
@@ -28,7 +28,7 @@ namespace App.View.Screens.Combat.Chat
             // leaves its old children as they were.
             _data = data as App.Controller.Combat.BossCombatUserData;
             _isInit = _data != null;
-            App.Core.GameObjectManager.GOManager.SetActive(this.nd, _isInit);
+            App.Core.GameObjectManager.GOManager.SetActive(this._clip, _isInit);
             if (!this._isInit)
             {
                 return;
