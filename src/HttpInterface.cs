@@ -125,7 +125,7 @@ using System.Collections.Generic;
                 else
                 {
                     // Error: No connection
-                    App.Errors.Error.ConnectionError(App.Localization.Lang.Transl("Connection error"), 109);
+                    App.Errors.Error.ConnectionError(App.Localization.Lang.Transl("Connection error"), App.Errors.ErrorCode.KONG_CONNECTION);
                 }
                 
 			}

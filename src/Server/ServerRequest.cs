@@ -685,7 +685,7 @@ namespace App.Server
         /// </summary>
         private static void ErrorResponse(object obj)
         {
-            App.Errors.Error.ConnectionError(Localization.Lang.Transl("Connection error"), 108);
+            App.Errors.Error.ConnectionError(Localization.Lang.Transl("Connection error"), App.Errors.ErrorCode.BAD_REQUEST);
         }
 
         #region Temporary functions
@@ -726,7 +726,7 @@ namespace App.Server
                 if (request == null)
                 {
                     // There is no request to requeue, so null is passed and nothing is cached.
-                    ShowError(101, null);
+                    ShowError(App.Errors.ErrorCode.REQUEST_IS_NULL, null);
                     return false;
                 }
                 requestResult = request.Result;
@@ -734,7 +734,7 @@ namespace App.Server
 
             if (string.IsNullOrEmpty(requestResult))
             {
-                ShowError(102, request);
+                ShowError(App.Errors.ErrorCode.SERVER_DATA_IS_EMPTY, request);
                 return false;
             }
 
@@ -744,14 +744,14 @@ namespace App.Server
             Dictionary<string, object> data = Json.Deserialize(requestResult) as Dictionary<string, object>;
             if (data == null)
             {
-                ShowError(103, request);
+                ShowError(App.Errors.ErrorCode.SERVER_DATA_NOT_DESERIALIZE, request);
                 return false;
             }
 
             // get response from data
             if (!data.ContainsKey("response"))
             {
-                ShowError(104, request);
+                ShowError(App.Errors.ErrorCode.SERVER_DATA_NOT_RESPONSE, request);
                 return false;
             }
 
@@ -787,13 +787,13 @@ namespace App.Server
             {
                 // Signature and parse failures pass null, so the request is not queued for a
                 // retry, unlike 102 to 104.
-                ShowError(105, null);
+                ShowError(App.Errors.ErrorCode.SERVER_DATA_INCORRECT_SIGNATURE, null);
                 return false;
             }
             
             if (mediumData == null)
             {
-                ShowError(106, null);
+                ShowError(App.Errors.ErrorCode.SERVER_DATA_IS_NULL, null);
                 return false;
             }
 
@@ -813,7 +813,7 @@ namespace App.Server
                         // request is null for the XML template path, so a failure there passes
                         // null to AddRequestWithError.
                         Instance._turn.AddRequestWithError(request);
-                        App.Errors.Error.ConnectionError((string)responseDict["response_error_data"], 107);
+                        App.Errors.Error.ConnectionError((string)responseDict["response_error_data"], App.Errors.ErrorCode.INTERNAL_SERVER_ERROR);
                         return false;
                     }
                 }
@@ -830,7 +830,7 @@ namespace App.Server
                     if ((string)responseSessionDict["response_result"] == "false")
                     {
                         Instance._turn.AddRequestWithError(request);
-                        App.Errors.Error.ConnectionError((string)responseSessionDict["response_error_data"], 107);
+                        App.Errors.Error.ConnectionError((string)responseSessionDict["response_error_data"], App.Errors.ErrorCode.INTERNAL_SERVER_ERROR);
                         return false;
                     }
                 }
