@@ -332,18 +332,18 @@ namespace App.View.Interface
 				list[4] = WorkshopController.IsEnabledInGame();
 				list[5] = FriendsController.IsEnabledInGame();
 			}
-			int num = 0;
+			int visibleCount = 0;
 			// Visible buttons are packed left to right. A hidden button still gets the next slot's
 			// x, but it does not advance the counter.
 			for (int j = 0; j < this._menuButtonsCount; j++)
 			{
 				GOManager.SetActive(this._menuButtons[j], list[j]);
-				GOManager.SetX(this._menuButtons[j], num * this._menuButtonWidth, true);
-				num += ((!list[j]) ? 0 : 1);
+				GOManager.SetX(this._menuButtons[j], visibleCount * this._menuButtonWidth, true);
+				visibleCount += ((!list[j]) ? 0 : 1);
 			}
 			// Centres the row by shifting the container left by half the total visible width. For
 			// example, 5 visible buttons at width 120 gives an offset of -300.
-			GOManager.SetX(this._buttonsContainer, -Mathf.CeilToInt(num * this._menuButtonWidth / 2f), true);
+			GOManager.SetX(this._buttonsContainer, -Mathf.CeilToInt(visibleCount * this._menuButtonWidth / 2f), true);
 		}
 		private void UpdateButtonsCount()
 		{
@@ -357,39 +357,37 @@ namespace App.View.Interface
 		/// </summary>
 		private void UpdateRightPanel()
 		{
-			int num = DisplayController.Mult(-45f);
-			int num2 = 0;
+			int rowStep = DisplayController.Mult(-45f);
+			int y = 0;
 			this._lettersBtn.SetVisible(false);
 			this._bossCombatBtn.SetVisible(false);
 			this._bossInviteBtn.SetVisible(false);
-			int count = App.Controller.Letters.LettersController.GetActiveLetters().Count;
-			if (count > 0)
+			int letterCount = App.Controller.Letters.LettersController.GetActiveLetters().Count;
+			if (letterCount > 0)
 			{
 				this._lettersBtn.SetVisible(true);
-				this._lettersBtn.SetLabel(count.ToString(), false);
-				GOManager.SetY(this._letters, (float)num2, true);
-				num2 += num;
+				this._lettersBtn.SetLabel(letterCount.ToString(), false);
+				GOManager.SetY(this._letters, y, true);
+				y += rowStep;
 			}
-			BossCombatStatusData activeBossCombat = CombatController.GetActiveBossCombat();
-			bool flag = CombatController.IsCompleteBossCombat();
-			bool flag2 = flag;
-			if (flag2)
+			bool isBossCombatComplete = CombatController.IsCompleteBossCombat();
+			if (isBossCombatComplete)
 			{
 				this._bossCombatBtn.SetVisible(true);
 				this._bossCombatBtn.SetLabel(string.Empty, false);
-				GOManager.SetY(this._bossCombat, (float)num2, true);
-				num2 += num;
+				GOManager.SetY(this._bossCombat, y, true);
+				y += rowStep;
 			}
 			List<CombatRequestData> bossCombatRequests = CombatController.GetBossCombatRequests();
-			int count2 = bossCombatRequests.Count;
+			int inviteCount = bossCombatRequests.Count;
 			// Invites are shown only when there is no completed boss combat, so the two never
 			// appear together.
-			if (count2 > 0 && !flag)
+			if (inviteCount > 0 && !isBossCombatComplete)
 			{
 				this._bossInviteBtn.SetVisible(true);
-				this._bossInviteBtn.SetLabel(count2.ToString(), false);
-				GOManager.SetY(this._bossInvite, (float)num2, true);
-				num2 += num;
+				this._bossInviteBtn.SetLabel(inviteCount.ToString(), false);
+				GOManager.SetY(this._bossInvite, y, true);
+				y += rowStep;
 			}
 		}
 		protected override void OnHide()
