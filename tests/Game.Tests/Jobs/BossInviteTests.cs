@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 9: the hub's invite notice lists a friend's raid; OK and the confirmation join it, and
+    /// The hub's invite notice lists a friend's raid; OK and the confirmation join it, and
     /// the answered invite leaves the hub.
     /// </summary>
     public class BossInviteTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 8: a boss raid started from its map point (open once the missions before it are won):
+    /// A boss raid started from its map point (open once the missions before it are won):
     /// chat, inviting a friend, buying boss items, hitting the boss at a station until it falls,
     /// and claiming the reward; after a restart, the running raid and a finished raid's result.
     /// </summary>

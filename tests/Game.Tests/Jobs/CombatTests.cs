@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 5: from a map point to the team selection, a fight played by taps and swipes, the result with
+    /// From a map point to the team selection, a fight played by taps and swipes, the result with
     /// the server's reward, and back to the hub.
     /// </summary>
     public class CombatTests

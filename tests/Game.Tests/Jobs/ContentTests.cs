@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 24: a player past the tutorial starting the game on a new device is asked, once loaded, to
+    /// A player past the tutorial starting the game on a new device is asked, once loaded, to
     /// download the first level's packs; Load downloads them and the dialog closes.
     /// </summary>
     public class ContentTests

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 3: after the tutorial, the start shows the daily login reward, each day's cell with its reward;
+    /// After the tutorial, the start shows the daily login reward, each day's cell with its reward;
     /// Claim adds it and goes to the hub.
     /// </summary>
     public class DailyRewardTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 26: after a won fight past the tutorial, "Double gold" plays the ad (the stand-in completes at
+    /// After a won fight past the tutorial, "Double gold" plays the ad (the stand-in completes at
     /// once), the result shows twice the gold and the server adds the reward again to the account.
     /// </summary>
     public class DoubleGoldTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 23: the back key's default listener asks before leaving the game; when the server is
+    /// The back key's default listener asks before leaving the game; when the server is
     /// gone, the failed sends end in the connection error, which the player cannot close and whose
     /// button reloads (quits) the game.
     /// </summary>

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 19: the hangar before its research asks for the Hangar research and leads to it in the laboratory;
+    /// The hangar before its research asks for the Hangar research and leads to it in the laboratory;
     /// after it, the hangar opens in the shared frame.
     /// </summary>
     public class HangarTests

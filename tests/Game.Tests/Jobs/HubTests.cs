@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 2: the hub's buttons open their screens; the back key returns to the hub.
+    /// The hub's buttons open their screens; the back key returns to the hub.
     /// </summary>
     public class HubTests
     {

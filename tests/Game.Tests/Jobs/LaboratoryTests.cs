@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 16-20 on an account past the tutorial: the server's content with the tutorial finished, its
+    /// On an account past the tutorial: the server's content with the tutorial finished, its
     /// quest done, no daily reward waiting, missions 1 and 2 won (which opens the laboratory) and three quantum chips.
     /// </summary>
     public class LaboratoryTests

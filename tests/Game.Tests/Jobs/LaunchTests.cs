@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 1: the Player starts the game server stand-in and the game; AppLoader's startup ends on the hub.
+    /// The Player starts the game server stand-in and the game; AppLoader's startup ends on the hub.
     /// </summary>
     public class LaunchTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 20: a server letter and, after the Facebook sign-in in Settings, the stand-in's two Facebook requests
+    /// A server letter and, after the Facebook sign-in in Settings, the stand-in's two Facebook requests
     /// as letters; accepting a sent energy or answering an ask with energy deletes the request.
     /// </summary>
     public class LettersTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 4: the hub's Attack button opens the tactical map; a point of an open location fills the
+    /// The hub's Attack button opens the tactical map; a point of an open location fills the
     /// frame's mission panel, a point of a location behind a research asks for that research.
     /// </summary>
     public class MapTests

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 21: the hub's Quests button lists the quests; a task's Show plays its story step, which the
+    /// The hub's Quests button lists the quests; a task's Show plays its story step, which the
     /// player passes, and the screen takes input again. A new player ends the tutorial by playing it;
     /// each quest icon shows its quest with its reward, and a claim pays it.
     /// </summary>

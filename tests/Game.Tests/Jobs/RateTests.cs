@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 25: from the third session on, the hub shown after a won fight asks to rate the app; "Rate now",
+    /// From the third session on, the hub shown after a won fight asks to rate the app; "Rate now",
     /// tapped, opens the rate address and ends the prompts.
     /// </summary>
     public class RateTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 6: after the story's first fight spent energy, the team selection's recharge opens the
+    /// After the story's first fight spent energy, the team selection's recharge opens the
     /// RechargeTeam screen; an energy cell (item 10007) fills a robot; the energy shop shows the cells
     /// left; Fight starts the mission.
     /// </summary>

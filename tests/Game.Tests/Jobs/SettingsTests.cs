@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 22: Settings' music switch is kept in PlayerPrefs and shown so at the next start; Reset game,
+    /// Settings' music switch is kept in PlayerPrefs and shown so at the next start; Reset game,
     /// confirmed, starts the account over.
     /// </summary>
     public class SettingsTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 16: the hub's special offer, once its picture is in, opens the offer; the store refuses the
+    /// The hub's special offer, once its picture is in, opens the offer; the store refuses the
     /// purchase and the currency stays as it was.
     /// </summary>
     public class SpecialOfferTests

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 10-15: the card shop, the new robot reveal, the collection, the workshop, the item shop and the
+    /// The card shop, the new robot reveal, the collection, the workshop, the item shop and the
     /// bank, played through the Player from the hub of an account whose tutorial is finished.
     /// </summary>
     public class StoreJobsTests

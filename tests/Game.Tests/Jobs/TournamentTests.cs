@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Job 7: the tournament, open once its research is done: division, league and rating, the
+    /// The tournament, open once its research is done: division, league and rating, the
     /// rivals at the first open, the rating list, and a fight won against one of them through team
     /// selection, whose result gives the rating.
     /// </summary>

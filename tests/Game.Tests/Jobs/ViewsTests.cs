@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Issue 17: every screen of the main scene and every message is opened in turn (Gui.ShowScreen,
+    /// Every screen of the main scene and every message is opened in turn (Gui.ShowScreen,
     /// ShowMessage) in a started game, and the Player's dump shows it without an error from a missing child.
     /// The game runs in its own load context, so its static world starts fresh beside the other tests; the
     /// Player's own StartGame and commands drive it.
