@@ -224,23 +224,23 @@ namespace App.Data
 			CharacterData character = new CharacterData();
 			// Every template key below must be present; a missing key throws KeyNotFoundException
 			// rather than defaulting.
-			character.Tid.Value = ToInt(data[(string)"character_tid"]);
-			character.SetId = ToInt(data[(string)"set_id"]);
-            character.SetId = ToInt(data[(string)"set_id"]);
+			character.Tid.Value = ToInt(data["character_tid"]);
+			character.SetId = ToInt(data["set_id"]);
+            character.SetId = ToInt(data["set_id"]);
 			// Currency type 1 is used for gold prices and 2 for donate prices throughout this
 			// file.
-			character.GoldCurrency = new CurrencyData(1, ToInt(data[(string)"gold_price"]));
-            character.DonateCurrency = new CurrencyData(2, ToInt(data[(string)"donate_price"]));
-			character.Animation = ToString(data[(string)"animation"]);
-            character.AddMoxie = ToInt(data[(string)"moxie"]);
-			character.SortNum = ToInt(data[(string)"sort_num"]);
-			character.Description = ToString(data[(string)"description"]);
-			character.Name = ToString(data[(string)"name"]);
-			character.SetGrade(ToInt(data[(string)"grade"]));
-			character.CardFace = ToInt(data[(string)"card_face"]);
-			character.Weapon1 = ToInt(data[(string)"weapon1"]);
-			character.Weapon2 = ToInt(data[(string)"weapon2"]);
-			character.Weapon3 = ToInt(data[(string)"weapon3"]);
+			character.GoldCurrency = new CurrencyData(1, ToInt(data["gold_price"]));
+            character.DonateCurrency = new CurrencyData(2, ToInt(data["donate_price"]));
+			character.Animation = ToString(data["animation"]);
+            character.AddMoxie = ToInt(data["moxie"]);
+			character.SortNum = ToInt(data["sort_num"]);
+			character.Description = ToString(data["description"]);
+			character.Name = ToString(data["name"]);
+			character.SetGrade(ToInt(data["grade"]));
+			character.CardFace = ToInt(data["card_face"]);
+			character.Weapon1 = ToInt(data["weapon1"]);
+			character.Weapon2 = ToInt(data["weapon2"]);
+			character.Weapon3 = ToInt(data["weapon3"]);
 
 			
 			return character;
@@ -269,24 +269,24 @@ namespace App.Data
 					character.Id = ToInt(data["id"]);
 				character.Uid = ToString(data["uid"]);
 				character.Level.Value = ToInt(data["level"]);
-				character.Exp.Value = ToInt(data[(string)"exp"]);
+				character.Exp.Value = ToInt(data["exp"]);
 
 				if (data.ContainsKey("start_prev_level_exp"))
-					character.StartPrevLevelExp = ToInt((data[(string)"start_prev_level_exp"]));
+					character.StartPrevLevelExp = ToInt((data["start_prev_level_exp"]));
 				
 				if (data.ContainsKey("start_level_exp"))
-					character.StartLevelExp = ToInt(data[(string)"start_level_exp"]);
+					character.StartLevelExp = ToInt(data["start_level_exp"]);
 				
 				if (data.ContainsKey("end_level_exp"))
-					character.EndLevelExp = ToInt(data[(string)"end_level_exp"]);
-				character.SkillPoints.Value = ToInt(data[(string)"skill_points"]);
-				character.StaminaBase.Value = ToInt(data[(string)"stamina"]);
-				character.DefenseBase.Value = ToInt(data[(string)"defense"]);
-				character.AttackBase.Value = ToInt(data[(string)"attack"]);
+					character.EndLevelExp = ToInt(data["end_level_exp"]);
+				character.SkillPoints.Value = ToInt(data["skill_points"]);
+				character.StaminaBase.Value = ToInt(data["stamina"]);
+				character.DefenseBase.Value = ToInt(data["defense"]);
+				character.AttackBase.Value = ToInt(data["attack"]);
 				
 				// Added on top of the template moxie, not replacing it.
 				if (data.ContainsKey("mod_moxie"))
-					character.AddMoxie += ToInt(data[(string)"mod_moxie"]);
+					character.AddMoxie += ToInt(data["mod_moxie"]);
 				
 				if (data.ContainsKey("combat_energy"))
 					character.Energy.Value = ToInt(data["combat_energy"]);
