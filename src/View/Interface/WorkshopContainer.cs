@@ -78,32 +78,32 @@ namespace App.View.Interface
 			this._title.SetActive(true);
 			this._button = new App.Core.ButtonsManager.GestureButton(this._clip, new Action(this.OnClickListener), null, null);
 			System.Collections.Generic.List<App.Controller.Characters.CharacterData> allCard = App.Controller.Characters.CharactersController.GetAllCard();
-			int num = 0;
+			int upgradeCount = 0;
 			// Starts at int.MaxValue so any real upgrade time replaces it; if it stays there, no
 			// character is upgrading and no timer starts.
-			int num2 = 2147483647;
+			int soonestTime = int.MaxValue;
 			foreach (App.Controller.Characters.CharacterData current in allCard)
 			{
 				if (current.IsUpgrade())
 				{
-					num++;
+					upgradeCount++;
 					// Strict comparison keeps the first card found when two share the shortest
 					// time.
-					if (num2 > current.UpgradeTime())
+					if (soonestTime > current.UpgradeTime())
 					{
-						num2 = current.UpgradeTime();
+						soonestTime = current.UpgradeTime();
 						this._character = current;
 					}
 				}
 			}
-			App.Core.GameObjectManager.GOManager.SetActive(this._countBox, num > 0);
-			this._countText.SetText(TextUtils.CurrencyFormat(num), false);
+			App.Core.GameObjectManager.GOManager.SetActive(this._countBox, upgradeCount > 0);
+			this._countText.SetText(TextUtils.CurrencyFormat(upgradeCount), false);
 			// With two upgrades of 120 and 45 seconds, the count shows 2 and the timer starts at
 			// 45.
-			if (num2 < 2147483647)
+			if (soonestTime < int.MaxValue)
 			{
 				this.StartTimer();
-				this._timeText.SetText(TextUtils.SecondsToTime(num2, true), false);
+				this._timeText.SetText(TextUtils.SecondsToTime(soonestTime, true), false);
 			}
 		}
 
