@@ -122,7 +122,7 @@ namespace App.View.Combat
 
 			var fi = Mathf.Atan2(y, x);
 
-			double f = fi * 180 / 3.141592653589793;
+			double f = fi * 180 / System.Math.PI;
 
 			#region Вычисление угла
 			// The angle is clamped to ±80 degrees, so the arrow can never point backwards past

@@ -38,7 +38,7 @@ namespace App.View.Interface
 			// from the top, and rotated -360/n degrees per step so it faces along the ring. With
 			// 12 parts, that is 30° per step. The circle needs at least one Part child, or the
 			// spacing divides by zero.
-			float num = (float)(6.2831853071795862 / (double)this._countParts);
+			float num = (float)(2 * System.Math.PI / this._countParts);
 			float num2 = 360f / (float)this._countParts;
 			GameObject childByName = null;
 			Vector3 vector = default(Vector3);
