@@ -25,7 +25,7 @@ namespace Game.Tests.Server
 
         public ServerRequestTests()
         {
-            _server.Start(18765);
+            _server.Start(GameServer.Server.DefaultPort);
             Console.SetOut(_log);
             if (GameObject.Find("EnterPoint") == null)
             {

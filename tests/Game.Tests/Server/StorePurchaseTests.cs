@@ -26,7 +26,7 @@ namespace Game.Tests.Server
 
         public StorePurchaseTests()
         {
-            _server.Start(18765);
+            _server.Start(GameServer.Server.DefaultPort);
             // One of each for the whole run: a second FrameCreator would run every frame's actions twice.
             if (GameObject.Find("EnterPoint") == null)
             {
