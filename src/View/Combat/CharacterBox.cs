@@ -285,20 +285,20 @@ namespace App.View.Combat
 			// Weapon slots map to sides as 1 left, 3 right, 2 top, matching Shot. Id 0 means the
 			// slot is empty and keeps the weapon with no view.
 			string path = "Characters/Weapoon/gun_";
-			int id1 = _character.GetWeapoon(1);
-			int id2 = _character.GetWeapoon(3);
-			int id3 = _character.GetWeapoon(2);
-			if (id1 != 0)
+			int leftGunId = _character.GetWeapoon(1);
+			int rightGunId = _character.GetWeapoon(3);
+			int topGunId = _character.GetWeapoon(2);
+			if (leftGunId != 0)
 			{
-				_weapoonLeft.UpdateView(path + id1);
+				_weapoonLeft.UpdateView(path + leftGunId);
 			}
-			if (id2 != 0)
+			if (rightGunId != 0)
 			{
-				_weapoonRight.UpdateView(path + id2);
+				_weapoonRight.UpdateView(path + rightGunId);
 			}
-			if (id3 != 0)
+			if (topGunId != 0)
 			{
-				_weapoonTop.UpdateView(path + id3);
+				_weapoonTop.UpdateView(path + topGunId);
 			}
 			if (isMirrored)
 			{
@@ -343,9 +343,9 @@ namespace App.View.Combat
 							// emptied copy is then removed.
 							foreach (Symbol2D child in symbol.childs)
 							{
-								Symbol2D qq = _char.GetChild(_namesTop[i]);
-								if (qq != null)
-									qq.AddChild(child);
+								Symbol2D part = _char.GetChild(_namesTop[i]);
+								if (part != null)
+									part.AddChild(child);
 							}
 							symbol.InitFirstFrames();
 							symbol.Remove();
