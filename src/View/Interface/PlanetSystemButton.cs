@@ -38,18 +38,18 @@ namespace App.View.Interface
 			// from the top, and rotated -360/n degrees per step so it faces along the ring. With
 			// 12 parts, that is 30° per step. The circle needs at least one Part child, or the
 			// spacing divides by zero.
-			float num = (float)(2 * System.Math.PI / this._countParts);
-			float num2 = 360f / (float)this._countParts;
-			GameObject childByName = null;
-			Vector3 vector = default(Vector3);
+			float stepRadians = (float)(2 * System.Math.PI / this._countParts);
+			float stepDegrees = 360f / (float)this._countParts;
+			GameObject part = null;
+			Vector3 partPosition = default(Vector3);
 			for (int i = 0; i < this._countParts; i++)
 			{
-				childByName = GOManager.GetChildByName(this._circle, "Part" + i);
-				vector = childByName.transform.localPosition;
-				childByName.transform.localPosition = new Vector3((float)radius * Mathf.Sin((float)i * num), (float)radius * Mathf.Cos((float)i * num), vector.z);
-				childByName.transform.eulerAngles = new Vector3(0f, 0f, (float)(-i) * num2);
-				this._circleEnableParts.Add(GOManager.GetChildByName(childByName, "Enable"));
-				this._circleDisableParts.Add(GOManager.GetChildByName(childByName, "Disable"));
+				part = GOManager.GetChildByName(this._circle, "Part" + i);
+				partPosition = part.transform.localPosition;
+				part.transform.localPosition = new Vector3((float)radius * Mathf.Sin((float)i * stepRadians), (float)radius * Mathf.Cos((float)i * stepRadians), partPosition.z);
+				part.transform.eulerAngles = new Vector3(0f, 0f, (float)(-i) * stepDegrees);
+				this._circleEnableParts.Add(GOManager.GetChildByName(part, "Enable"));
+				this._circleDisableParts.Add(GOManager.GetChildByName(part, "Disable"));
 			}
 		}
 		public void SetActive(bool value)
@@ -120,9 +120,9 @@ namespace App.View.Interface
 			{
 				// Segment i is lit when its starting percentage is below the target. With 10 parts
 				// and 34%, segments 0–3 are lit.
-				bool flag = i * 100 / this._countParts < percent;
-				this._circleEnableParts[i].SetActive(flag);
-				this._circleDisableParts[i].SetActive(!flag);
+				bool isLit = i * 100 / this._countParts < percent;
+				this._circleEnableParts[i].SetActive(isLit);
+				this._circleDisableParts[i].SetActive(!isLit);
 			}
 		}
 	}
