@@ -40,51 +40,51 @@ namespace App.View.Screens.Combat.Chat
 				return;
 			}
 			List<string> textList = GetTextList();
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			GameObject gameObject3 = null;
-			// Both gaps are 7 scaled units. num is the space between rows, and num2 is the space
-			// from the text to its separator line.
-			int num = -DisplayController.Mult(7f);
-			int num2 = -DisplayController.Mult(7f);
+			GameObject row = null;
+			GameObject line = null;
+			GameObject text = null;
+			// Both gaps are 7 scaled units: rowGap between rows, lineGap from the text to its separator
+			// line.
+			int rowGap = -DisplayController.Mult(7f);
+			int lineGap = -DisplayController.Mult(7f);
 			// At most 50 rows are shown. Extra messages beyond that are not drawn.
-			int num3 = System.Math.Min(_maxCountItems, textList.Count);
+			int rowCount = System.Math.Min(_maxCountItems, textList.Count);
 			_prevCountMessages = _currCountMessages;
 			_currCountMessages = textList.Count;
 
-			for (int i = 0; i < num3; i++)
+			for (int i = 0; i < rowCount; i++)
 			{
 				// Existing rows are reused. New rows are cloned from the hidden template only when
 				// the count grows.
 				if (i < _itemsList.Count)
 				{
-					gameObject = _itemsList[i];
+					row = _itemsList[i];
 				}
 				else
 				{
-					GameObject gameObject4 = GOManager.Instantiate(_itemBase);
-					gameObject4.name = "Item" + i;
-					gameObject4.SetActive(true);
-					GOManager.SetParent(_itemsContent, gameObject4, true);
-					_itemsList.Add(gameObject4);
-					gameObject = gameObject4;
+					GameObject newRow = GOManager.Instantiate(_itemBase);
+					newRow.name = "Item" + i;
+					newRow.SetActive(true);
+					GOManager.SetParent(_itemsContent, newRow, true);
+					_itemsList.Add(newRow);
+					row = newRow;
 				}
-				if (gameObject != null)
+				if (row != null)
 				{
-					gameObject2 = GOManager.GetChildByName(gameObject, "Line");
-					gameObject3 = GOManager.GetChildByName(gameObject, "Text");
+					line = GOManager.GetChildByName(row, "Line");
+					text = GOManager.GetChildByName(row, "Text");
 					// A temporary wrapper just to set the text, destroyed straight away.
-					TKText tktext = new TKText(gameObject3, false);
-					tktext.SetText(textList[i], false);
-					tktext.Destruct();
-					Vector3 minPositionPoint = GOManager.GetMinPositionPoint(gameObject3, false);
-					GOManager.SetY(gameObject2, minPositionPoint.y + (float)num2, false);
+					TKText textView = new TKText(text, false);
+					textView.SetText(textList[i], false);
+					textView.Destruct();
+					Vector3 minPositionPoint = GOManager.GetMinPositionPoint(text, false);
+					GOManager.SetY(line, minPositionPoint.y + (float)lineGap, false);
 					// Each row sits below the lowest point of the previous row, so rows with
 					// several lines push later ones down.
 					if (i > 0)
 					{
-						Vector3 minPositionPoint2 = GOManager.GetMinPositionPoint(_itemsList[i - 1], false);
-						GOManager.SetY(_itemsList[i], minPositionPoint2.y + (float)num, false);
+						Vector3 prevRowBottom = GOManager.GetMinPositionPoint(_itemsList[i - 1], false);
+						GOManager.SetY(_itemsList[i], prevRowBottom.y + (float)rowGap, false);
 					}
 					else
 					{
