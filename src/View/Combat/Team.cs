@@ -668,8 +668,7 @@ namespace App.View.Combat
         }
 
         /// <summary>
-        /// Returns false as soon as any slot is empty, even if every present fighter has already
-        /// attacked. Otherwise it is true only when all living fighters have used their attack.
+        /// Empty slots are skipped: it is true when all living fighters have used their attack.
         /// </summary>
         public bool AllFighterUsed()
         {
@@ -679,7 +678,7 @@ namespace App.View.Combat
             {
                 CharacterData cd = ft.GetCharacterData();
                 if (cd == null)
-                    return false;
+                    continue;
 
                 Debug.Log("ft2: " + (!cd.IsDie()) + " | " + (!ft.IsUseAttack()));
 

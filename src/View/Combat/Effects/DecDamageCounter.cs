@@ -3,8 +3,7 @@ using App.Controller.Skills;
 namespace App.View.Combat.Effects
 {
     /// <summary>
-    /// Applies only when this effect's own skill lists the Counter damage type. The incoming skill
-    /// is not checked.
+    /// Changes incoming damage by StatMod1, but only for skills that deal Counter damage.
     /// </summary>
     public class DecDamageCounter : BaseEffect
     {
@@ -15,7 +14,7 @@ namespace App.View.Combat.Effects
 
         public override float GetMultipleAttack(App.Controller.Characters.BaseEffectData effect, bool positive)
         {
-            if(!positive && Skill.DamageTypes.Contains(SkillData.DemageType.Counter))
+            if(!positive && effect.Skill.DamageTypes.Contains(SkillData.DemageType.Counter))
             {
 
                 _charTarget.AddActivateSkill(Skill);

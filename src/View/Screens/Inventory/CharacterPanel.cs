@@ -29,17 +29,13 @@ namespace App.View.Screens.Inventory
 
         public CharacterPanel() : base() { }
 
-        /// <summary>
-        /// _isSelf and _inCombatResult are set after the first UpdateView, so that first call uses
-        /// the values left from the previous show.
-        /// </summary>
         public void Show(CharacterData character, Boolean isSelf, Boolean inCombatResult)
         {
             Show();
             _armorPanel.Show();
-            UpdateView(character, false);
             _isSelf = isSelf;
             _inCombatResult = inCombatResult;
+            UpdateView(character, false);
         }
 
         public void UpdateView(CharacterData character, Boolean isServer)
